@@ -1,6 +1,7 @@
 using System;
 using System.Xml;
 using System.IO;
+using NfcReadWrite.JsonConfigure;
 
 namespace Ellatro.TouchSetting.Help
 {
@@ -90,6 +91,22 @@ namespace Ellatro.TouchSetting.Help
         {
             XmlNode configNode = Document.SelectSingleNode("Root/" + "SettingConfig" + "/Traic0To10V/" + nodeName);
             return GetNodeAttributeValue(configNode, attributeName);
+        }
+
+        /// <summary>
+        /// Builds the HandleRWContent of a DALISetting node, as the field initialisers do.
+        /// </summary>
+        public HandleRWContent GetSettingProperty(string nodeName)
+        {
+            return new HandleRWContent
+            {
+                Name = GetDaliSettingValue(nodeName, "Name"),
+                BankNo = Convert.ToInt16(GetDaliSettingValue(nodeName, "BankNo")),
+                Address = Convert.ToInt16(GetDaliSettingValue(nodeName, "Address")),
+                Length = Convert.ToInt16(GetDaliSettingValue(nodeName, "Length")),
+                Type = GetDaliSettingValue(nodeName, "Type"),
+                ReadOnly = bool.Parse(GetDaliSettingValue(nodeName, "ReadOnly"))
+            };
         }
 
         private static XmlDocument OpenXML()

@@ -1,9 +1,7 @@
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
-using NfcReadWrite.RWModel;
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,7 +1,6 @@
 namespace Ellatro.TouchSetting.Setting
 {
     using Control;
-    using Ellatro.TouchSetting.Configure;
     using NfcReadWrite.JsonConfigure;
     using NfcReadWrite.NfcHandle;
     using System;
@@ -750,7 +749,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             var rwBankInfo = new RWBankInfo(configureReadWrite);
             var firmwareVersionHandleRWContent = rwBankInfo.GetHandleRWContent(firmwareVersion.Name);
-            return Convert.ToUInt16(firmwareVersionHandleRWContent);
+            return Convert.ToUInt16(firmwareVersionHandleRWContent.Value);
         }
 
         protected override void InitCurrentIconState(int selectIndex)

@@ -177,7 +177,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             this.platformDesignVersion.Value = GetConfigureValue(configureReadWrite, "Platform Design Version");
             this.userDesignVersion.Value = GetConfigureValue(configureReadWrite, "User Design Version");
-            this.driverSN.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
+            this.driverSerialNumber.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
             // firmwareSapNumber and firmwareVersion are static on SettingControlBase. Building any
             // instance replaces the values seen by every other instance.
             SettingControlBase.firmwareSapNumber.Value = configureReadWrite.Sap.Value;
@@ -188,19 +188,19 @@ namespace Ellatro.TouchSetting.Setting
                 throw new System.Exception("sap number is null");
             }
             SettingControlBase.firmwareVersion.Value = GetConfigureValue(configureReadWrite, firmwareVersion.Name);
-            this.ntcValueProperty.Value = GetConfigureValue(configureReadWrite, ntcValueProperty.Name);
-            this.currentMaxProperty.Value = GetConfigureValue(configureReadWrite, currentMaxProperty.Name);
-            this.currentMinProperty.Value = GetConfigureValue(configureReadWrite, currentMinProperty.Name);
-            this.channelNumProperty.Value = GetConfigureValue(configureReadWrite, channelNumProperty.Name);
+            this.maximumPower.Value = GetConfigureValue(configureReadWrite, maximumPower.Name);
+            this.maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
+            this.minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
+            this.outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
             // The channel count comes from the configuration. It must not exceed the two entries
             // in channelCurrentPropertyArray, or the loop below runs past the array.
-            int channelNum = Convert.ToInt32(channelNumProperty.Value);
+            int channelNum = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelNum; i++)
             {
                 this.channelCurrentPropertyArray[i].Value = GetConfigureValue(configureReadWrite, this.channelCurrentPropertyArray[i].Name);
             }
 
-            this.gtinProperty.Value = GetConfigureValue(configureReadWrite, gtinProperty.Name);
+            this.gtin.Value = GetConfigureValue(configureReadWrite, gtin.Name);
 
             // For a saved configuration the solo flag is taken as stored and not recomputed from
             // the version and channel count, unlike the bank constructor.
@@ -231,22 +231,22 @@ namespace Ellatro.TouchSetting.Setting
             // 263 later parses platformDesignVersion as a number.
             this.platformDesignVersion.Value = rwBankInfo.ReadBCDValue(platformDesignVersion.BankNo, platformDesignVersion.Address).ToString();
             this.userDesignVersion.Value = rwBankInfo.ReadBCDValue(userDesignVersion.BankNo, userDesignVersion.Address).ToString();
-            this.driverSN.Value = rwBankInfo.ReadStringValue(driverSN.BankNo, driverSN.Address, Convert.ToInt32(driverSN.Length));
+            this.driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
             SettingControlBase.firmwareSapNumber.Value = rwBankInfo.ReadStringValue(SettingControlBase.firmwareSapNumber.BankNo, SettingControlBase.firmwareSapNumber.Address, Convert.ToInt32(SettingControlBase.firmwareSapNumber.Length));
             ushort tempFirmwareValue = rwBankInfo.ReadUInt16Value(SettingControlBase.firmwareVersion.BankNo, SettingControlBase.firmwareVersion.Address);
             SettingControlBase.firmwareVersion.Value = tempFirmwareValue.ToString();
 
-            ushort ntcValue = rwBankInfo.ReadUInt16Value(ntcValueProperty.BankNo, ntcValueProperty.Address);
-            ntcValueProperty.Value = ntcValue.ToString();
+            ushort ntcValue = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = ntcValue.ToString();
 
-            ushort currentMaxValue = rwBankInfo.ReadUInt16Value(currentMaxProperty.BankNo, currentMaxProperty.Address);
-            currentMaxProperty.Value = currentMaxValue.ToString();
+            ushort currentMaxValue = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
+            maximumCurrent.Value = currentMaxValue.ToString();
 
-            ushort currentMinValue = rwBankInfo.ReadUInt16Value(currentMinProperty.BankNo, currentMinProperty.Address);
-            currentMinProperty.Value = currentMinValue.ToString();
+            ushort currentMinValue = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
+            minimumCurrent.Value = currentMinValue.ToString();
 
-            byte channelNumValue = rwBankInfo.ReadByteValue(channelNumProperty.BankNo, channelNumProperty.Address);
-            channelNumProperty.Value = channelNumValue.ToString();
+            byte channelNumValue = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+            outputChannelNumber.Value = channelNumValue.ToString();
             // The array is sized for every possible channel, and entries beyond channelNumValue
             // stay 0. The byte read from the driver must not exceed the array length.
             ushort[] channelCurrentArray = new ushort[this.channelCurrentPropertyArray.Length];
@@ -289,10 +289,10 @@ namespace Ellatro.TouchSetting.Setting
                 tmpData = tmpData << 8;
                 // This reuses lightsOnTime1 as a scratch byte. That is harmless because the hour
                 // count was already stored as a string above.
-                lightsOnTime1 = rwBankInfo.ReadByteValue(this.gtinProperty.BankNo, this.gtinProperty.Address + i);
+                lightsOnTime1 = rwBankInfo.ReadByteValue(this.gtin.BankNo, this.gtin.Address + i);
                 tmpData = tmpData + lightsOnTime1;
             }
-            this.gtinProperty.Value = tmpData.ToString();
+            this.gtin.Value = tmpData.ToString();
 
             ushort tmpWLFirmware = Convert.ToUInt16(platformDesignVersion.Value);
             // Solo-channel switches are read only when the platform design version is 21 to 29 or
@@ -327,9 +327,9 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void InitCurrent()
         {
-            int channelNumValue = Convert.ToInt32(channelNumProperty.Value);
-            ushort currentMax = Convert.ToUInt16(currentMaxProperty.Value);
-            ushort currentMin = Convert.ToUInt16(currentMinProperty.Value);
+            int channelNumValue = Convert.ToInt32(outputChannelNumber.Value);
+            ushort currentMax = Convert.ToUInt16(maximumCurrent.Value);
+            ushort currentMin = Convert.ToUInt16(minimumCurrent.Value);
             // Entries for channels that are not present stay 0 when passed to
             // SetCurrentPropertyIcon.
             ushort[] channelCurrentArray = new ushort[channelCurrentPropertyArray.Length];
@@ -395,7 +395,7 @@ namespace Ellatro.TouchSetting.Setting
             // No limits are given for the GTIN because the 48-bit value is shown read-only.
             TextControlParamter gtinParamter = new TextControlParamter()
             {
-                Value = this.gtinProperty.Value,
+                Value = this.gtin.Value,
                 KeyName = "GTIN",
                 DisplayLabel = "GTIN",
                 DisplayContent = "",
@@ -553,16 +553,16 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void UpdateCurrentProperty(List<HandleRWContent> handleRWContentArray)
         {
-            int channelNum = Convert.ToInt32(channelNumProperty.Value);
+            int channelNum = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelNum; i++)
             {
                 // The limits are inclusive, so a current equal to the minimum or maximum is
                 // accepted.
-                if (this.currentVMArray[i].CURRENT < Convert.ToUInt16(currentMinProperty.Value) || this.currentVMArray[i].CURRENT > Convert.ToUInt16(currentMaxProperty.Value))
+                if (this.currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrent.Value) || this.currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
                 {
                     throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " +
-                        Convert.ToUInt16(currentMinProperty.Value).ToString() + " and " +
-                        Convert.ToUInt16(currentMaxProperty.Value).ToString() + ".");
+                        Convert.ToUInt16(minimumCurrent.Value).ToString() + " and " +
+                        Convert.ToUInt16(maximumCurrent.Value).ToString() + ".");
                 } 
                 // The property value is overwritten only after the check passes. A failing channel
                 // keeps its previous value.
@@ -578,7 +578,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             // Only the first channelNum entries are written, and the count must not exceed the
             // array length.
-            int channelNum = Convert.ToInt32(channelNumProperty.Value);
+            int channelNum = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelNum; i++)
             {
                 AddWriteArray(this.ReadWriteArray, this.channelCurrentPropertyArray[i]);
@@ -631,9 +631,9 @@ namespace Ellatro.TouchSetting.Setting
         /// <returns>serial number</returns>
         public override string GetSerialNumber()
         {
-            // This returns the text held in driverSN, read either from the configuration or from
+            // This returns the text held in driverSerialNumber, read either from the configuration or from
             // the bank.
-            return this.driverSN.Value;
+            return this.driverSerialNumber.Value;
         }
         #endregion methods       
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Ellatro.TouchSetting.Models;
-using Ellatro.TouchSetting.Setting.Interface;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 using System.Windows;
@@ -236,7 +234,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             platformDesignVersion.Value = GetConfigureValue(configureReadWrite, "Platform Design Version");
             userDesignVersion.Value = GetConfigureValue(configureReadWrite, "User Design Version");
-            n.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
+            driverSerialNumber.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
             // firmwareSapNumber and firmwareVersion are static on SettingControlBase, so building
             // any instance overwrites the values every other instance sees.
             SettingControlBase.firmwareSapNumber.Value = configureReadWrite.Sap.Value;
@@ -247,12 +245,12 @@ namespace Ellatro.TouchSetting.Setting
                 throw new Exception("sap number is null");
             }
             SettingControlBase.firmwareVersion.Value = GetConfigureValue(configureReadWrite, SettingControlBase.firmwareVersion.Name);
-            o.Value = GetConfigureValue(configureReadWrite, o.Name);
-            q.Value = GetConfigureValue(configureReadWrite, q.Name);
-            r.Value = GetConfigureValue(configureReadWrite, r.Name);
-            s.Value = GetConfigureValue(configureReadWrite, s.Name);
+            maximumPower.Value = GetConfigureValue(configureReadWrite, maximumPower.Name);
+            maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
+            minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
+            outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
             soloChanDisableConfigurable = configureReadWrite.SoloChanConfigurable;
-            int channelNum = Convert.ToInt32(s.Value);
+            int channelNum = Convert.ToInt32(outputChannelNumber.Value);
 
             identificationCode.Value = GetConfigureValue(configureReadWrite, identificationCode.Name);
 
@@ -266,10 +264,10 @@ namespace Ellatro.TouchSetting.Setting
                     soloChSettingPropertyArray[i].Value = GetConfigureValue(configureReadWrite, soloChSettingPropertyArray[i].Name);
             }
 
-            t.Value = GetConfigureValue(configureReadWrite, t.Name);
+            gtin.Value = GetConfigureValue(configureReadWrite, gtin.Name);
 
             // Init has to come last, because the history panel it builds reads
-            // maxTemperatureProperty, lightsOnTimeProperty and t, so they must already hold their
+            // maxTemperatureProperty, lightsOnTimeProperty and gtin, so they must already hold their
             // values.
             Init();
         }
@@ -282,18 +280,18 @@ namespace Ellatro.TouchSetting.Setting
         {
             platformDesignVersion.Value = rwBankInfo.ReadBCDValue(platformDesignVersion.BankNo, platformDesignVersion.Address).ToString();
             userDesignVersion.Value = rwBankInfo.ReadBCDValue(userDesignVersion.BankNo, userDesignVersion.Address).ToString();
-            n.Value = rwBankInfo.ReadStringValue(n.BankNo, n.Address, Convert.ToInt32(n.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
             SettingControlBase.firmwareSapNumber.Value = rwBankInfo.ReadStringValue(SettingControlBase.firmwareSapNumber.BankNo, SettingControlBase.firmwareSapNumber.Address, Convert.ToInt32(SettingControlBase.firmwareSapNumber.Length));
             ushort firmwareVersionShort = rwBankInfo.ReadUInt16Value(SettingControlBase.firmwareVersion.BankNo, SettingControlBase.firmwareVersion.Address);
             SettingControlBase.firmwareVersion.Value = firmwareVersionShort.ToString();
-            ushort moistureProroctionEnableShort = rwBankInfo.ReadUInt16Value(o.BankNo, o.Address);
-            o.Value = moistureProroctionEnableShort.ToString();
-            ushort maxcurrentShort = rwBankInfo.ReadUInt16Value(q.BankNo, q.Address);
-            q.Value = maxcurrentShort.ToString();
-            ushort mincurrentShort = rwBankInfo.ReadUInt16Value(r.BankNo, r.Address);
-            r.Value = mincurrentShort.ToString();
-            byte channelQty = rwBankInfo.ReadByteValue(s.BankNo, s.Address);
-            s.Value = channelQty.ToString();
+            ushort moistureProroctionEnableShort = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = moistureProroctionEnableShort.ToString();
+            ushort maxcurrentShort = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
+            maximumCurrent.Value = maxcurrentShort.ToString();
+            ushort mincurrentShort = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
+            minimumCurrent.Value = mincurrentShort.ToString();
+            byte channelQty = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+            outputChannelNumber.Value = channelQty.ToString();
 
             // Sized from the channel count the driver reports. The loop below indexes
             // currentPropertyArray and soloChSettingPropertyArray with the same count, and both
@@ -347,10 +345,10 @@ namespace Ellatro.TouchSetting.Setting
             for (int i = 0; i < 6; i++)
             {
                 GTINValue = GTINValue << 8;
-                HoundValue = rwBankInfo.ReadByteValue(t.BankNo, t.Address + i);
+                HoundValue = rwBankInfo.ReadByteValue(gtin.BankNo, gtin.Address + i);
                 GTINValue += HoundValue;
             }
-            t.Value = GTINValue.ToString();
+            gtin.Value = GTINValue.ToString();
             // Runs only after every field above is decoded, because the history panel shows those
             // values.
             Init();
@@ -366,14 +364,14 @@ namespace Ellatro.TouchSetting.Setting
         }
 
         /// <summary>
-        /// Gathers the per-channel currents and the min/max limits for the current editor. s, q and
-        /// r must hold numeric strings, or the conversions throw.
+        /// Gathers the per-channel currents and the min/max limits for the current editor.
+        /// outputChannelNumber, maximumCurrent and minimumCurrent must hold numeric strings, or the conversions throw.
         /// </summary>
         protected void InitCurrent()
         {
-            int channelQty = Convert.ToInt32(s.Value);
-            ushort maxCurrent = Convert.ToUInt16(q.Value);
-            ushort minCurrent = Convert.ToUInt16(r.Value);
+            int channelQty = Convert.ToInt32(outputChannelNumber.Value);
+            ushort maxCurrent = Convert.ToUInt16(maximumCurrent.Value);
+            ushort minCurrent = Convert.ToUInt16(minimumCurrent.Value);
             // Always sized to all four channels. Entries beyond the channel count stay 0.
             ushort[] currentArray = new ushort[currentPropertyArray.Length];
             for (int i = 0; i < channelQty; i++)
@@ -434,7 +432,7 @@ namespace Ellatro.TouchSetting.Setting
 
             tB = new TextControlParamter()//历史GTIN
             {
-                Value = t.Value,
+                Value = gtin.Value,
                 KeyName = "GTIN",
                 DisplayLabel = "GTIN",
                 DisplayContent = "",
@@ -485,7 +483,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void SetChannelSettingIconInLine(int selectIndex, Dictionary<string, string> channelSettingCollection)                 // 设置复用通道通断
         {
-            int channelQty = Convert.ToInt32(s.Value);
+            int channelQty = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection channelEnable = new ControlCollection(Visibility.Visible);
             channelEnable.displayLabel = "Channel Setting";
@@ -519,7 +517,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void ChannelSetting_SelectionChanged(object sender, SelectionChangedEventArgs e)//通道只有一个发生了变化，改变其他节点的状态
         {
-            int channelQty = Convert.ToInt32(s.Value);
+            int channelQty = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelQty; i++)
             {
                 ComboControlVM channelEnabled = (ComboControlVM)GetUserControlVM(soloChSettingPropertyArray[i].Name);
@@ -606,16 +604,16 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void UpdateCurrentProperty(List<HandleRWContent> handleRWContentArray)
         {
-            int channelQty = Convert.ToInt32(s.Value);
+            int channelQty = Convert.ToInt32(outputChannelNumber.Value);
 
             for (int i = 0; i < channelQty; i++)
             {
                 // Each channel current must lie within [min, max] inclusive, using the limits read
-                // into r and q. One channel out of range throws before anything else is added, so
+                // into minimumCurrent and maximumCurrent. One channel out of range throws before anything else is added, so
                 // no partial current set is produced for this request.
-                if (currentVMArray[i].CURRENT < Convert.ToUInt16(r.Value) || currentVMArray[i].CURRENT > Convert.ToUInt16(q.Value))
+                if (currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrent.Value) || currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
                 {
-                    throw new ArgumentException("\r\nChannel " + (i + 1) + " current should between " + Convert.ToUInt16(r.Value) + " and " + Convert.ToUInt16(q.Value) + ".");
+                    throw new ArgumentException("\r\nChannel " + (i + 1) + " current should between " + Convert.ToUInt16(minimumCurrent.Value) + " and " + Convert.ToUInt16(maximumCurrent.Value) + ".");
                 }
                 currentPropertyArray[i].Value = currentVMArray[i].CURRENT.ToString();
                 AddWriteArray(handleRWContentArray, currentPropertyArray[i]);
@@ -624,15 +622,15 @@ namespace Ellatro.TouchSetting.Setting
 
         protected virtual void UpdateCurrentProperty()
         {
-            int channelQty = Convert.ToInt32(s.Value);
+            int channelQty = Convert.ToInt32(outputChannelNumber.Value);
 
             for (int i = 0; i < channelQty; i++)
             {
                 // Compared as Int16 here, while the other overload uses UInt16. A limit or current
                 // above 32767 makes Convert.ToInt16 throw OverflowException.
-                if (Convert.ToInt16(currentPropertyArray[i].Value) < Convert.ToInt16(r.Value) || Convert.ToInt16(currentPropertyArray[i].Value) > Convert.ToInt16(q.Value))
+                if (Convert.ToInt16(currentPropertyArray[i].Value) < Convert.ToInt16(minimumCurrent.Value) || Convert.ToInt16(currentPropertyArray[i].Value) > Convert.ToInt16(maximumCurrent.Value))
                 {
-                    throw new ArgumentException("\r\nChannel " + (i + 1) + " current should between " + r.Value + " and " + q.Value);
+                    throw new ArgumentException("\r\nChannel " + (i + 1) + " current should between " + minimumCurrent.Value + " and " + maximumCurrent.Value);
                 }
                 AddWriteArray(ReadWriteArray, currentPropertyArray[i]);
             }
@@ -666,7 +664,7 @@ namespace Ellatro.TouchSetting.Setting
 
         public override string GetSerialNumber()
         {
-            return this.n.Value;
+            return this.driverSerialNumber.Value;
         }
     }
 }

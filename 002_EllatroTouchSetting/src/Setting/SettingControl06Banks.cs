@@ -275,7 +275,7 @@ namespace Ellatro.TouchSetting.Setting
 
 			userDesignVersion.Value = GetConfigureValue(configureReadWrite, "User Design Version");
 
-			serialNumber.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
+			driverSerialNumber.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
 
 			// Get Sap Number from configureReadWrite
 			firmwareSapNumber.Value = configureReadWrite.Sap.Value;
@@ -293,18 +293,18 @@ namespace Ellatro.TouchSetting.Setting
 			// Dimming Parameter
 
 			// Get Current Resolution from configureReadWrite
-			currentResolutionProperty.Value = GetConfigureValue(configureReadWrite, currentResolutionProperty.Name);
+			maximumPower.Value = GetConfigureValue(configureReadWrite, maximumPower.Name);
 
 			// Get Max Current from configureReadWrite
-			maxCurrentProperty.Value = GetConfigureValue(configureReadWrite, maxCurrentProperty.Name);
+			maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
 
 			// Get Min Current from configureReadWrite
-			minCurrentProperty.Value = GetConfigureValue(configureReadWrite, minCurrentProperty.Name);
+			minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
 
 			// Get Number of channels from configureReadWrite
-			numberOfChannelsProperty.Value = GetConfigureValue(configureReadWrite, numberOfChannelsProperty.Name);
+			outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
 
-			int channelNumber = Convert.ToInt32(numberOfChannelsProperty.Value);
+			int channelNumber = Convert.ToInt32(outputChannelNumber.Value);
 			ushort[] currentArray = new ushort[channelCurrentPropertyArray.Length];
 
 			// The channel count comes from the configuration, and only the first channelNumber
@@ -316,7 +316,7 @@ namespace Ellatro.TouchSetting.Setting
 			}
 
 			// Get GTIN from configureReadWrite
-			gtinProperty.Value = GetConfigureValue(configureReadWrite, gtinProperty.Name);
+			gtin.Value = GetConfigureValue(configureReadWrite, gtin.Name);
 
 			#region ** Advanced Settings **
 			// In this path the solo-channel flag comes from the saved configuration instead of
@@ -349,7 +349,7 @@ namespace Ellatro.TouchSetting.Setting
 			userDesignVersion.Value = rwBankInfo.ReadBCDValue(userDesignVersion.BankNo, userDesignVersion.Address).ToString();
 
 			// Get Serial Number from rwBankInfo
-			serialNumber.Value = rwBankInfo.ReadStringValue(serialNumber.BankNo, serialNumber.Address, Convert.ToInt32(serialNumber.Length));
+			driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
 
 			// Get Sap Number from rwBankInfo
 			firmwareSapNumber.Value = rwBankInfo.ReadStringValue(firmwareSapNumber.BankNo, firmwareSapNumber.Address, Convert.ToInt32(firmwareSapNumber.Length));
@@ -361,20 +361,20 @@ namespace Ellatro.TouchSetting.Setting
 			// Dimming Parameter
 
 			// Get Current Resolution from rwBankInfo
-			ushort currentResolutionPropertyData = rwBankInfo.ReadUInt16Value(currentResolutionProperty.BankNo, currentResolutionProperty.Address);
-			currentResolutionProperty.Value = currentResolutionPropertyData.ToString();
+			ushort currentResolutionPropertyData = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+			maximumPower.Value = currentResolutionPropertyData.ToString();
 
 			// Get Max Current from rwBankInfo
-			ushort maxCurrentPropertyData = rwBankInfo.ReadUInt16Value(maxCurrentProperty.BankNo, maxCurrentProperty.Address);
-			maxCurrentProperty.Value = maxCurrentPropertyData.ToString();
+			ushort maxCurrentPropertyData = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
+			maximumCurrent.Value = maxCurrentPropertyData.ToString();
 
 			// Get Min Current from rwBankInfo
-			ushort minCurrentPropertyData = rwBankInfo.ReadUInt16Value(minCurrentProperty.BankNo, minCurrentProperty.Address);
-			minCurrentProperty.Value = minCurrentPropertyData.ToString();
+			ushort minCurrentPropertyData = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
+			minimumCurrent.Value = minCurrentPropertyData.ToString();
 
 			// Get Number of channels from rwBankInfo
-			byte numberOfChannelsPropertyData = rwBankInfo.ReadByteValue(numberOfChannelsProperty.BankNo, numberOfChannelsProperty.Address);
-			numberOfChannelsProperty.Value = numberOfChannelsPropertyData.ToString();
+			byte numberOfChannelsPropertyData = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+			outputChannelNumber.Value = numberOfChannelsPropertyData.ToString();
 
 			// Get Channel # Current from rwBankInfo
 			ushort[] currentArray = new ushort[channelCurrentPropertyArray.Length];
@@ -423,11 +423,11 @@ namespace Ellatro.TouchSetting.Setting
 				gtinPropertyData <<= 8;
 				// This reuses the lights-on-time byte variable as scratch space, after the hours
 				// have already been computed and stored.
-				interger = rwBankInfo.ReadByteValue(gtinProperty.BankNo, gtinProperty.Address + i);
+				interger = rwBankInfo.ReadByteValue(gtin.BankNo, gtin.Address + i);
 				gtinPropertyData += interger;
 
 			}
-			gtinProperty.Value = gtinPropertyData.ToString();
+			gtin.Value = gtinPropertyData.ToString();
 
 			#region ** Advanced Settings **
 			// This parses the BCD value stored as a decimal string above. A non-numeric value
@@ -440,11 +440,11 @@ namespace Ellatro.TouchSetting.Setting
 			if (soloChanDisableConfigurable)
 			{
 				// Get Solo Channel #1 ENABLE/DISABLE from ruBankInfo
-				bool channel1Enable = rwBankInfo.ReadBitValue(soloCh1EnableProperty.BankNo, soloCh1EnableProperty.Address, soloCh1EnableProperty.BitIndex);
+				byte channel1Enable = rwBankInfo.ReadBitValue(soloCh1EnableProperty.BankNo, soloCh1EnableProperty.Address, soloCh1EnableProperty.BitIndex);
 				soloCh1EnableProperty.Value = channel1Enable.ToString();
 
 				// Get Solo Channel #2 ENABLE/DISABLE from ruBankInfo
-				bool channel2Enable = rwBankInfo.ReadBitValue(soloCh2EnableProperty.BankNo, soloCh2EnableProperty.Address, soloCh2EnableProperty.BitIndex);
+				byte channel2Enable = rwBankInfo.ReadBitValue(soloCh2EnableProperty.BankNo, soloCh2EnableProperty.Address, soloCh2EnableProperty.BitIndex);
 				soloCh2EnableProperty.Value = channel2Enable.ToString();
 			}
 			#endregion
@@ -467,11 +467,11 @@ namespace Ellatro.TouchSetting.Setting
 		{
 			// This assumes the channel values are numeric strings already set by one of the
 			// constructors. An unset value makes Convert.ToUInt16 of null give 0.
-			int channelNumber = Convert.ToInt32(numberOfChannelsProperty.Value);
-			ushort maxCurrent = Convert.ToUInt16(maxCurrentProperty.Value);
+			int channelNumber = Convert.ToInt32(outputChannelNumber.Value);
+			ushort maxCurrent = Convert.ToUInt16(maximumCurrent.Value);
 
 
-			ushort minCurrent = Convert.ToUInt16(minCurrentProperty.Value);
+			ushort minCurrent = Convert.ToUInt16(minimumCurrent.Value);
 			ushort[] currentArray = new ushort[channelCurrentPropertyArray.Length];
 			for (int i = 0; i < channelNumber; i++)
 			{
@@ -536,7 +536,7 @@ namespace Ellatro.TouchSetting.Setting
 			TextControl gtinTextControl = null;
 			TextControlParamter gtinPara = new TextControlParamter
 			{
-				Value = gtinProperty.Value,
+				Value = gtin.Value,
 				KeyName = "GTIN",
 				DisplayLabel = "GTIN",
 				DisplayContent = "",
@@ -709,15 +709,15 @@ namespace Ellatro.TouchSetting.Setting
 
 		protected void UpdateCurrentProperty(List<HandleRWContent> handleRWContentArray)
 		{
-			int channelNumber = Convert.ToInt32(numberOfChannelsProperty.Value);
+			int channelNumber = Convert.ToInt32(outputChannelNumber.Value);
 			for (int i = 0; i < channelNumber; i++)
 			{
 				// The check uses the live slider values, and a channel's property is updated only
 				// after that channel passes.
-				if (currentVMArray[i].CURRENT < Convert.ToUInt16(minCurrentProperty.Value) ||
-					currentVMArray[i].CURRENT > Convert.ToUInt16(maxCurrentProperty.Value))
+				if (currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrent.Value) ||
+					currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
 				{
-					throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minCurrentProperty.Value).ToString() + " and " + Convert.ToUInt16(maxCurrentProperty.Value).ToString() + ".");
+					throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrent.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrent.Value).ToString() + ".");
 				}
 
 				channelCurrentPropertyArray[i].Value = currentVMArray[i].CURRENT.ToString();
@@ -727,15 +727,15 @@ namespace Ellatro.TouchSetting.Setting
 
 		protected virtual void UpdateCurrentProperty()
 		{
-			int channelNumber = Convert.ToInt32(numberOfChannelsProperty.Value);
+			int channelNumber = Convert.ToInt32(outputChannelNumber.Value);
 			for (int i = 0; i < channelNumber; i++)
 			{
 				// The check uses values already held on the properties and compares them as Int16.
 				// Currents above 32767 would make the conversion throw.
-				if (Convert.ToInt16(channelCurrentPropertyArray[i].Value) < Convert.ToInt16(minCurrentProperty.Value) ||
-					Convert.ToInt16(channelCurrentPropertyArray[i].Value) > Convert.ToInt16(maxCurrentProperty.Value))
+				if (Convert.ToInt16(channelCurrentPropertyArray[i].Value) < Convert.ToInt16(minimumCurrent.Value) ||
+					Convert.ToInt16(channelCurrentPropertyArray[i].Value) > Convert.ToInt16(maximumCurrent.Value))
 				{
-					throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + minCurrentProperty.Value + " and " + maxCurrentProperty.Value);
+					throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + minimumCurrent.Value + " and " + maximumCurrent.Value);
 				}
 				AddWriteArray(ReadWriteArray, channelCurrentPropertyArray[i]);
 			}
@@ -774,7 +774,7 @@ namespace Ellatro.TouchSetting.Setting
 
 		public override string GetSerialNumber()
 		{
-			return serialNumber.Value;
+			return driverSerialNumber.Value;
 		}
 	}
 }

@@ -6,8 +6,6 @@ using System.Windows.Data;
 using System.Windows.Controls;
 using Ellatro.TouchSetting.Help;
 using Ellatro.TouchSetting.Setting;
-using Ellatro.TouchSetting.Log;
-using ExceptionExtend;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 using NfcReadWrite;
@@ -396,7 +394,7 @@ namespace Ellatro.TouchSetting.Setting
 
         /// <summary>
         /// Builds the control from a saved configuration. Values are looked up by entry name, and
-        /// only the first s.Value channels are filled.
+        /// only the first outputChannelNumber.Value channels are filled.
         /// </summary>
         public SettingControl07Banks(ConfigureReadWrite configureReadWrite)
             : base()
@@ -405,7 +403,7 @@ namespace Ellatro.TouchSetting.Setting
 
             platformDesignVersion.Value = GetConfigureValue(configureReadWrite, "Platform Design Version");
             userDesignVersion.Value = GetConfigureValue(configureReadWrite, "User Design Version");
-            n.Value =GetConfigureValue (configureReadWrite, "Driver Serial Number");
+            driverSerialNumber.Value =GetConfigureValue (configureReadWrite, "Driver Serial Number");
             #endregion
 
             #region Sap Number and Firmware Version
@@ -422,14 +420,14 @@ namespace Ellatro.TouchSetting.Setting
 
             #region Config Setting
 
-            o.Value = GetConfigureValue(configureReadWrite, o.Name);
-            q.Value = GetConfigureValue(configureReadWrite, q.Name);
-            r.Value = GetConfigureValue(configureReadWrite, r.Name);
-            s.Value = GetConfigureValue(configureReadWrite, s.Name);
+            maximumPower.Value = GetConfigureValue(configureReadWrite, maximumPower.Name);
+            maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
+            minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
+            outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
 
             // Sets the number of channel entries copied below. Entries past this count keep no
             // Value.
-            int chLength = Convert.ToInt32(s.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
 
             for (int i = 0; i < chLength; i++)
             {
@@ -453,7 +451,7 @@ namespace Ellatro.TouchSetting.Setting
           
             fourChModeAddCountProperty.Value = GetConfigureValue(configureReadWrite,fourChModeAddCountProperty.Name);
             
-            t.Value = GetConfigureValue(configureReadWrite, t.Name);
+            gtin.Value = GetConfigureValue(configureReadWrite, gtin.Name);
             #endregion
             // Init must run last because the history panel it builds reads values set above.
             Init();
@@ -470,7 +468,7 @@ namespace Ellatro.TouchSetting.Setting
             #region NameProperty
             platformDesignVersion.Value = rwBankInfo.ReadBCDValue(platformDesignVersion.BankNo, platformDesignVersion.Address).ToString();
             userDesignVersion.Value = rwBankInfo.ReadBCDValue(userDesignVersion.BankNo, userDesignVersion.Address).ToString(); 
-            n.Value = rwBankInfo.ReadStringValue(n.BankNo, n.Address, Convert.ToInt32(n.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
           
 
             #endregion
@@ -483,14 +481,14 @@ namespace Ellatro.TouchSetting.Setting
 
             #region Config Setting
 
-            UInt16 o_ = rwBankInfo.ReadUInt16Value(o.BankNo, o.Address);
-            o.Value = o_.ToString();
-            UInt16 q_ = rwBankInfo.ReadUInt16Value(q.BankNo, q.Address);
-            q.Value = q_.ToString();
-            UInt16 r_ = rwBankInfo.ReadUInt16Value(r.BankNo, r.Address);
-            r.Value = r_.ToString();
-            Byte s_=rwBankInfo.ReadByteValue(s.BankNo, s.Address); 
-            s.Value = s_.ToString();
+            UInt16 o_ = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = o_.ToString();
+            UInt16 q_ = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
+            maximumCurrent.Value = q_.ToString();
+            UInt16 r_ = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
+            minimumCurrent.Value = r_.ToString();
+            Byte s_=rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address); 
+            outputChannelNumber.Value = s_.ToString();
 
             // Sized to the full array, not to the channel count, so unused slots stay 0.
             ushort[] tempCurrentValueArray = new ushort[channelCurrentPropertyArray.Length];
@@ -568,11 +566,11 @@ namespace Ellatro.TouchSetting.Setting
             for (int i = 0; i < 6; i++)
             {
                 gtinValue = gtinValue << 8;
-                byte h = rwBankInfo.ReadByteValue(t.BankNo, t.Address + i);
+                byte h = rwBankInfo.ReadByteValue(gtin.BankNo, gtin.Address + i);
                 gtinValue = gtinValue + h;
             }
 
-            t.Value =  gtinValue.ToString();
+            gtin.Value =  gtinValue.ToString();
             #endregion
 
 
@@ -601,9 +599,9 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void InitCurrent()
         {
-            int chLength = Convert.ToInt32(s.Value);
-            ushort currentMax = Convert.ToUInt16(q.Value);
-            ushort currentMin = Convert.ToUInt16(r.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
+            ushort currentMax = Convert.ToUInt16(maximumCurrent.Value);
+            ushort currentMin = Convert.ToUInt16(minimumCurrent.Value);
             ushort[] tempCurrentValueArray = new ushort[channelCurrentPropertyArray.Length];
             for (int i = 0; i < chLength; i++)
             {
@@ -615,7 +613,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void SetChannelSettingIconInLine(int selectIndex, Dictionary<string, string> channelSettingCollection)
         {
-            int chLength = Convert.ToInt32(s.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection chSettingUserControlCollection = new ControlCollection(Visibility.Visible );
             
@@ -656,7 +654,7 @@ namespace Ellatro.TouchSetting.Setting
         }
         protected void SetDimmingCurveIconInLine(Dictionary<string, string> curveCollection)
         {
-            int chLength = Convert.ToInt32(s.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection dimmingCurveSettingControlCollection = new ControlCollection(Visibility.Visible );
             dimmingCurveSettingControlCollection.displayLabel = "Dimming Curve";
@@ -693,7 +691,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void SetMinLevelIconInLine(decimal maxLevel, decimal minLevel)
         {
-            int chLength = Convert.ToInt32(s.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection lightLevelSettingControlCollection = new ControlCollection(Visibility.Visible );
             lightLevelSettingControlCollection.displayLabel = "Minimum Dimming Level";
@@ -842,7 +840,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControlParamter gtinParamter =
             new TextControlParamter()
             {
-                Value = t.Value,
+                Value = gtin.Value,
                 KeyName = "GTIN",
                 DisplayLabel = "GTIN",
                 DisplayContent = "",
@@ -976,15 +974,15 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void UpdateChSettingCurrentProperty(List< HandleRWContent> handleRWContentArray)
         {
-            int chLength = Convert.ToInt32(s.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
             if (currentVMArray != null)
             {
                 for (int i = 0; i < chLength; i++)
                 {
                     // The bounds are inclusive; only values strictly outside them are rejected.
-                    if ((currentVMArray[i].CURRENT < Convert.ToUInt16(r.Value)) ||(currentVMArray[i].CURRENT > Convert.ToUInt16(q.Value)))
+                    if ((currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrent.Value)) ||(currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrent.Value)))
                     {
-                        throw new ArgumentException("\r\nChannel " + (i+1).ToString() + " current should between " + Convert.ToUInt16(r.Value).ToString() + " and " + Convert.ToUInt16(q.Value).ToString() + ".");
+                        throw new ArgumentException("\r\nChannel " + (i+1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrent.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrent.Value).ToString() + ".");
                     }
 
                     // The validated value is copied back into the property, so later reads see the
@@ -1003,13 +1001,13 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected virtual void UpdateChSettingCurrentProperty()
         {
-            int chLength = Convert.ToInt32(s.Value);
+            int chLength = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < chLength; i++)
             {
-                if ( Convert.ToInt16(channelCurrentPropertyArray[i].Value) < Convert.ToInt16(r.Value) ||
-                    Convert.ToInt16(channelCurrentPropertyArray[i].Value) > Convert.ToInt16(q.Value))
+                if ( Convert.ToInt16(channelCurrentPropertyArray[i].Value) < Convert.ToInt16(minimumCurrent.Value) ||
+                    Convert.ToInt16(channelCurrentPropertyArray[i].Value) > Convert.ToInt16(maximumCurrent.Value))
                 {
-                    throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + r.Value + " and " + q.Value + ".");
+                    throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + minimumCurrent.Value + " and " + maximumCurrent.Value + ".");
                 }
 
                 AddWriteArray(ReadWriteArray, channelCurrentPropertyArray[i], false);
@@ -1025,7 +1023,7 @@ namespace Ellatro.TouchSetting.Setting
 
         public override string GetSerialNumber()
         {
-            return n.Value;
+            return driverSerialNumber.Value;
         }
 
 

@@ -9,7 +9,6 @@ using NfcReadWrite.JsonConfigure;
 using System.ComponentModel;
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Logic;
 using DimmingAction;
 
 namespace Ellatro.TouchSetting.Setting
@@ -82,6 +81,10 @@ namespace Ellatro.TouchSetting.Setting
         protected HandleRWContent maxTemperatureProperty = new HandleRWContent { Name = SettingConfig.GetDali5CHSettingValue("MAX_TEMPERATURE", "Name"), BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("MAX_TEMPERATURE", "BankNo")), Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("MAX_TEMPERATURE", "Address")), Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("MAX_TEMPERATURE", "Length")), Type = SettingConfig.GetDali5CHSettingValue("MAX_TEMPERATURE", "Type"), ReadOnly = Boolean.Parse(SettingConfig.GetDali5CHSettingValue("MAX_TEMPERATURE", "ReadOnly")) };
 
         protected HandleRWContent lightsOnTimeProperty = new HandleRWContent { Name = SettingConfig.GetDali5CHSettingValue("LIGHTS_ON_TIME", "Name"), BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("LIGHTS_ON_TIME", "BankNo")), Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("LIGHTS_ON_TIME", "Address")), Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("LIGHTS_ON_TIME", "Length")), Type = SettingConfig.GetDali5CHSettingValue("LIGHTS_ON_TIME", "Type"), ReadOnly = Boolean.Parse(SettingConfig.GetDali5CHSettingValue("LIGHTS_ON_TIME", "ReadOnly")) };
+
+        protected HandleRWContent driverModeProperty = new HandleRWContent { Name = SettingConfig.GetDali5CHSettingValue("DRIVER_MODE", "Name"), BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DRIVER_MODE", "BankNo")), Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DRIVER_MODE", "Address")), Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DRIVER_MODE", "Length")), Type = SettingConfig.GetDali5CHSettingValue("DRIVER_MODE", "Type"), ReadOnly = Boolean.Parse(SettingConfig.GetDali5CHSettingValue("DRIVER_MODE", "ReadOnly")) };
+
+        protected HandleRWContent cvVersionProperty = new HandleRWContent { Name = SettingConfig.GetDali5CHSettingValue("CV_VERSION", "Name"), BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("CV_VERSION", "BankNo")), Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("CV_VERSION", "Address")), Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("CV_VERSION", "Length")), Type = SettingConfig.GetDali5CHSettingValue("CV_VERSION", "Type"), ReadOnly = Boolean.Parse(SettingConfig.GetDali5CHSettingValue("CV_VERSION", "ReadOnly")) };
 
         #region Channel Setting Property
 
@@ -195,7 +198,7 @@ namespace Ellatro.TouchSetting.Setting
 
         #endregion
 
-        public SettingControl07Banks5Ch(JsonConfigure.ConfigureReadWrite configureReadWrite)
+        public SettingControl07Banks5Ch(ConfigureReadWrite configureReadWrite)
         {
             this.platformDesignVersion.Value = GetConfigureValue(configureReadWrite, "Platform Design Version");
             this.userDesignVersion.Value = GetConfigureValue(configureReadWrite, "User Design Version");
@@ -210,18 +213,18 @@ namespace Ellatro.TouchSetting.Setting
                 throw new Exception("sap number is null");
             }
             SettingControlBase.firmwareVersion.Value = GetConfigureValue(configureReadWrite, SettingControlBase.firmwareVersion.Name);
-            outputCurrent.Value = GetConfigureValue(configureReadWrite, outputCurrent.Name);
-            maxCurrent.Value = GetConfigureValue(configureReadWrite, maxCurrent.Name);
-            minCurrent.Value = GetConfigureValue(configureReadWrite, minCurrent.Name);
+            maximumPower.Value = GetConfigureValue(configureReadWrite, maximumPower.Name);
+            maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
+            minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
             // A minimum current of 0xFFFF marks a driver without constant-current channels. Later
             // current range checks run only when this is true.
-            this.IsCCDriver = (Convert.ToUInt16(minCurrent.Value) != 0xffff);
+            this.IsCCDriver = (Convert.ToUInt16(minimumCurrent.Value) != 0xffff);
             driverModeProperty.Value = GetConfigureValue(configureReadWrite, driverModeProperty.Name);
             cvVersionProperty.Value = GetConfigureValue(configureReadWrite, cvVersionProperty.Name);
             // A CV version byte of 0xFF marks a driver without a constant-voltage part.
             this.IsCvDriver = (Convert.ToInt16(cvVersionProperty.Value) != 0xff);
-            chCountProperty.Value = GetConfigureValue(configureReadWrite, chCountProperty.Name);
-            int chCount = Convert.ToInt32(chCountProperty.Value);
+            outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
+            int chCount = Convert.ToInt32(outputChannelNumber.Value);
             UInt16[] chCurrentArray = new UInt16[this.channelCurrentPropertyArray.Length];
             // Every per-channel array has five entries. A channel count above 5 indexes past the
             // end and throws, while channels beyond the count keep their unset values.
@@ -253,7 +256,7 @@ namespace Ellatro.TouchSetting.Setting
             this.fourChModeAddCountProperty.Value = GetConfigureValue(configureReadWrite, this.fourChModeAddCountProperty.Name);
             this.powerOnTcProgerty.Value = GetConfigureValue(configureReadWrite, this.powerOnTcProgerty.Name);
             this.systemFailureTcProperty.Value = GetConfigureValue(configureReadWrite, this.systemFailureTcProperty.Name);
-            this.originalGTIN.Value = GetConfigureValue(configureReadWrite, this.originalGTIN.Name);
+            this.gtin.Value = GetConfigureValue(configureReadWrite, this.gtin.Name);
             // Init runs last, because the history controls read the temperature, hours and GTIN
             // values set above.
             Init();
@@ -268,12 +271,12 @@ namespace Ellatro.TouchSetting.Setting
             SettingControlBase.firmwareSapNumber.Value = rwBankInfo.ReadStringValue(SettingControlBase.firmwareSapNumber.BankNo, SettingControlBase.firmwareSapNumber.Address, Convert.ToInt32(SettingControlBase.firmwareSapNumber.Length));
             UInt16 driverVersion = rwBankInfo.ReadUInt16Value(SettingControlBase.firmwareVersion.BankNo, SettingControlBase.firmwareVersion.Address); ;
             SettingControlBase.firmwareVersion.Value = driverVersion.ToString();
-            UInt16 current = rwBankInfo.ReadUInt16Value(outputCurrent.BankNo, outputCurrent.Address);
-            outputCurrent.Value = current.ToString();
-            UInt16 maxCC = rwBankInfo.ReadUInt16Value(maxCurrent.BankNo, maxCurrent.Address);
-            maxCurrent.Value = maxCC.ToString();
-            UInt16 minCC = rwBankInfo.ReadUInt16Value(minCurrent.BankNo, minCurrent.Address);
-            minCurrent.Value = minCC.ToString();
+            UInt16 current = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = current.ToString();
+            UInt16 maxCC = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
+            maximumCurrent.Value = maxCC.ToString();
+            UInt16 minCC = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
+            minimumCurrent.Value = minCC.ToString();
             // Same rule as for configuration files: 0xFFFF minimum current means not a
             // constant-current driver.
             this.IsCCDriver = (minCC != 0xffff);
@@ -282,8 +285,8 @@ namespace Ellatro.TouchSetting.Setting
             cvVersionProperty.Value = cvVersion.ToString();
             // 0xFF in the CV version byte means not a CV driver.
             this.IsCvDriver = (cvVersion != 0xff);
-            byte chCount = rwBankInfo.ReadByteValue(chCountProperty.BankNo, chCountProperty.Address);
-            chCountProperty.Value = chCount.ToString();
+            byte chCount = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+            outputChannelNumber.Value = chCount.ToString();
             UInt16[] chCurrentArray = new UInt16[this.channelCurrentPropertyArray.Length];
             // Same five-channel limit as the configuration constructor. The count byte comes
             // straight from the driver.
@@ -352,10 +355,10 @@ namespace Ellatro.TouchSetting.Setting
             for (int i = 0; i < 6; i++)
             {
                 gtin <<= 8;
-                byte gtinByte = rwBankInfo.ReadByteValue(originalGTIN.BankNo, originalGTIN.Address + i);
+                byte gtinByte = rwBankInfo.ReadByteValue(this.gtin.BankNo, this.gtin.Address + i);
                 gtin += gtinByte;
             }
-            this.originalGTIN.Value = gtin.ToString();
+            this.gtin.Value = gtin.ToString();
             // Must stay after all reads, for the same reason as in the other constructor.
             Init();
         }
@@ -370,9 +373,9 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void InitCurrent()
         {
-            int chCount = Convert.ToInt32(chCountProperty.Value);
-            UInt16 maxCC = Convert.ToUInt16(maxCurrent.Value);
-            UInt16 minCC = Convert.ToUInt16(minCurrent.Value);
+            int chCount = Convert.ToInt32(outputChannelNumber.Value);
+            UInt16 maxCC = Convert.ToUInt16(maximumCurrent.Value);
+            UInt16 minCC = Convert.ToUInt16(minimumCurrent.Value);
 
             UInt16[] chCurrentArray = new UInt16[this.channelCurrentPropertyArray.Length];
             for (int i = 0; i < chCount; i++)
@@ -384,7 +387,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void SetChannelSettingIconInLine(int selectIndex, Dictionary<string, string> channelSettingCollection)
         {
-            int channelCount = Convert.ToInt32(chCountProperty.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection controlCollection = new ControlCollection(Visibility.Visible);
             controlCollection.displayLabel = "Channel Setting";
@@ -443,7 +446,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void SetDimmingCurveIconInLine(Dictionary<string, string> curveCollection)
         {
-            int channelCount = Convert.ToInt32(chCountProperty.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
            
             ControlCollection controlCollection = new ControlCollection(Visibility.Visible);
             controlCollection.displayLabel = "Dimming Curve";
@@ -483,7 +486,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void SetMinLevelIconInLine(decimal maxLevel, decimal minLevel)
         {
-            int channelCount = Convert.ToInt32(chCountProperty.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
             ControlCollection controlCollection = new ControlCollection(Visibility.Visible);
             controlCollection.displayLabel = "Minimum Dimming Level";
             for (int i = 0; i < channelCount; i++)
@@ -539,7 +542,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void InitPowerOnLevelInLine(int select)
         {
-            int channelCount = Convert.ToInt32(chCountProperty.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection controlCollection = new ControlCollection(Visibility.Visible);
             controlCollection.displayLabel = "Power On Level";
@@ -578,7 +581,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void InitSystemFailureLevelInLine(int selectIndex)
         {
-            int channelCount = Convert.ToInt32(chCountProperty.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             ControlCollection controlCollection = new ControlCollection(Visibility.Visible);
             controlCollection.displayLabel = "System Failure Level";
@@ -806,7 +809,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControl originalGTINTextControl = null;
             TextControlParamter originalGTINParameter = new TextControlParamter
             {
-                Value = originalGTIN.Value,
+                Value = gtin.Value,
                 KeyName = "GTIN",
                 DisplayLabel = "GTIN",
                 DisplayContent = "",
@@ -844,13 +847,13 @@ namespace Ellatro.TouchSetting.Setting
         /// nfc write all
         /// </summary>
         /// <returns></returns>
-        public override JsonConfigure.ConfigureReadWrite GenerateWriteArray()
+        public override ConfigureReadWrite GenerateWriteArray()
         {
 
-            JsonConfigure.ConfigureReadWrite model = new JsonConfigure.ConfigureReadWrite();
-            JsonConfigure.HandleRWContent sapNumber = SettingControlBase.firmwareSapNumber;
+            ConfigureReadWrite model = new ConfigureReadWrite();
+            HandleRWContent sapNumber = SettingControlBase.firmwareSapNumber;
             string driver = GetDriverTypeByDimmingStrategy().ToString();
-            List<JsonConfigure.HandleRWContent> writeReadArray = new List<JsonConfigure.HandleRWContent>();
+            List<HandleRWContent> writeReadArray = new List<HandleRWContent>();
             AddPlatformWriteContent(writeReadArray);
             // Currents are validated before the driver content is added, so a range error leaves
             // the write set unbuilt.
@@ -871,14 +874,14 @@ namespace Ellatro.TouchSetting.Setting
             return model;
         }
 
-        public override JsonConfigure.ConfigureReadWrite GenerateWriteArrayFromSettingControl()
+        public override ConfigureReadWrite GenerateWriteArrayFromSettingControl()
         {
-            JsonConfigure.ConfigureReadWrite model = new JsonConfigure.ConfigureReadWrite();
-            JsonConfigure.HandleRWContent sapNumber = SettingControlBase.firmwareSapNumber;
+            ConfigureReadWrite model = new ConfigureReadWrite();
+            HandleRWContent sapNumber = SettingControlBase.firmwareSapNumber;
             string driver = GetDriverTypeByDimmingStrategy().ToString();
             // A new list replaces the shared ReadWriteArray on every call, so earlier write sets
             // are not extended.
-            ReadWriteArray = new List<JsonConfigure.HandleRWContent>();        
+            ReadWriteArray = new List<HandleRWContent>();        
             AddPlatformWriteContent();            
             // This uses the stored property values rather than the UI view models, so it works for
             // settings loaded from a file without open controls.
@@ -900,9 +903,9 @@ namespace Ellatro.TouchSetting.Setting
             return model;
         }
 
-        protected void UpdateChSettingCurrentProperty(List<JsonConfigure.HandleRWContent> handleRWContentArray)
+        protected void UpdateChSettingCurrentProperty(List<HandleRWContent> handleRWContentArray)
         {
-            int chCount = Convert.ToInt32(chCountProperty.Value);
+            int chCount = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < chCount; i++)
             {
                 if (this.currentVMArray != null)
@@ -910,9 +913,9 @@ namespace Ellatro.TouchSetting.Setting
                     // This validates the values edited in the current controls against the
                     // driver's min and max. One out-of-range channel aborts the whole write set
                     // with the channel number in the message.
-                    if (this.currentVMArray[i].CURRENT < Convert.ToUInt16(minCurrent.Value) || this.currentVMArray[i].CURRENT > Convert.ToUInt16(maxCurrent.Value))
+                    if (this.currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrent.Value) || this.currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
                     {
-                        throw new ArgumentException("\r\n" + "Channel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minCurrent.Value).ToString() + " and " + Convert.ToUInt16(maxCurrent.Value).ToString() + ".");
+                        throw new ArgumentException("\r\n" + "Channel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrent.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrent.Value).ToString() + ".");
                     }
                     this.channelCurrentPropertyArray[i].Value = this.currentVMArray[i].CURRENT.ToString();
                     AddWriteArray(handleRWContentArray, this.channelCurrentPropertyArray[i], false);
@@ -928,16 +931,16 @@ namespace Ellatro.TouchSetting.Setting
 
         protected virtual void UpdateChSettingCurrentProperty()
         {
-            int chCount = Convert.ToInt32(chCountProperty.Value);
+            int chCount = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < chCount; i++)
             {
                 if (this.IsCCDriver)
                 {
                     // The range check applies only to constant-current drivers. Other drivers add
                     // their currents without it.
-                    if (Convert.ToInt16(this.channelCurrentPropertyArray[i].Value) < Convert.ToInt16(minCurrent.Value) || Convert.ToInt16(this.channelCurrentPropertyArray[i].Value) > Convert.ToInt16(maxCurrent.Value))
+                    if (Convert.ToInt16(this.channelCurrentPropertyArray[i].Value) < Convert.ToInt16(minimumCurrent.Value) || Convert.ToInt16(this.channelCurrentPropertyArray[i].Value) > Convert.ToInt16(maximumCurrent.Value))
                     {
-                        throw new ArgumentException("\r\n" + "Channel " + (i + 1).ToString() + " current should between " + minCurrent.Value + " and " + maxCurrent.Value + ".");
+                        throw new ArgumentException("\r\n" + "Channel " + (i + 1).ToString() + " current should between " + minimumCurrent.Value + " and " + maximumCurrent.Value + ".");
                     }
                     AddWriteArray(this.ReadWriteArray, this.channelCurrentPropertyArray[i], false);
                 }

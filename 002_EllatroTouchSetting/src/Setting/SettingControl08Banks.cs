@@ -102,7 +102,7 @@ namespace Ellatro.TouchSetting.Setting
             platformDesignVersion.Value = GetConfigureValue(configureReadWrite, "Platform Design Version");
             userDesignVersion.Value = GetConfigureValue(configureReadWrite, "User Design Version");
             //driver serial number
-            driverSerialNumberProperty.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
+            driverSerialNumber.Value = GetConfigureValue(configureReadWrite, "Driver Serial Number");
 
             // Assigned before the null-or-empty check, so firmwareSapNumber is already set to the
             // bad value by the time the exception is thrown.
@@ -115,16 +115,16 @@ namespace Ellatro.TouchSetting.Setting
             firmwareVersion.Value = GetConfigureValue(configureReadWrite, firmwareVersion.Name);
 
             //current setting level
-            currentLevelProperty.Value = GetConfigureValue(configureReadWrite, currentLevelProperty.Name);
+            maximumPower.Value = GetConfigureValue(configureReadWrite, maximumPower.Name);
             //min power level
             minPowerProperty.Value = GetConfigureValue(configureReadWrite, minPowerProperty.Name);
             //maximum current
-            maximumCurrentProperty.Value = GetConfigureValue(configureReadWrite, maximumCurrentProperty.Name);
+            maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
             //minimum current
-            minimumCurrentProperty.Value = GetConfigureValue(configureReadWrite, minimumCurrentProperty.Name);
+            minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
             //channel total numbers
-            channelTotalNumbersProperty.Value = GetConfigureValue(configureReadWrite, channelTotalNumbersProperty.Name);
-            int channelTotalNumber = Convert.ToInt32(channelTotalNumbersProperty.Value);
+            outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
+            int channelTotalNumber = Convert.ToInt32(outputChannelNumber.Value);
             UInt16[] channelCurrentValueArray = new UInt16[channelCurrentPropertyArray.Length];
             // Only the first channelTotalNumber entries are filled. The arrays hold four entries,
             // so a channel count above 4 throws IndexOutOfRangeException, and entries past the
@@ -139,7 +139,7 @@ namespace Ellatro.TouchSetting.Setting
             }
 
             //history information
-            gtinProperty.Value = GetConfigureValue(configureReadWrite, gtinProperty.Name);
+            gtin.Value = GetConfigureValue(configureReadWrite, gtin.Name);
 
             // Init must run last, because the history controls it builds read the property values
             // set above.
@@ -152,26 +152,26 @@ namespace Ellatro.TouchSetting.Setting
             platformDesignVersion.Value = rwBankInfo.ReadBCDValue(platformDesignVersion.BankNo, platformDesignVersion.Address).ToString();
             userDesignVersion.Value = rwBankInfo.ReadBCDValue(userDesignVersion.BankNo, userDesignVersion.Address).ToString();
             //driver serial number
-            driverSerialNumberProperty.Value = rwBankInfo.ReadStringValue(driverSerialNumberProperty.BankNo, driverSerialNumberProperty.Address, Convert.ToInt32(driverSerialNumberProperty.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
             firmwareSapNumber.Value = rwBankInfo.ReadStringValue(firmwareSapNumber.BankNo, firmwareSapNumber.Address, Convert.ToInt32(firmwareSapNumber.Length));
             //firmware version
             UInt16 firmwareVersionValue = rwBankInfo.ReadUInt16Value(firmwareVersion.BankNo, firmwareVersion.Address);
             firmwareVersion.Value = firmwareVersionValue.ToString();
 
             //current setting level
-            UInt16 currentSettingLevel = rwBankInfo.ReadUInt16Value(currentLevelProperty.BankNo, currentLevelProperty.Address);
-            currentLevelProperty.Value = currentSettingLevel.ToString();
+            UInt16 currentSettingLevel = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = currentSettingLevel.ToString();
             //min power level
             minPowerProperty.Value = rwBankInfo.ReadByteValue(minPowerProperty.BankNo, minPowerProperty.Address).ToString();
             //maximum current
-            UInt16 maximumCurrent = rwBankInfo.ReadUInt16Value(maximumCurrentProperty.BankNo, maximumCurrentProperty.Address);
-            maximumCurrentProperty.Value = maximumCurrent.ToString();
+            UInt16 maximumCurrent = rwBankInfo.ReadUInt16Value(this.maximumCurrent.BankNo, this.maximumCurrent.Address);
+            this.maximumCurrent.Value = maximumCurrent.ToString();
             //minimum current
-            UInt16 minimumCurrent = rwBankInfo.ReadUInt16Value(minimumCurrentProperty.BankNo, minimumCurrentProperty.Address);
-            minimumCurrentProperty.Value = minimumCurrent.ToString();
+            UInt16 minimumCurrent = rwBankInfo.ReadUInt16Value(this.minimumCurrent.BankNo, this.minimumCurrent.Address);
+            this.minimumCurrent.Value = minimumCurrent.ToString();
             //channel total numbers
-            byte channelTotalNumbers = rwBankInfo.ReadByteValue(channelTotalNumbersProperty.BankNo, channelTotalNumbersProperty.Address);
-            channelTotalNumbersProperty.Value = channelTotalNumbers.ToString();
+            byte channelTotalNumbers = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+            outputChannelNumber.Value = channelTotalNumbers.ToString();
             UInt16[] channelCurrentValueArray = new UInt16[channelCurrentPropertyArray.Length];
             // The channel count comes from the driver memory as a byte, and the same four-entry
             // limit applies: a stored count above 4 throws, and channels beyond the count are not
@@ -229,10 +229,10 @@ namespace Ellatro.TouchSetting.Setting
                 gtin = gtin << 8;
                 // Reuses the hour variable only as a holder for the current GTIN byte. The lamp-on
                 // hours were already stored above, so this does not change them.
-                hourHight =rwBankInfo.ReadByteValue(gtinProperty.BankNo, gtinProperty.Address + i);
+                hourHight =rwBankInfo.ReadByteValue(this.gtin.BankNo, this.gtin.Address + i);
                 gtin += hourHight;
             }
-            gtinProperty.Value = gtin.ToString();
+            this.gtin.Value = gtin.ToString();
 
             // Init runs only after all history values are decoded, so the history controls show
             // the decoded text.
@@ -252,9 +252,9 @@ namespace Ellatro.TouchSetting.Setting
             // Uses the stored property strings, so the current controls start from the values read
             // from the driver or the configuration, and the min/max limits come from the driver
             // data.
-            int channelTotalNumber = Convert.ToInt32(channelTotalNumbersProperty.Value);
-            UInt16 currentMax = Convert.ToUInt16(maximumCurrentProperty.Value);
-            UInt16 currentMin = Convert.ToUInt16(minimumCurrentProperty.Value);
+            int channelTotalNumber = Convert.ToInt32(outputChannelNumber.Value);
+            UInt16 currentMax = Convert.ToUInt16(maximumCurrent.Value);
+            UInt16 currentMin = Convert.ToUInt16(minimumCurrent.Value);
             UInt16[] channelCurrentValueArray = new UInt16[channelCurrentPropertyArray.Length];
             for (int i = 0; i < channelTotalNumber; i++)
             {
@@ -266,7 +266,7 @@ namespace Ellatro.TouchSetting.Setting
         //channel setting current
         protected void SetChannelSettingIcon(Dictionary<string, string> channelSettingCollection)
         {
-            int channelTolalNumber = Convert.ToInt32(channelTotalNumbersProperty.Value);
+            int channelTolalNumber = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelTolalNumber; i++)
             {
                 // The stored channel setting byte holds the combo index in bit 2 and above, so
@@ -291,7 +291,7 @@ namespace Ellatro.TouchSetting.Setting
         //be careful that driver collection is channel driver collection
         protected void SetChannelSettingIconInLine(Dictionary<string, string> channelSettingCollection)
         {
-            int channelTolalNumber = Convert.ToInt32(channelTotalNumbersProperty.Value);
+            int channelTolalNumber = Convert.ToInt32(outputChannelNumber.Value);
             ControlCollection channelSettingControl = new ControlCollection(Visibility.Visible);
             channelSettingControl.displayLabel = "Channel Setting";
             channelSettingControl.SettingCollection = new Dictionary<string, UserControl>();
@@ -390,7 +390,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControl gtinControl = null;
             TextControlParamter gtinParameter = new TextControlParamter()
             {
-                Value = gtinProperty.Value,
+                Value = gtin.Value,
                 KeyName = "GTIN",
                 DisplayLabel = "GTIN",
                 DisplayContent = "",
@@ -499,12 +499,12 @@ namespace Ellatro.TouchSetting.Setting
     
         protected void UpdateChSettingCurrentProperty(List<HandleRWContent> handleRWContentArray)
         {
-            int channelTotalNumber = Convert.ToInt32(channelTotalNumbersProperty.Value);
+            int channelTotalNumber = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelTotalNumber; i++)
             {
                 //channel current
-                if (currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrentProperty.Value) || currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrentProperty.Value))
-                    throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrentProperty.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrentProperty.Value).ToString() + ".");
+                if (currentVMArray[i].CURRENT < Convert.ToUInt16(minimumCurrent.Value) || currentVMArray[i].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
+                    throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrent.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrent.Value).ToString() + ".");
                 channelCurrentPropertyArray[i].Value = currentVMArray[i].CURRENT.ToString();
                 AddWriteArray(handleRWContentArray, channelCurrentPropertyArray[i]);
                 //channel setting
@@ -519,12 +519,12 @@ namespace Ellatro.TouchSetting.Setting
 
         protected void UpdateChSettingCurrentProperty()
         {
-            int channelTotalNumber = Convert.ToInt32(channelTotalNumbersProperty.Value);
+            int channelTotalNumber = Convert.ToInt32(outputChannelNumber.Value);
             for (int i = 0; i < channelTotalNumber; i++)
             {
                 //channel current
-                if (Convert.ToUInt16(channelCurrentPropertyArray[i].Value) < Convert.ToUInt16(minimumCurrentProperty.Value) || Convert.ToUInt16(channelCurrentPropertyArray[i].Value) > Convert.ToUInt16(maximumCurrentProperty.Value))
-                    throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrentProperty.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrentProperty.Value).ToString() + ".");
+                if (Convert.ToUInt16(channelCurrentPropertyArray[i].Value) < Convert.ToUInt16(minimumCurrent.Value) || Convert.ToUInt16(channelCurrentPropertyArray[i].Value) > Convert.ToUInt16(maximumCurrent.Value))
+                    throw new ArgumentException("\r\nChannel " + (i + 1).ToString() + " current should between " + Convert.ToUInt16(minimumCurrent.Value).ToString() + " and " + Convert.ToUInt16(maximumCurrent.Value).ToString() + ".");
                 AddWriteArray(ReadWriteArray, channelCurrentPropertyArray[i]);
                 AddWriteArray(ReadWriteArray, channelSettingPropertyArray[i]);
              }
@@ -541,7 +541,7 @@ namespace Ellatro.TouchSetting.Setting
 
         public override string GetSerialNumber()
         {
-            return driverSerialNumberProperty.Value;
+            return driverSerialNumber.Value;
         }
 }
 }

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Windows;
 using DimmingAction;
 using Ellatro.TouchSetting.Control;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 
@@ -91,10 +91,10 @@ namespace Ellatro.TouchSetting.Setting
             chMinVoltageProperty.Value = GetConfigureValue(configureReadWrite, chMinVoltageProperty.Name);//最小电压点(ON)
             chOffVoltageProperty.Value = GetConfigureValue(configureReadWrite, chOffVoltageProperty.Name);//OFF电压点
             ch1FadeProperty.Value = GetConfigureValue(configureReadWrite, ch1FadeProperty.Name);//渐变时间
-            s.Value = GetConfigureValue(configureReadWrite, s.Name);//设备数目
+            outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);//设备数目
 
 
-            var d = Convert.ToInt32(s.Value);//获取电流配置级数信息
+            var d = Convert.ToInt32(outputChannelNumber.Value);//获取电流配置级数信息
             for (int i = 0; i < d; i++)
             {
                 channelCurrentPropertyArray[i].Value = GetConfigureValue(configureReadWrite, channelCurrentPropertyArray[i].Name);//驱动配置电流度选择点
@@ -132,7 +132,7 @@ namespace Ellatro.TouchSetting.Setting
 
             // The loop count comes from a byte read from the driver, not from the length of
             // channelCurrentPropertyArray.
-            var length = rwBankInfo.ReadByteValue(s.BankNo, s.Address);//驱动配置电流度选择点
+            var length = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);//驱动配置电流度选择点
             var current = new UInt16[channelCurrentPropertyArray.Length];
             for (int i = 0; i < length; i++)
             {

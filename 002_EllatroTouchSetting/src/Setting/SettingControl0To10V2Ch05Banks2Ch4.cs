@@ -1,9 +1,8 @@
 using System.Collections.Generic;
 using System.Linq;
-using TAlex.WPF.Controls;
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using Ellatro.TouchSetting.Setting;
 using System.Windows;
 using System.Windows.Controls;
@@ -358,7 +357,7 @@ namespace Ellatro.TouchSetting.Setting
         public SettingControl0To10V2Ch05Banks2Ch4(RWBankInfo rwBankInfo, bool powerEnable = false) : base(rwBankInfo)
         {
             // Product name
-            productNameProperty.Value = rwBankInfo.ReadStringValue(productNameProperty.BankNo, productNameProperty.Address, Convert.ToInt32(productNameProperty.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
 
             //Dimming Strategy Property
             var index = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo,
@@ -965,10 +964,10 @@ namespace Ellatro.TouchSetting.Setting
                 case (int)DimmingStrategy.Solo_0_10V_Dimming: //Solo
 
                     // The solo channel entries are only written when the driver allows channels to
-                    // be disabled; sProperty.Value gives how many entries are used.
+                    // be disabled; outputChannelNumber.Value gives how many entries are used.
                     if (soloChanDisableConfigurable == true)
                     {
-                        for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                        for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                         {
                             ComboControlVM comboControlVm =
                                     (ComboControlVM)GetUserControlVM(soloChSettingPropertyArray[i].Name, -1);
@@ -1003,7 +1002,7 @@ namespace Ellatro.TouchSetting.Setting
                     AddWriteArray(writeReadArray, intensityRatioProperty, true);
                     if (soloChanDisableConfigurable == true)
                     {
-                        for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                        for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                         {
                             AddWriteArray(writeReadArray, soloChSettingPropertyArray[i], true);
                         }
@@ -1072,7 +1071,7 @@ namespace Ellatro.TouchSetting.Setting
                 case (int)DimmingStrategy.Solo_0_10V_Dimming: //Solo
                     if (soloChanDisableConfigurable == true)
                     {
-                        for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                        for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                         {
                             ComboControlVM comboControlVm =
                                     (ComboControlVM)GetUserControlVM(soloChSettingPropertyArray[i].Name, -1);
@@ -1098,7 +1097,7 @@ namespace Ellatro.TouchSetting.Setting
                     AddWriteArray(ReadWriteArray, logicalWarmestProperty, true);
                     if (soloChanDisableConfigurable == true)
                     {
-                        for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                        for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                         {
                             AddWriteArray(ReadWriteArray, soloChSettingPropertyArray[i], true);
                         }
@@ -1137,7 +1136,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable == true)
             {
-                for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(ReadWriteArray, soloChSettingPropertyArray[i], true);
                 }
@@ -1153,7 +1152,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable == true)
             {
-                for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(ReadWriteArray, soloChSettingPropertyArray[i], true);
                 }
@@ -1176,7 +1175,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable == true)
             {
-                for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(writeReadArray, soloChSettingPropertyArray[i], true);
                 }
@@ -1199,7 +1198,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable == true)
             {
-                for (int i = 0; i < Convert.ToByte(sProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(writeReadArray, soloChSettingPropertyArray[i], true);
                 }

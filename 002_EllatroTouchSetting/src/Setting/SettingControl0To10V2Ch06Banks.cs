@@ -1,8 +1,7 @@
 using DimmingAction;
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
-using Ellatro.TouchSetting.Setting.General.LEDConfigure;
+using static Ellatro.TouchSetting.Help.Configure;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -312,7 +311,7 @@ namespace Ellatro.TouchSetting.Setting
         public SettingControl0To10V2Ch06Banks(RWBankInfo rwBankInfo, bool powerEnable = false)
             : base(rwBankInfo)
         {
-            n.Value = rwBankInfo.ReadStringValue(n.BankNo, n.Address, Convert.ToInt32(n.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
 
             byte dimmingStrategyValue = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo, dimmingStrategyProperty.Address);
             // A stored strategy above 4 falls back to 1 (Dim to Warm). SelectIndex takes the same

@@ -257,7 +257,7 @@ namespace Ellatro.TouchSetting.Setting
         {
 
 
-            n.Value = rwBankInfo.ReadStringValue(n.BankNo, n.Address, Convert.ToInt32(n.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
 
 
             byte valueDimming = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo, dimmingStrategyProperty.Address);
@@ -644,7 +644,7 @@ namespace Ellatro.TouchSetting.Setting
 
         /// <summary>
         /// Writes each solo-channel enable flag from its combo index, but only when solo channels
-        /// are configurable; the channel count comes from s.Value.
+        /// are configurable; the channel count comes from outputChannelNumber.Value.
         /// </summary>
         void AddSelectDimmingStrategy(List<HandleRWContent> writeReadArray)
         {
@@ -654,7 +654,7 @@ namespace Ellatro.TouchSetting.Setting
                     {
                         if (soloChanDisableConfigurable)
                         {
-                            for (int i = 0; i < Convert.ToByte(s.Value); ++i)
+                            for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); ++i)
                             {
                                 ComboControlVM comboControlVM = (ComboControlVM)GetUserControlVM(soloChSettingPropertyArray[i].Name, -1);
                                 soloChSettingPropertyArray[i].Value = comboControlVM.SELECT_INDEX.ToString();
@@ -679,7 +679,7 @@ namespace Ellatro.TouchSetting.Setting
                     {
                         if (soloChanDisableConfigurable)
                         {
-                            for (int i = 0; i < Convert.ToByte(s.Value); ++i)
+                            for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); ++i)
                             {
                                 ComboControlVM comboControlVM = (ComboControlVM)GetUserControlVM(soloChSettingPropertyArray[i].Name, -1);
                                 soloChSettingPropertyArray[i].Value = comboControlVM.SELECT_INDEX.ToString();
@@ -770,7 +770,7 @@ namespace Ellatro.TouchSetting.Setting
 
         /// <summary>
         /// Assembles the configuration in this order: platform data first, then current, then
-        /// driver fields. The bank list places bank0Configure first, then b, c, f and g.
+        /// driver fields. The bank list places bank0Configure first, then bank1Configure to bank4Configure.
         /// </summary>
         public override ConfigureReadWrite GenerateWriteArray()
         {
@@ -787,10 +787,10 @@ namespace Ellatro.TouchSetting.Setting
             AddDriverWriteContent(writeReadArray);
             List<BankConfigure> configureArray = new List<BankConfigure>();
             configureArray.Add(bank0Configure);
-            configureArray.Add(b);
-            configureArray.Add(c);
-            configureArray.Add(f);
-            configureArray.Add(g);
+            configureArray.Add(bank1Configure);
+            configureArray.Add(bank2Configure);
+            configureArray.Add(bank3Configure);
+            configureArray.Add(bank4Configure);
             configureRW.BankConfigureArray = configureArray;
             configureRW.Sap = sap;
             configureRW.DriverTypeByDimmingStrategy = driverType;

@@ -6,7 +6,7 @@ using System.Windows.Controls;
 using System.Windows.Data;
 using DimmingAction;
 using Ellatro.TouchSetting.Control;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 
@@ -719,7 +719,7 @@ namespace Ellatro.TouchSetting.Setting
             // -1 selects the general collection.
             NumberControlVM control = (NumberControlVM)GetUserControlVM("CH1 Minimum Level", -1);
             decimal minLevel = control.VALUE;
-            int percentIndex;
+            int percentIndex = 0;
             int storeValue;
             // Curve 0 is logarithmic and curve 1 is linear, per curveCollection. Each has its own
             // mapping from percent to stored value.
@@ -729,7 +729,7 @@ namespace Ellatro.TouchSetting.Setting
             }
             else
             {
-                storeValue = DimmingValue.GetStoreValuelLinCurveFromCurrnetPercent(Convert.ToDouble(minLevel), out percentIndex);
+                storeValue = DimmingValue.GetStoreValuelLinCurveFromCurrnetPercent(Convert.ToDouble(minLevel), ref percentIndex);
             }
 
             // The entered percent is snapped to a value the selected curve can store. The control

@@ -345,7 +345,7 @@ namespace Ellatro.TouchSetting.Setting
 
             // Only the channels the driver has are loaded; entries past the count keep their
             // defaults.
-            int currentValue = Convert.ToInt32(soloChanCountProperty.Value);
+            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
             for (int index = 0; index < currentValue; index++)
             {
                 channelCurrentPropertyArray[index].Value = GetConfigureValue(configureReadWrite, channelCurrentPropertyArray[index].Name);
@@ -362,8 +362,8 @@ namespace Ellatro.TouchSetting.Setting
             tempValue = GetConfigureValue(configureReadWrite, ch1OffPhaseProperty.Name);
             ch1OffPhaseProperty.Value = tempValue.ToString();
 
-            max0to10vVol.Value = GetConfigureValue(configureReadWrite, max0to10vVol.Name);
-            min0to10vVol.Value = GetConfigureValue(configureReadWrite, min0to10vVol.Name);
+            constantVoltageMaxValue.Value = GetConfigureValue(configureReadWrite, constantVoltageMaxValue.Name);
+            constantVoltageMinValue.Value = GetConfigureValue(configureReadWrite, constantVoltageMinValue.Name);
 
             constantVolFlagProperty.Value = GetConfigureValue(configureReadWrite, constantVolFlagProperty.Name);
             constantVolProperty.Value = GetConfigureValue(configureReadWrite, constantVolProperty.Name);
@@ -395,7 +395,7 @@ namespace Ellatro.TouchSetting.Setting
         public SettingControl0To10VTraic2Ch05Banks(RWBankInfo rwBankInfo, Boolean powerEnable = false)
             : base(rwBankInfo)
         {
-            productionSapNumber.Value = rwBankInfo.ReadStringValue(productionSapNumber.BankNo, productionSapNumber.Address, Convert.ToInt32(productionSapNumber.Length));
+            driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
             //Ch1 Driver Parameter
             byte dimmingStrategyValue = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo, dimmingStrategyProperty.Address);
             // A byte is never below zero, so only the upper bound can trigger; the value read here
@@ -534,7 +534,7 @@ namespace Ellatro.TouchSetting.Setting
 
             // The channel count byte is used as a loop bound over the four-entry current array, so
             // it must not exceed 4.
-            byte currentValue = rwBankInfo.ReadByteValue(soloChanCountProperty.BankNo, soloChanCountProperty.Address);
+            byte currentValue = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
             for (int index = 0; index < currentValue; index++)
             {
                 UInt16 currValue = (UInt16)rwBankInfo.ReadUInt16Value(channelCurrentPropertyArray[index].BankNo,
@@ -550,8 +550,8 @@ namespace Ellatro.TouchSetting.Setting
 
             constantVolFlagProperty.Value = rwBankInfo.ReadByteValue(constantVolFlagProperty.BankNo, constantVolFlagProperty.Address).ToString();
             constantVolProperty.Value = rwBankInfo.ReadUInt16Value(constantVolProperty.BankNo, constantVolProperty.Address).ToString();
-            max0to10vVol.Value = rwBankInfo.ReadByteValue(max0to10vVol.BankNo, max0to10vVol.Address).ToString();
-            min0to10vVol.Value = rwBankInfo.ReadByteValue(min0to10vVol.BankNo, min0to10vVol.Address).ToString();
+            constantVoltageMaxValue.Value = rwBankInfo.ReadByteValue(constantVoltageMaxValue.BankNo, constantVoltageMaxValue.Address).ToString();
+            constantVoltageMinValue.Value = rwBankInfo.ReadByteValue(constantVoltageMinValue.BankNo, constantVoltageMinValue.Address).ToString();
 
             // Init0To10V adds to GeneralSettingCollection and InitCurrent, which need the channel
             // values read above, so reading must finish first.
@@ -585,13 +585,13 @@ namespace Ellatro.TouchSetting.Setting
         private void InitConstantVoltage()
         {
 
-            short maxValue = Convert.ToInt16(max0to10vVol.Value);
-            short minValue = Convert.ToInt16(min0to10vVol.Value);
+            short maxValue = Convert.ToInt16(constantVoltageMaxValue.Value);
+            short minValue = Convert.ToInt16(constantVoltageMinValue.Value);
 
             if (minValue < maxValue)
             {
                 SetConstantVolFlagIcon(Convert.ToUInt16(constantVolFlagProperty.Value), disable0Enable1);
-                SetConstantVoltageIcon(constantVolProperty.Value, max0to10vVol.Value, min0to10vVol.Value);
+                SetConstantVoltageIcon(constantVolProperty.Value, constantVoltageMaxValue.Value, constantVoltageMinValue.Value);
             }
         }
 
@@ -614,10 +614,10 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void InitCurrent()
         {
-            int currentValue = Convert.ToInt32(soloChanCountProperty.Value);
+            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
 
-            UInt16 maxValue = Convert.ToUInt16(maxCurrentProperty.Value);
-            UInt16 minValue = Convert.ToUInt16(minCurrentProperty.Value);
+            UInt16 maxValue = Convert.ToUInt16(maximumCurrent.Value);
+            UInt16 minValue = Convert.ToUInt16(minimumCurrent.Value);
             UInt16[] currentValueArray = new UInt16[channelCurrentPropertyArray.Length];
             for (int index = 0; index < currentValue; index++)
             {
@@ -1086,7 +1086,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControl gtinText = null;
             tempContent = new TextControlParamter
             {
-                Value = gtinNumber.Value,
+                Value = gtin.Value,
                 KeyName = "GTIN",
                 DisplayLabel = "GTIN",
                 DisplayContent = "",
@@ -1160,7 +1160,7 @@ namespace Ellatro.TouchSetting.Setting
                     AddWriteArray(writeReadArray, intensityRatioProperty);
                     if (soloChanDisableConfigurable)
                     {
-                        for (int i = 0; i < Convert.ToByte(soloChanCountProperty.Value); i++)
+                        for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                         {
                             AddWriteArray(writeReadArray, soloChSettingPropertyArray[i]);
                         }
@@ -1223,7 +1223,7 @@ namespace Ellatro.TouchSetting.Setting
                     AddWriteArray(ReadWriteArray, logicalWarmestProperty);
                     if (soloChanDisableConfigurable)
                     {
-                        for (int i = 0; i < Convert.ToByte(soloChanCountProperty.Value); i++)
+                        for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                         {
                             AddWriteArray(ReadWriteArray, soloChSettingPropertyArray[i]);
                         }
@@ -1257,7 +1257,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable)
             {
-                for (int i = 0; i < Convert.ToByte(soloChanCountProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(ReadWriteArray, soloChSettingPropertyArray[i]);
                 }
@@ -1273,7 +1273,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable)
             {
-                for (int i = 0; i < Convert.ToByte(soloChanCountProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(ReadWriteArray, soloChSettingPropertyArray[i]);
                 }
@@ -1295,7 +1295,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable)
             {
-                for (int i = 0; i < Convert.ToByte(soloChanCountProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(writeReadArray, soloChSettingPropertyArray[i]);
                 }
@@ -1316,7 +1316,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             if (soloChanDisableConfigurable)
             {
-                for (int i = 0; i < Convert.ToByte(soloChanCountProperty.Value); i++)
+                for (int i = 0; i < Convert.ToByte(outputChannelNumber.Value); i++)
                 {
                     AddWriteArray(writeReadArray, soloChSettingPropertyArray[i]);
                 }
@@ -1406,8 +1406,8 @@ namespace Ellatro.TouchSetting.Setting
             ch1FadeProperty.Value = temp;
             AddWriteArray(writeReadArray, ch1FadeProperty, false);
 
-            short maxValue = Convert.ToInt16(max0to10vVol.Value);
-            short minValue = Convert.ToInt16(min0to10vVol.Value);
+            short maxValue = Convert.ToInt16(constantVoltageMaxValue.Value);
+            short minValue = Convert.ToInt16(constantVoltageMinValue.Value);
 
             // Constant voltage is taken from the UI only when its controls were built (min below
             // max); otherwise the loaded values are passed with the default flag.
@@ -1477,14 +1477,14 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void UpdateCurrentProperty(List<HandleRWContent> handleRWContentArray)
         {
-            int currentValue = Convert.ToInt32(soloChanCountProperty.Value);
+            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
             for (int index = 0; index < currentValue; index++)
             {
-                if (currentVMArray[index].CURRENT < Convert.ToUInt16(minCurrentProperty.Value) ||
-                 currentVMArray[index].CURRENT > Convert.ToUInt16(maxCurrentProperty.Value))
+                if (currentVMArray[index].CURRENT < Convert.ToUInt16(minimumCurrent.Value) ||
+                 currentVMArray[index].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
                 {
                     throw new ArgumentException("\r\nChannel " + (index + 1) + " current should between " +
-                        (Convert.ToUInt16(minCurrentProperty.Value)).ToString() + " and " + (Convert.ToUInt16(maxCurrentProperty.Value)) + ".");
+                        (Convert.ToUInt16(minimumCurrent.Value)).ToString() + " and " + (Convert.ToUInt16(maximumCurrent.Value)) + ".");
                 }
                 channelCurrentPropertyArray[index].Value = currentVMArray[index].CURRENT.ToString();
                 AddWriteArray(handleRWContentArray, channelCurrentPropertyArray[index], false);
@@ -1496,14 +1496,14 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected override void UpdateCurrentProperty()
         {
-            int currentValue = Convert.ToInt32(soloChanCountProperty.Value);
+            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
             for (int index = 0; index < currentValue; index++)
             {
-                if (Convert.ToInt16(channelCurrentPropertyArray[index].Value) < Convert.ToInt16(minCurrentProperty.Value) ||
-                Convert.ToInt16(channelCurrentPropertyArray[index].Value) > Convert.ToInt16(maxCurrentProperty.Value))
+                if (Convert.ToInt16(channelCurrentPropertyArray[index].Value) < Convert.ToInt16(minimumCurrent.Value) ||
+                Convert.ToInt16(channelCurrentPropertyArray[index].Value) > Convert.ToInt16(maximumCurrent.Value))
                 {
                     throw new ArgumentException("\r\nChannel " + (index + 1) + " current should between " +
-                        minCurrentProperty.Value + " and " + maxCurrentProperty.Value);
+                        minimumCurrent.Value + " and " + maximumCurrent.Value);
                 }
                 AddWriteArray(ReadWriteArray, channelCurrentPropertyArray[index], false);
             }
@@ -1560,8 +1560,8 @@ namespace Ellatro.TouchSetting.Setting
 
             AddWriteArray(ReadWriteArray, ch1FadeProperty, false);
 
-            short maxValue = Convert.ToInt16(max0to10vVol.Value);
-            short minValue = Convert.ToInt16(min0to10vVol.Value);
+            short maxValue = Convert.ToInt16(constantVoltageMaxValue.Value);
+            short minValue = Convert.ToInt16(constantVoltageMinValue.Value);
 
             if (minValue < maxValue)
             {

@@ -1,7 +1,7 @@
 using DimmingAction;
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
@@ -413,7 +413,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             // comboControlVM holds the full CCT range and is registered for both the physical and
             // logical groups. Each text box binds to its own new CCTControlVM, constructed with
-            // its property name, so edits made in a text box do not reach comboControlVM.
+            // its property name, which shares the values of comboControlVM made just before it.
             CCTControlVM comboControlVM = new CCTControlVM(string.Empty) { WARMEST = warmest, COOLEST = coolest, PHY_WARM_VALUE = phyWarm, PHY_COOL_VALUE = phyCool, LOGIC_WARM_VALUE = logicWarm, LOGIC_COOL_VALUE = LogicCool };
             ControlCollection control = new ControlCollection(System.Windows.Visibility.Visible);
             control.ControlVMArray.Add("Physical CCT", comboControlVM);

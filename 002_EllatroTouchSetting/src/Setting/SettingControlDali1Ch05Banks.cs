@@ -1,9 +1,8 @@
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
-using NfcReadWrite.RWModel;
 using System;
 using System.Collections.Generic;
 

@@ -51,20 +51,20 @@ namespace Ellatro.TouchSetting.Setting
         private void RearrangeBanks()
         {
             // 64 * 3 = 192.
-            x.Length = 64 * 3;
+            bank1.Length = 64 * 3;
 
-            // y spans 240 to 288, z spans 288 to 352, and aa spans 352 to 400. Each bank starts
+            // bank2 spans 240 to 288, bank3 spans 288 to 352, and bank4 spans 352 to 400. Each bank starts
             // where the previous one ends, so changing one length means moving every bank after
             // it.
-            y.Address = 240;
-            y.Length = 48;
+            bank2.Address = 240;
+            bank2.Length = 48;
 
-            z.Address = 288;
-            z.Length = 64;
+            bank3.Address = 288;
+            bank3.Length = 64;
 
-            aa.Address = 352;
-            aa.Length = 48;
-            aa.BackUpAddress = 0;
+            bank4.Address = 352;
+            bank4.Length = 48;
+            bank4.BackUpAddress = 0;
         }
 
 
@@ -83,11 +83,11 @@ namespace Ellatro.TouchSetting.Setting
             // The banks are listed in address order, ending with the extra bank.
             List<BankConfigure> bankConfigureArray = new List<BankConfigure>
             {
-                w,
-                x,
-                y,
-                z,
-                aa,
+                bank0,
+                bank1,
+                bank2,
+                bank3,
+                bank4,
                 bank5Configure
             };
 
@@ -121,11 +121,11 @@ namespace Ellatro.TouchSetting.Setting
             // same layout.
             List<BankConfigure> bankConfigureArray = new List<BankConfigure>
             {
-                w,
-                x,
-                y,
-                z,
-                aa,
+                bank0,
+                bank1,
+                bank2,
+                bank3,
+                bank4,
                 bank5Configure
             };
 

@@ -1,8 +1,4 @@
-using Ellatro.StatusCheck;
 using Ellatro.TouchSetting.Control;
-using Ellatro.TouchSetting.Help.BaseContent;
-using Ellatro.TouchSetting.Help.UserControlContent;
-using Ellatro.TouchSetting.UserInterface;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 using System;
@@ -10,7 +6,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Controls;
 using DimmingAction;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 
 namespace Ellatro.TouchSetting.Setting
 {

@@ -43,19 +43,19 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         private void RearrangeBanks()
         {
-            bank1Configure.Length = 192;
+            bank1.Length = 192;
 
-            bank2Configure.Address = 240;
-            bank2Configure.Length = 48;
+            bank2.Address = 240;
+            bank2.Length = 48;
 
-            bank3Configure.Address = 288;
-            bank3Configure.Length = 160;
+            bank3.Address = 288;
+            bank3.Length = 160;
 
-            bank4Configure.Address = 448;
-            bank4Configure.Length = 48;
+            bank4.Address = 448;
+            bank4.Length = 48;
             // Setting the backup address to 0 drops bank 4's backup area, which is now taken by
             // bank 5.
-            bank4Configure.BackUpAddress = 0;
+            bank4.BackUpAddress = 0;
         }
 
         /// <summary>
@@ -75,11 +75,11 @@ namespace Ellatro.TouchSetting.Setting
             AddDriverWriteContent(rwArray);
 
             var bcArray = new List<BankConfigure>();
-            bcArray.Add(bank0Configure);
-            bcArray.Add(bank1Configure);
-            bcArray.Add(bank2Configure);
-            bcArray.Add(bank3Configure);
-            bcArray.Add(bank4Configure);
+            bcArray.Add(bank0);
+            bcArray.Add(bank1);
+            bcArray.Add(bank2);
+            bcArray.Add(bank3);
+            bcArray.Add(bank4);
             bcArray.Add(bank5Configure);
 
             rwc.BankConfigureArray = bcArray;
@@ -109,11 +109,11 @@ namespace Ellatro.TouchSetting.Setting
             AddDriverWriteContent(ReadWriteArray);
 
             var bcArray = new List<BankConfigure>();
-            bcArray.Add(bank0Configure);
-            bcArray.Add(bank1Configure);
-            bcArray.Add(bank2Configure);
-            bcArray.Add(bank3Configure);
-            bcArray.Add(bank4Configure);
+            bcArray.Add(bank0);
+            bcArray.Add(bank1);
+            bcArray.Add(bank2);
+            bcArray.Add(bank3);
+            bcArray.Add(bank4);
             bcArray.Add(bank5Configure);
 
             rwc.BankConfigureArray = bcArray;

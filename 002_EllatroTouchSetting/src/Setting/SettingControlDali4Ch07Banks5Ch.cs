@@ -1,6 +1,6 @@
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using DimmingAction;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
@@ -200,7 +200,7 @@ namespace Ellatro.TouchSetting.Setting
             }
             if (IsCvDriver && _voltAdjustable)
             {
-                SetConstantVoltageIcon(constantVolProperty.Value, constantVolMinProperty.Value, constantVolMaxProperty.Value);
+                SetConstantVoltageIcon(constantVolProperty.Value, constantVoltageMinValue.Value, constantVoltageMaxValue.Value);
             }
         }
         protected override void DimmingStrategy_SelectionChanged(object sender, SelectionChangedEventArgs e)
@@ -482,7 +482,7 @@ namespace Ellatro.TouchSetting.Setting
         protected void SetChannelSettingIconInLineForDbtc(int selectIndex, Dictionary<string, string> channelSettingCollection)
         {
             //界面图标显示C1C2,C3C4
-            int selectedChannelCount = Convert.ToInt32(this.channelMumProperty.Value);
+            int selectedChannelCount = Convert.ToInt32(this.outputChannelNumber.Value);
             ControlCollection collection = new ControlCollection(Visibility.Visible);
             collection.displayLabel = "Channel Setting";
             collection.SettingCollection = new Dictionary<string, UserControl>();
@@ -527,7 +527,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControlParamter paramter = new TextControlParamter();
             paramter.Value = fourChModeAddCountProperty.Value;
             // The address count may range from 1 to the number of channels.
-            paramter.MaxValue = channelMumProperty.Value;
+            paramter.MaxValue = outputChannelNumber.Value;
             paramter.MinValue = Convert.ToByte(1).ToString();
             paramter.KeyName = "Address Count";
             paramter.DisplayLabel = "Address Count";
@@ -579,7 +579,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected override void ChannelSetting_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            int selectedChannelCount = Convert.ToInt32(this.channelMumProperty.Value);
+            int selectedChannelCount = Convert.ToInt32(this.outputChannelNumber.Value);
             if (this.CurrentControlCollection != null)
             {
                 for (int i = 0; i < selectedChannelCount; i++)
@@ -632,7 +632,7 @@ namespace Ellatro.TouchSetting.Setting
             // The colour triangle arrays are always written for two entries, whatever the channel
             // count.
             int fourChChannelCount = 2;
-            int selectedChannelCount = Convert.ToInt32(this.channelMumProperty.Value);
+            int selectedChannelCount = Convert.ToInt32(this.outputChannelNumber.Value);
             switch (SelectIndex)
             {
                 #region 4Ch写入
@@ -824,7 +824,7 @@ namespace Ellatro.TouchSetting.Setting
         private void AddSelectDimmingStrategy()
         {
             int fourChChannelCount = 2;
-            int selectedChannelCount = Convert.ToInt32(this.channelMumProperty.Value);
+            int selectedChannelCount = Convert.ToInt32(this.outputChannelNumber.Value);
             switch (SelectIndex)
             {
                 #region 4Ch写入
@@ -999,7 +999,7 @@ namespace Ellatro.TouchSetting.Setting
             dimmingModeDt8Property.Value = dimmingModeDt8Value.ToString();
             AddWriteArray(writeReadArray, dimmingModeDt8Property, false);
 
-            int channelCount = Convert.ToInt32(this.channelMumProperty.Value);
+            int channelCount = Convert.ToInt32(this.outputChannelNumber.Value);
 
 
             //曲线与最低百分比
@@ -1197,7 +1197,7 @@ namespace Ellatro.TouchSetting.Setting
                 AddWriteArray(ReadWriteArray, dt8PowerEnableProperty, true);
             }
 
-            int channelCount = Convert.ToInt32(this.channelMumProperty.Value);
+            int channelCount = Convert.ToInt32(this.outputChannelNumber.Value);
 
 
             //曲线与最低百分比

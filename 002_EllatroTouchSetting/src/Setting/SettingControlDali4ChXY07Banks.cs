@@ -1,7 +1,7 @@
 using DimmingAction;
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 using System;
@@ -434,7 +434,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControlParamter paramter = new TextControlParamter()
             {
                 Value = fourChModeAddCountProperty.Value,
-                MaxValue = s.Value,
+                MaxValue = outputChannelNumber.Value,
                 MinValue = Convert.ToByte(1).ToString(),
                 KeyName = "Address Count",
                 DisplayLabel = "Address Count",
@@ -586,7 +586,7 @@ namespace Ellatro.TouchSetting.Setting
 
         protected override void ChannelSetting_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            int startIndex = Convert.ToInt32(s.Value);
+            int startIndex = Convert.ToInt32(outputChannelNumber.Value);
 
             // Enum all channel setting combobox to get its index.
             if (CurrentControlCollection != null)
@@ -631,7 +631,7 @@ namespace Ellatro.TouchSetting.Setting
         private void AddSelectDimmingStrategy(List<HandleRWContent> writeReadArray)
         {
             int colorCoordIndexCount = 2;
-            int soloNumber = Convert.ToInt32(s.Value);
+            int soloNumber = Convert.ToInt32(outputChannelNumber.Value);
 
             switch (SelectIndex)
             {
@@ -692,7 +692,7 @@ namespace Ellatro.TouchSetting.Setting
         private void AddSelectDimmingStrategy()
         {
             int colorCoordIndexCount = 2;
-            int soloNumber = Convert.ToInt32(s.Value);
+            int soloNumber = Convert.ToInt32(outputChannelNumber.Value);
 
             switch (SelectIndex)
             {
@@ -781,7 +781,7 @@ namespace Ellatro.TouchSetting.Setting
             AddWriteArray(writeReadArray, dimmingModeDt8Property, false);
 
             // 2.MinLevel Property
-            int chNumber = Convert.ToInt32(s.Value);
+            int chNumber = Convert.ToInt32(outputChannelNumber.Value);
 
             // Outside four-channel mode, only channel 1 has controls. Its curve and minimum level
             // come from the screen, and the other channels are queued with the flag set.
@@ -926,7 +926,7 @@ namespace Ellatro.TouchSetting.Setting
             AddWriteArray(ReadWriteArray, dimmingModeDt8Property);
 
             // 2.MinLevel Property
-            int chNumber = Convert.ToInt32(s.Value);
+            int chNumber = Convert.ToInt32(outputChannelNumber.Value);
 
             if (dimmingStrategyKey != "2")
             {

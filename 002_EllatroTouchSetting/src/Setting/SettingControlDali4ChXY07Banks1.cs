@@ -9,8 +9,7 @@ using System.Windows.Data;
 using DimmingAction;
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
-using Ellatro.TouchSetting.LogAndExceptionHandle;
+using static Ellatro.TouchSetting.Help.Configure;
 
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
@@ -664,7 +663,7 @@ namespace Ellatro.TouchSetting.Setting
              var paramter = new TextControlParamter
             {
                 Value = fourChModeAddCountProperty.Value,
-                MaxValue =s.Value,
+                MaxValue =outputChannelNumber.Value,
                 MinValue = Convert.ToByte(1).ToString(),
                 KeyName = "Address Count",
                 DisplayLabel = "Address Count",
@@ -853,7 +852,7 @@ namespace Ellatro.TouchSetting.Setting
             // The first entries in s.Value of CurrentControlCollection pair, in order, with the
             // controls named "Channel Setting0", "Channel Setting1" and so on. The collection must
             // hold at least that many.
-            var addCount = Convert.ToInt32(s.Value);
+            var addCount = Convert.ToInt32(outputChannelNumber.Value);
 
             if (CurrentControlCollection != null)
             {
@@ -903,7 +902,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         private void AddSelectDimmingStrategy(List<HandleRWContent> writeReadArray)
         {
-            var chCount = Convert.ToInt32(s.Value);
+            var chCount = Convert.ToInt32(outputChannelNumber.Value);
 
             TextControlVM textVm;
             switch (SelectIndex)
@@ -999,7 +998,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         private void AddSelectDimmingStrategy()
         {
-            var chCount = Convert.ToInt32(s.Value);
+            var chCount = Convert.ToInt32(outputChannelNumber.Value);
 
             switch (SelectIndex)
             {
@@ -1106,7 +1105,7 @@ namespace Ellatro.TouchSetting.Setting
             }
             dimmingModeDt8Property.Value = dt8Mode.ToString();
             AddWriteArray(writeReadArray, dimmingModeDt8Property, false);
-            var allChannelCount = Convert.ToInt32(s.Value);
+            var allChannelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             //write curve and min level
             if (dimmingStrageKey != "2")
@@ -1258,7 +1257,7 @@ namespace Ellatro.TouchSetting.Setting
             }
             dimmingModeDt8Property.Value = dt8Mode.ToString();
             AddWriteArray(ReadWriteArray, dimmingModeDt8Property, false);
-            var allChannelCount = Convert.ToInt32(s.Value);
+            var allChannelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             //write curve and min level
             if (temp != "2")

@@ -3,7 +3,7 @@ namespace Ellatro.TouchSetting.Setting
     using DimmingAction;
     using Ellatro.TouchSetting.Control;
     using Ellatro.TouchSetting.Help;
-    using Ellatro.TouchSetting.Help.Configure;
+    using static Ellatro.TouchSetting.Help.Configure;
     using NfcReadWrite.JsonConfigure;
     using NfcReadWrite.NfcHandle;
     using System;

@@ -1,6 +1,6 @@
 using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
-using Ellatro.TouchSetting.Help.Configure;
+using static Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;

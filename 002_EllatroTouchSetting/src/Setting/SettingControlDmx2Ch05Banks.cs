@@ -7,7 +7,6 @@ using Ellatro.TouchSetting.Control;
 using Ellatro.TouchSetting.Help;
 using DimmingAction;
 using NfcReadWrite.NfcHandle;
-using Ellatro.TouchSetting.lang;
 using NfcReadWrite.JsonConfigure;
 using Ellatro.TouchSetting.ViewModel;
 

@@ -343,7 +343,7 @@ namespace Ellatro.TouchSetting.Setting
             // power-on, failure and current controls greyed out. The channel index also picks the
             // current control by position in CurrentControlCollection, so that collection must
             // keep channel order.
-            int channel = Convert.ToInt32(channelCountProperty.Value);
+            int channel = Convert.ToInt32(outputChannelNumber.Value);
             for (int index = 0; index < channel; index++)
             {
                 ComboControlVM com = GetUserControlVM("Channel Setting" + index.ToString()) as ComboControlVM;
@@ -407,7 +407,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControlParamter param = new TextControlParamter()
             {
                 Value = addressCountProperty.Value,
-                MaxValue = channelCountProperty.Value,
+                MaxValue = outputChannelNumber.Value,
                 MinValue = Convert.ToInt32(1).ToString(),
                 KeyName = "Address Count",
                 DisplayLabel = "Address Count",
@@ -430,7 +430,7 @@ namespace Ellatro.TouchSetting.Setting
             TextControlParamter param = new TextControlParamter()
             {
                 Value = powerScalingProperty.Value,
-                MaxValue = powerMaxProperty.Value,
+                MaxValue = maximumPower.Value,
                 MinValue = minPowerProperty.Value,
                 KeyName = "Power Limit",
                 DisplayLabel = "Power Limit",
@@ -548,7 +548,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void InitPowerOnLevelInLine()
         {
-            int channel = Convert.ToInt32(channelCountProperty.Value);
+            int channel = Convert.ToInt32(outputChannelNumber.Value);
             ControlCollection col = new ControlCollection(System.Windows.Visibility.Visible);
             col.displayLabel = "Power On Level";
             col.SettingCollection = new Dictionary<string, UserControl>();
@@ -587,7 +587,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void InitSystemFailureLevelInLine()
         {
-            int channel = Convert.ToInt32(channelCountProperty.Value);
+            int channel = Convert.ToInt32(outputChannelNumber.Value);
             ControlCollection col = new ControlCollection(System.Windows.Visibility.Visible);
             col.displayLabel = "Failure Level";
             col.SettingCollection = new Dictionary<string, UserControl>();
@@ -937,7 +937,7 @@ namespace Ellatro.TouchSetting.Setting
             AddWriteArray(writeReadArray, deviceLabelProperty);
             //开电电平 off|on，各通道相同过程
 
-            int channel = Convert.ToInt32(channelCountProperty.Value);
+            int channel = Convert.ToInt32(outputChannelNumber.Value);
             for (int index = 0; index < channel; index++)
             {
                 TextControlVM poLevel = GetUserControlVM("Power On Level" + index.ToString()) as TextControlVM;
@@ -1015,7 +1015,7 @@ namespace Ellatro.TouchSetting.Setting
             // The power limits are passed with the extra true flag, unlike the other fields, so
             // they go into the image file alongside the device settings.
             AddWriteArray(ReadWriteArray, minPowerProperty, true);
-            AddWriteArray(ReadWriteArray, powerMaxProperty, true);
+            AddWriteArray(ReadWriteArray, maximumPower, true);
 
             //添加CH1 Dimming Curve
             AddWriteArray(ReadWriteArray, ch1CurveProperty);
@@ -1041,7 +1041,7 @@ namespace Ellatro.TouchSetting.Setting
             AddWriteArray(ReadWriteArray, deviceLabelProperty);
             //开电电平 off|on，各通道相同过程
 
-            int channel = Convert.ToInt32(channelCountProperty.Value);
+            int channel = Convert.ToInt32(outputChannelNumber.Value);
             for (int index = 0; index < channel; index++)
             {
                 AddWriteArray(ReadWriteArray, powerOnLevelPropertyArray[index]);

@@ -1,5 +1,4 @@
 using Ellatro.TouchSetting.Control;
-using Ellatro.TouchSetting.Help.Configure;
 using NfcReadWrite.JsonConfigure;
 using NfcReadWrite.NfcHandle;
 using System;
