@@ -1487,7 +1487,6 @@ namespace Ellatro.TouchSetting
                         // keeps waiting for the next driver until the window closes.
                         if (!this.continueWrite)
                         {
-                            this.writeStopped = true;
                             break;
                         }
                     }
@@ -1498,10 +1497,13 @@ namespace Ellatro.TouchSetting
                     // then ends the write loop for good.
                     NfcProcess(ex.Message, 0);
                     Thread.Sleep(3000);
-                    this.writeStopped = true;
                     break;
                 }
             }
+
+            // The loop has ended: after a success in single mode, after an exception, or because
+            // the window is closing. WriteSettings waits for this flag once the dialog is closed.
+            this.writeStopped = true;
 
             // The timer is started only after at least one success, so a failed or cancelled run
             // leaves the dialog open.
