@@ -528,6 +528,19 @@ namespace Ellatro.TouchSetting.Setting
             this.SelectSettingCollection[selectIndex].Add("Dmx Failure Level", collection);
         }
         /// <summary>
+        /// Fills the level-to-CT table, one CT per 8-bit level, from the logical warmest and
+        /// coolest values. It must run again whenever those values change.
+        /// </summary>
+        private void InitCCTTOLevelArray()
+        {
+            this.cctToLevelArray = new int[256];
+            for (int i = 0; i < this.cctToLevelArray.Length; i++)
+            {
+                this.cctToLevelArray[i] = this.CalCTValue(i);
+            }
+        }
+
+        /// <summary>
         /// Interpolates linearly from the logical warmest value at index 0 to the coolest at 255
         /// and above, using integer division. With warm 2700 and cool 6500, index 128 gives
         /// 128*3800/255 = 1907, so 4607 K.
@@ -661,6 +674,7 @@ namespace Ellatro.TouchSetting.Setting
 
             this.SetDmxDeviceLabelIcon(this.deviceLabelProperty.Value);
 
+            this.InitCCTTOLevelArray();
             this.InitCurrent();
         }
 
@@ -695,6 +709,7 @@ namespace Ellatro.TouchSetting.Setting
 
             this.SetDmxDeviceLabelIcon(this.deviceLabelProperty.Value);
 
+            this.InitCCTTOLevelArray();
             this.InitCurrent();
 
         }
@@ -777,6 +792,9 @@ namespace Ellatro.TouchSetting.Setting
                         this.AddWriteArray(writeReadArray, this.physicalCoolestProperty);
                         this.AddWriteArray(writeReadArray, this.logicalCoolestProperty);
                         this.AddWriteArray(writeReadArray, this.logicalWarmestProperty);
+                        // The table is rebuilt from the logical limits just taken from the CCT
+                        // control, so CTToLevel below uses the new range.
+                        this.InitCCTTOLevelArray();
                         this.AddWriteArray(writeReadArray, this.ch1PowerOnLevelProperty);
                         this.AddWriteArray(writeReadArray, this.ch1FailureActionProperty);
                         this.AddWriteArray(writeReadArray, this.ch1FailureLevelProperty);
