@@ -94,5 +94,17 @@ namespace Ellatro.TouchSetting.Tests
             Assert.Equal(1, new SettingHelp().GetRunMode());
             Assert.Equal("/tmp/configs", new SettingHelp().GetConfigureDirPath());
         }
+
+        [Fact]
+        public void CorruptFileIsReplacedWithDefaultsAndSavedAgain()
+        {
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Touch Setting");
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "Setting.dat"), "not a settings file");
+
+            new SettingHelp().SaveRunMode(1);
+
+            Assert.Equal(1, new SettingHelp().GetRunMode());
+        }
     }
 }

@@ -57,8 +57,8 @@ namespace Ellatro.TouchSetting.Help {
         }
 
         /// <summary>
-        /// Missing files are created with defaults first. Grant and load failures are swallowed, so
-        /// a corrupt file yields an empty document, and path lookups on it return null.
+        /// Missing files are created with defaults first. Grant failures are swallowed, and a file
+        /// that fails to load is replaced with defaults and loaded again.
         /// </summary>
         private XmlDocument OpenXML() {
             string path = SettingFilePath;
@@ -80,6 +80,9 @@ namespace Ellatro.TouchSetting.Help {
                 doc.Load(path);
             }
             catch (System.Exception) {
+                CreatDefaultXml();
+                doc = new XmlDocument();
+                doc.Load(path);
             }
             return doc;
         }
@@ -122,8 +125,8 @@ namespace Ellatro.TouchSetting.Help {
             return mode;
         }
         /// <summary>
-        /// If the file failed to load, there is no Root node, so root is null and AppendChild
-        /// throws. Save then overwrites the file.
+        /// If the file has no Root node, root is null and AppendChild throws. Save then
+        /// overwrites the file.
         /// </summary>
         public void SaveRunMode(int runMode) {
             XmlDocument configDocument = OpenXML();
