@@ -235,8 +235,8 @@ namespace Ellatro.TouchSetting.Setting
     }
 
     /// <summary>
-    /// Curve-variant panel without constant voltage. The stored value is shown without any range
-    /// check, and the written value is always taken from the control's index.
+    /// Curve-variant panel without constant voltage. The stored value is shown and edited only when
+    /// it is 0 or 1. Any other value is passed through on write.
     /// </summary>
     public class SettingControlDali1Ch05BanksStandardCurve : SettingControlDali1Ch05Banks
     {
@@ -254,6 +254,7 @@ namespace Ellatro.TouchSetting.Setting
             { "1","MinLevel=0.1%"}
         };
 
+        bool standardCurveEnableValid;
         public SettingControlDali1Ch05BanksStandardCurve(ConfigureReadWrite configureReadWrite, bool powerEnable = false) : base(configureReadWrite, powerEnable)
         {
             GetConstantVolItems(configureReadWrite);
@@ -281,16 +282,28 @@ namespace Ellatro.TouchSetting.Setting
 
         private void InitStandardCurveSetting()
         {
-            SetStandardCurveIcon(Convert.ToUInt16(standardCurveProperty.Value), StandardCurveCollection);
+            ushort value = Convert.ToUInt16(standardCurveProperty.Value);
+            standardCurveEnableValid = value == 0 || value == 1;
+            if (standardCurveEnableValid)
+            {
+                SetStandardCurveIcon(value, StandardCurveCollection);
+            }
         }
 
         protected override void AddDriverWriteContent(List<HandleRWContent> writeReadArray)
         {
             base.AddDriverWriteContent(writeReadArray);
-            int standarcurveSelIndex = GetStandardCurveIndex();
-            var key = StandardCurveCollection.Keys.ToList()[standarcurveSelIndex];
-            standardCurveProperty.Value = key;
-            AddWriteArray(writeReadArray, standardCurveProperty, false);
+            if (standardCurveEnableValid)
+            {
+                int standarcurveSelIndex = GetStandardCurveIndex();
+                var key = StandardCurveCollection.Keys.ToList()[standarcurveSelIndex];
+                standardCurveProperty.Value = key;
+                AddWriteArray(writeReadArray, standardCurveProperty, false);
+            }
+            else
+            {
+                AddWriteArray(writeReadArray, standardCurveProperty, true);
+            }
         }
 
         protected override void AddDriverWriteContentFromReadSetting()

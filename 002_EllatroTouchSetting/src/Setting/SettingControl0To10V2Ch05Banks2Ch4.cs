@@ -207,6 +207,7 @@ namespace Ellatro.TouchSetting.Setting
             Type = SettingConfig.Get2_4CHSettingValue("NON_STANDARD_CURVE", "Type"),
             ReadOnly = bool.Parse(SettingConfig.Get2_4CHSettingValue("NON_STANDARD_CURVE", "ReadOnly"))
         };
+        private bool standardCurveEnableValid;
 
         private HandleRWContent dimmingToMinProperty = new HandleRWContent()
         {
@@ -550,7 +551,13 @@ namespace Ellatro.TouchSetting.Setting
 
             SetDriverTypePropertyIcon(selectIndex, dimmingStrategyDesc);
 
-            SetStandardCurveIcon(Convert.ToUInt16(standardCurveProperty.Value), StandardCurveCollection);
+            // A stored standard curve other than 0 or 1 is not shown and is passed through on write.
+            ushort standardCurve = Convert.ToUInt16(standardCurveProperty.Value);
+            standardCurveEnableValid = standardCurve == 0 || standardCurve == 1;
+            if (standardCurveEnableValid)
+            {
+                SetStandardCurveIcon(standardCurve, StandardCurveCollection);
+            }
 
             SetDimmingToMinCurveIcon(Convert.ToUInt16(dimmingToMinProperty.Value), DimmingToMinCollection);
 
@@ -1299,14 +1306,21 @@ namespace Ellatro.TouchSetting.Setting
             ch1FadeProperty.Value = ch1FadeValue;
             AddWriteArray(writeReadArray, ch1FadeProperty, false);
 
-            //  StandardCurve
-            int standardCurveIndex = GetStandardCurveIndex();
-            // The standard curve is stored by its key in StandardCurveCollection: "0" is 0.5% and
-            // "1" is 0.1% minimum.
-            string standardCurveValue =
-                 StandardCurveCollection.Keys.ToList()[standardCurveIndex];
-            standardCurveProperty.Value = standardCurveValue;
-            AddWriteArray(writeReadArray, standardCurveProperty, false);
+            if (standardCurveEnableValid)
+            {
+                //  StandardCurve
+                int standardCurveIndex = GetStandardCurveIndex();
+                // The standard curve is stored by its key in StandardCurveCollection: "0" is 0.5% and
+                // "1" is 0.1% minimum.
+                string standardCurveValue =
+                     StandardCurveCollection.Keys.ToList()[standardCurveIndex];
+                standardCurveProperty.Value = standardCurveValue;
+                AddWriteArray(writeReadArray, standardCurveProperty, false);
+            }
+            else
+            {
+                AddWriteArray(writeReadArray, standardCurveProperty, true);
+            }
 
             //  AuxValue
             if (SupportEnableAuxFunction())

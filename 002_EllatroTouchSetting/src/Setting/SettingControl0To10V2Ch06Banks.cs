@@ -218,6 +218,7 @@ namespace Ellatro.TouchSetting.Setting
             Type = SettingConfig.Get0To10V2CHSettingValue("NON_STANDARD_CURVE", "Type"),
             ReadOnly = Boolean.Parse(SettingConfig.Get0To10V2CHSettingValue("NON_STANDARD_CURVE", "ReadOnly"))
         };
+        private bool standardCurveEnableValid;
         private HandleRWContent dimmingToMinProperty = new HandleRWContent()
         {
             Name = SettingConfig.Get0To10V2CHSettingValue("DIMMING_TO_MINIMUN", "Name"),
@@ -502,7 +503,13 @@ namespace Ellatro.TouchSetting.Setting
         {
             int selectIndex = SelectIndex;
             SetDriverTypePropertyIcon(selectIndex, dimmingStrategyDesc);
-            SetStandardCurveIcon(Convert.ToUInt16(standardCurveProperty.Value), StandardCurveCollection);
+            // A stored standard curve other than 0 or 1 is not shown and is passed through on write.
+            ushort standardCurve = Convert.ToUInt16(standardCurveProperty.Value);
+            standardCurveEnableValid = standardCurve == 0 || standardCurve == 1;
+            if (standardCurveEnableValid)
+            {
+                SetStandardCurveIcon(standardCurve, StandardCurveCollection);
+            }
             SetDimmingToMinCurveIcon(Convert.ToUInt16(dimmingToMinProperty.Value), DimmingToMinCollection);
             // Only Dual (2) shows separate curve and minimum-level controls per channel. The other
             // strategies show one set, backed by the channel 1 values.
@@ -1447,12 +1454,19 @@ namespace Ellatro.TouchSetting.Setting
             AddWriteArray(writeReadArray, ch1FadeProperty, false);//fade Time
 
 
-            int standardCurveValue = GetStandardCurveIndex();
-            // The position is mapped to a key as above: 0 gives "0" (MinLevel=0.5%) and 1 gives
-            // "1" (MinLevel=0.1%).
-            string standardCurve = StandardCurveCollection.Keys.ToList<string>()[standardCurveValue];
-            standardCurveProperty.Value = standardCurve.ToString();
-            AddWriteArray(writeReadArray, standardCurveProperty, false);
+            if (standardCurveEnableValid)
+            {
+                int standardCurveValue = GetStandardCurveIndex();
+                // The position is mapped to a key as above: 0 gives "0" (MinLevel=0.5%) and 1 gives
+                // "1" (MinLevel=0.1%).
+                string standardCurve = StandardCurveCollection.Keys.ToList<string>()[standardCurveValue];
+                standardCurveProperty.Value = standardCurve.ToString();
+                AddWriteArray(writeReadArray, standardCurveProperty, false);
+            }
+            else
+            {
+                AddWriteArray(writeReadArray, standardCurveProperty, true);
+            }
 
             if (SupportEnableAuxFunction())
             {

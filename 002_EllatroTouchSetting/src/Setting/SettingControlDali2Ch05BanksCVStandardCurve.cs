@@ -33,6 +33,8 @@ namespace Ellatro.TouchSetting.Setting
             {"1", "MinLevel=0.1%" }
         };
 
+        bool standardCurveEnableValid;
+
         /// <summary>
         /// The base constructor has already loaded and shown the constant-voltage items. This
         /// constructor only adds the curve setting.
@@ -70,18 +72,31 @@ namespace Ellatro.TouchSetting.Setting
 
         private void InitStandardCurveSetting()
         {
-            // A stored value other than 0 or 1 has no entry in StandardCurveCollection.
-            SetStandardCurveIcon(Convert.ToUInt16(standardCurveProperty.Value), StandardCurveCollection);
+            // A stored value other than 0 or 1 has no entry in StandardCurveCollection, so it is
+            // not shown and is passed through on write.
+            ushort value = Convert.ToUInt16(standardCurveProperty.Value);
+            standardCurveEnableValid = value == 0 || value == 1;
+            if (standardCurveEnableValid)
+            {
+                SetStandardCurveIcon(value, StandardCurveCollection);
+            }
         }
 
         protected override void AddDriverWriteContent(List<HandleRWContent> writeReadArray)
         {
             base.AddDriverWriteContent(writeReadArray);
 
-            var index = GetStandardCurveIndex();
-            var standardCurveStatus = StandardCurveCollection.Keys.ToList()[index];
-            standardCurveProperty.Value = standardCurveStatus;
-            AddWriteArray(writeReadArray, standardCurveProperty);
+            if (standardCurveEnableValid)
+            {
+                var index = GetStandardCurveIndex();
+                var standardCurveStatus = StandardCurveCollection.Keys.ToList()[index];
+                standardCurveProperty.Value = standardCurveStatus;
+                AddWriteArray(writeReadArray, standardCurveProperty);
+            }
+            else
+            {
+                AddWriteArray(writeReadArray, standardCurveProperty, true);
+            }
         }
 
         protected override void AddDriverWriteContentFromReadSetting()
