@@ -689,14 +689,14 @@ namespace Ellatro.TouchSetting.Setting
 
 			AddDriverWriteContentFromReadSetting();
 
-			// Only Bank0 to Bank4 are listed here, unlike GenerateWriteArray, which also adds
-			// Bank5.
+			// Bank0 to Bank5 are listed here, as in GenerateWriteArray.
 			List<BankConfigure> bankConfigureArray = new List<BankConfigure>();
 			bankConfigureArray.Add(bank0Configure);
 			bankConfigureArray.Add(bank1Configure);
 			bankConfigureArray.Add(bank2Configure);
 			bankConfigureArray.Add(bank3Configure);
 			bankConfigureArray.Add(bank4Configure);
+			bankConfigureArray.Add(bank5Configure);
 
 			configureReadWrite.BankConfigureArray = bankConfigureArray;
 			configureReadWrite.Sap = sap;
