@@ -509,7 +509,7 @@ namespace Ellatro.TouchSetting.Setting
 
                 Byte soloChSettingvalue= rwBankInfo.ReadByteValue(soloChSettingPropertyArray[i].BankNo, soloChSettingPropertyArray[i].Address); 
                 // Stored as a decimal string. SetChannelSettingIconInLine later parses this string
-                // with base 16.
+                // as decimal.
                 soloChSettingPropertyArray[i].Value = Convert.ToString(soloChSettingvalue); 
 
                 channelMinLevelPropertyArray[i].Value = rwBankInfo.ReadByteValue(channelMinLevelPropertyArray[i].BankNo, channelMinLevelPropertyArray[i].Address).ToString();
@@ -622,8 +622,8 @@ namespace Ellatro.TouchSetting.Setting
             for (int i = 0; i < chLength; i++)
             {
                 // Only the low four bits select the combo item. The string is parsed as
-                // hexadecimal, so "10" becomes 0x10 and masks to index 0.
-                int tmpChannelIndex = (( Convert.ToUInt16(soloChSettingPropertyArray[i].Value, 16) )&(0x0F)); //bit3,bit2,bit1,bit0
+                // decimal, matching how the value is stored.
+                int tmpChannelIndex = (( Convert.ToUInt16(soloChSettingPropertyArray[i].Value) )&(0x0F)); //bit3,bit2,bit1,bit0
                 
                 ComboControlVM settingComboControlVM = new ComboControlVM();
                 settingComboControlVM.SELECT_INDEX = tmpChannelIndex;

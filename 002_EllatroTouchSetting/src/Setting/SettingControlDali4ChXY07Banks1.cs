@@ -912,10 +912,10 @@ namespace Ellatro.TouchSetting.Setting
                     for (var i = 0; i < chCount; i++)
                     {
                         var currentControlVM = (ComboControlVM)GetUserControlVM("Channel Setting" + i.ToString(), SelectIndex);
-                        // The stored solo value joins the channel index with the low four bits of
-                        // the selection as text. For example, channel 2 with selection 5 gives
-                        // "25".
-                        soloChSettingPropertyArray[i].Value = i.ToString() + (currentControlVM.SELECT_INDEX & 0x0f).ToString();
+                        // The channel index becomes the high hex digit and the low four bits of
+                        // the selection the low digit. For example, channel 2 with selection 5
+                        // gives 0x25, stored as "37".
+                        soloChSettingPropertyArray[i].Value = Convert.ToByte(i.ToString() + (currentControlVM.SELECT_INDEX & 0x0f).ToString(), 16).ToString();
                         AddWriteArray(writeReadArray, soloChSettingPropertyArray[i], false);
                     }
 
