@@ -740,7 +740,7 @@ namespace Ellatro.TouchSetting.Setting
             Int16 curveDimmingValue = Convert.ToInt16(ch1CurveProperty.Value);
             AddWriteArray(ReadWriteArray, ch1CurveProperty, false);
 
-            if (dimmingStrategy == 1 || dimmingStrategy == 4)
+            if (dimmingStrategy == 1 || dimmingStrategy == 3)
             {
                 AddWriteArray(ReadWriteArray, ch2FadeProperty, false);
             }
