@@ -241,9 +241,9 @@ namespace Ellatro.TouchSetting.Setting
             dimmingStrategyProperty.Value = GetConfigureValue(configureReadWrite,
                 dimmingStrategyProperty.Name);
             var index = Convert.ToInt32(dimmingStrategyProperty.Value);
-            // Values outside the range fall back to 1 (Dim to Warm). The check lets 4 through
-            // although dimmingStrategyDesc has only keys "0" to "3".
-            if (index < 0 || index > 4)
+            // Values outside the range fall back to 1 (Dim to Warm). dimmingStrategyDesc has only
+            // keys "0" to "3".
+            if (index < 0 || index > 3)
                 index = 1;
 
             SelectIndex = index;
@@ -363,8 +363,8 @@ namespace Ellatro.TouchSetting.Setting
             //Dimming Strategy Property
             var index = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo,
                 dimmingStrategyProperty.Address);
-            // A byte cannot be negative, so only values above 4 are replaced by 1 (Dim to Warm).
-            if (index < 0 || index > 4)
+            // A byte cannot be negative, so only values above 3 are replaced by 1 (Dim to Warm).
+            if (index < 0 || index > 3)
                 index = 1;
             SelectIndex = index;
             dimmingStrategyProperty.Value = index.ToString();

@@ -315,9 +315,9 @@ namespace Ellatro.TouchSetting.Setting
             driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
 
             byte dimmingStrategyValue = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo, dimmingStrategyProperty.Address);
-            // A stored strategy above 4 falls back to 1 (Dim to Warm). SelectIndex takes the same
+            // A stored strategy above 3 falls back to 1 (Dim to Warm). SelectIndex takes the same
             // value so the first page shown matches.
-            if (0 > dimmingStrategyValue ||  dimmingStrategyValue > 4)
+            if (0 > dimmingStrategyValue ||  dimmingStrategyValue > 3)
             {
                 dimmingStrategyValue = 1;
             }

@@ -216,10 +216,10 @@ namespace Ellatro.TouchSetting.Setting
 
 
             dimmingStrategyProperty.Value = GetConfigureValue(configureReadWrite, dimmingStrategyProperty.Name);
-            // Strategies outside 0..4 fall back to 1; whatever key results is also used to index
-            // the four-element SelectSettingCollection, so a 4 would be out of range there.
+            // Strategies outside 0..3 fall back to 1; whatever key results is also used to index
+            // the four-element SelectSettingCollection.
             int key = Convert.ToInt32(dimmingStrategyProperty.Value);
-            if (key < 0 || key > 4)
+            if (key < 0 || key > 3)
             {
                 key = 1;
             }
@@ -263,7 +263,7 @@ namespace Ellatro.TouchSetting.Setting
             byte valueDimming = rwBankInfo.ReadByteValue(dimmingStrategyProperty.BankNo, dimmingStrategyProperty.Address);
             // A byte is never below 0, so only the upper bound applies; out-of-range values fall
             // back to strategy 1.
-            if (valueDimming < 0 || valueDimming > 4)
+            if (valueDimming < 0 || valueDimming > 3)
             {
                 valueDimming = 1;
             }
