@@ -494,7 +494,7 @@ namespace Ellatro.TouchSetting.Setting
             HandleRWContent sapProperty = SettingControlBase.firmwareSapNumber;
             // The driver type is taken from the current dimming strategy at the moment of
             // generation, so changes made after this call are not reflected.
-            string driverTypeByDimmingStrategy = base.GetDriverTypeByDimmingStrategy().ToString();
+            string driverTypeByDimmingStrategy = GetDriverTypeByDimmingStrategy().ToString();
             List<HandleRWContent> handleRWContentArray = new List<HandleRWContent>();
             AddPlatformWriteContent(handleRWContentArray);
             // This checks every channel current against the limits. It throws ArgumentException on
@@ -524,7 +524,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             ConfigureReadWrite configureReadWrite = new ConfigureReadWrite();
             HandleRWContent sapProperty = SettingControlBase.firmwareSapNumber;
-            string driverTypeByDimmingStrategy = base.GetDriverTypeByDimmingStrategy().ToString();
+            string driverTypeByDimmingStrategy = GetDriverTypeByDimmingStrategy().ToString();
             // ReadWriteArray is recreated on each call, so earlier results are not merged in.
             this.ReadWriteArray = new List<HandleRWContent>();
             AddPlatformWriteContent();

@@ -69,8 +69,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             this.powerEnable = powerEnable;
             // Calls the helper with oldFirmware left false, so only the "Dali Solo" descriptions
-            // are produced here. The constructor that reads from banks never calls it, so there
-            // dimmingStrategyDesc stays null.
+            // are produced here. The constructor that reads from banks calls it the same way.
             InitDimmingStrategyDes(true);
 
             ch1CurveProperty.Value = GetConfigureValue(configureReadWrite, ch1CurveProperty.Name);
@@ -105,6 +104,7 @@ namespace Ellatro.TouchSetting.Setting
         public SettingControlDali1Ch05Banks(RWBankInfo rwBankInfo, bool powerEnable) : base(rwBankInfo)
         {
             this.powerEnable = powerEnable;
+            InitDimmingStrategyDes(true);
             byte curveIndex = rwBankInfo.ReadByteValue(ch1CurveProperty.BankNo, ch1CurveProperty.Address);
             // Only 0 (logarithmic) and 1 (linear) are known curves. Any other byte falls back to 0
             // so that the curve lookup in InitDali stays in range.
@@ -226,8 +226,7 @@ namespace Ellatro.TouchSetting.Setting
         }
 
         /// <summary>
-        /// Returns Uncertain whenever dimmingStrategyDesc is null, which is always the case for
-        /// panels built from memory banks.
+        /// Returns Uncertain whenever dimmingStrategyDesc is null.
         /// </summary>
         public override DriverTypeByDimmingStrategy GetDriverTypeByDimmingStrategy()
         {
