@@ -612,8 +612,8 @@ namespace Ellatro.TouchSetting.Setting
         }
 
         /// <summary>
-        /// Same as the bank constructor above, with the full four-key driver list. It does not set
-        /// SelectIndex, so SelectIndex keeps whatever value the base class gives it.
+        /// Same as the bank constructor above, with the full four-key driver list. It sets
+        /// SelectIndex from the strategy read from the device.
         /// </summary>
         public SettingControlDali2Ch(RWBankInfo rwBankInfo,bool powerEnable = false)
             : base(rwBankInfo, false)
@@ -685,6 +685,7 @@ namespace Ellatro.TouchSetting.Setting
             //Init User Control 
             InitDali();
 
+            SelectIndex = Convert.ToUInt16(dimmingStrategyProperty.Value);
             InitSelectDriverParameter(0);
             InitSelectDriverParameter(1);
             InitSelectDriverParameter(2);
