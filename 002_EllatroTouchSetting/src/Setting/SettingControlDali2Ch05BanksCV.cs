@@ -155,10 +155,9 @@ namespace Ellatro.TouchSetting.Setting
 
                 if (!SupportEnableAuxFunction())
                 {
-                    // Here the aux description is indexed by the read constant-voltage flag, not
-                    // by the PWM index. The flag must therefore be a valid position in
-                    // disable0Enable1.
-                    var disableEnableDesc = disable0Enable1.Values.ToList()[constantVolFlag];
+                    // Here the aux description is indexed by the PWM index, as on the other
+                    // write path.
+                    var disableEnableDesc = disable0Enable1.Values.ToList()[index];
                     var auxOutput = auxEnableDesc.Keys.ToList()[auxEnableDesc.Values.ToList().IndexOf(disableEnableDesc)];
                     auxOutputProperty.Value = auxOutput;
                     AddWriteArray(ReadWriteArray, auxOutputProperty);
