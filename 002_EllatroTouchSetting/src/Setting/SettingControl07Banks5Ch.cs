@@ -233,7 +233,7 @@ namespace Ellatro.TouchSetting.Setting
                 //ch current
                 this.channelCurrentPropertyArray[i].Value = GetConfigureValue(configureReadWrite, this.channelCurrentPropertyArray[i].Name);
                 //solo ch setting
-                this.soloChSettingPropertyArray[i].Value = Convert.ToString(Convert.ToByte(GetConfigureValue(configureReadWrite, this.soloChSettingPropertyArray[i].Name)), 16);
+                this.soloChSettingPropertyArray[i].Value = Convert.ToString(Convert.ToByte(GetConfigureValue(configureReadWrite, this.soloChSettingPropertyArray[i].Name)));
                 //min dimming setting
                 this.channelMinLevelPropertyArray[i].Value = GetConfigureValue(configureReadWrite, this.channelMinLevelPropertyArray[i].Name);                    
                 //dim curve
@@ -296,9 +296,9 @@ namespace Ellatro.TouchSetting.Setting
                 this.channelCurrentPropertyArray[i].Value = chCurrentArray[i].ToString();
                 //solo channel setting
                 byte soloChSettingValue = rwBankInfo.ReadByteValue(this.soloChSettingPropertyArray[i].BankNo,this.soloChSettingPropertyArray[i].Address);
-                // Stored as hexadecimal text, for example 26 becomes "1a".
-                // SetChannelSettingIconInLine parses it with base 16.
-                this.soloChSettingPropertyArray[i].Value = Convert.ToString(soloChSettingValue,16);
+                // Stored as decimal text, as the write paths store it, for example 0x1A becomes
+                // "26".
+                this.soloChSettingPropertyArray[i].Value = Convert.ToString(soloChSettingValue);
                 //channel min dimming level
                 this.channelMinLevelPropertyArray[i].Value = rwBankInfo.ReadByteValue(this.channelMinLevelPropertyArray[i].BankNo,this.channelMinLevelPropertyArray[i].Address).ToString();
                 //channel dimming curve
@@ -394,9 +394,9 @@ namespace Ellatro.TouchSetting.Setting
             controlCollection.SettingCollection = new Dictionary<string, UserControl>();
             for (int i = 0; i < channelCount; i++)
             {
-                // Only the low nibble selects the combo entry. For example, "1a" gives 0x1A & 0x0F
+                // Only the low nibble selects the combo entry. For example, "26" gives 0x1A & 0x0F
                 // = 10, so the upper nibble is ignored for display.
-                int channelValue = Convert.ToUInt16(soloChSettingPropertyArray[i].Value, 16) & 0x0f;
+                int channelValue = Convert.ToUInt16(soloChSettingPropertyArray[i].Value) & 0x0f;
 
                 ComboControlVM comboControlVM = new ComboControlVM();
                 comboControlVM.SELECT_INDEX = channelValue;

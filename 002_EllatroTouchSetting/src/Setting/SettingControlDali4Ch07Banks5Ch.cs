@@ -494,8 +494,8 @@ namespace Ellatro.TouchSetting.Setting
                 if (i % 2 == 0)
                 {//0 1; 2 3
                     // Only the low nibble holds the chosen option; the high nibble holds the
-                    // channel index, so it is masked off. For example, "21" gives 0x21 & 0x0F = 1.
-                    int value = Convert.ToUInt16(this.soloChSettingPropertyArray[i].Value, 16) & 0x0F;
+                    // channel index, so it is masked off. For example, "33" gives 0x21 & 0x0F = 1.
+                    int value = Convert.ToUInt16(this.soloChSettingPropertyArray[i].Value) & 0x0F;
                     ComboControlVM vm = new ComboControlVM();
                     vm.SELECT_INDEX = value;
 
@@ -1249,13 +1249,9 @@ namespace Ellatro.TouchSetting.Setting
 
 
 
-            if (ntcEnableValid)
+            if (SupportEnableAuxFunction())
             {
-                AddWriteArray(ReadWriteArray, ntcProperty, false);
-            }
-            else
-            {
-                AddWriteArray(ReadWriteArray, ntcProperty, true);
+                AddWriteArray(ReadWriteArray, auxOutputProperty, false);
             }
             if (pwmEnableValid)
             {
