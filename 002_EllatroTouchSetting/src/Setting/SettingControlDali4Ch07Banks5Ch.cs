@@ -614,11 +614,10 @@ namespace Ellatro.TouchSetting.Setting
             else
             {
                 // dimmingStrategyDesc is only ever filled by InitDimmingStrategyDes with three
-                // names, and none of them is the one checked here. With the shown descriptions
-                // this returns Uncertain.
+                // names, the first of which is checked here.
                 if (dimmingStrategyDesc.Count == 3)
                 {
-                    if ((dimmingStrategyDesc.Values.ToList())[0].Equals("DT 8 XY Driver With Power"))
+                    if ((dimmingStrategyDesc.Values.ToList())[0].Equals("DT 6 4Ch Driver"))
                     {//带power
                         return DriverTypeByDimmingStrategy.Dali4ChXYWithPower;
                     }

@@ -888,7 +888,7 @@ namespace Ellatro.TouchSetting.Setting
             }
             if (dimmingStrategyDesc.Count == 3)
             {
-                if (dimmingStrategyDesc.Values.ToList()[0].Equals("DT 8 XY Driver With Power"))
+                if (dimmingStrategyDesc.Values.ToList()[0].Equals("DT 8 Driver With Power"))
                 {
                     return DriverTypeByDimmingStrategy.Dali4ChXYWithPower;
                 }
