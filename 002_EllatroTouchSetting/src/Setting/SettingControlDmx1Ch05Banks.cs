@@ -994,9 +994,12 @@ namespace Ellatro.TouchSetting.Setting
             ComboControlVM fadeTime = (ComboControlVM)this.GetUserControlVM("Fade Time");
             int index = fadeTime.SELECT_INDEX;
             // The selected fade time in ms is stored in 5 ms units; 90000 ms becomes 18000.
-            uint fadeTimeIndex = Convert.ToUInt32(fadeTimeCollection.Values.ToList<string>()[index]);
-            uint v = fadeTimeIndex / 5;
-            this.outputResponseTimeProperty.Value = v.ToString();
+            if (index >= 0)
+            {
+                uint fadeTimeIndex = Convert.ToUInt32(fadeTimeCollection.Values.ToList<string>()[index]);
+                uint v = fadeTimeIndex / 5;
+                this.outputResponseTimeProperty.Value = v.ToString();
+            }
             this.AddWriteArray(writeReadArray, this.outputResponseTimeProperty);
 
             TextControlVM deviceLabel = (TextControlVM)this.GetUserControlVM("Device Label");
