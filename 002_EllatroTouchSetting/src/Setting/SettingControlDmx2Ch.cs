@@ -138,12 +138,19 @@ namespace Ellatro.TouchSetting.Setting
         {
             dimmingStrategyProperty.Value = GetConfigureValue(configureReadWrite, dimmingStrategyProperty.Name);
             ch1CurveProperty.Value = GetConfigureValue(configureReadWrite, ch1CurveProperty.Name);
-            // Channel 2 values are loaded from a saved configuration only for the dual driver
-            // strategy. For other strategies they keep their default values.
+            // Channel 2 values are loaded from a saved configuration for the dual driver
+            // strategy. Tunable white loads only the channel 2 power-on and failure values.
+            // For the solo strategy they keep their default values.
             if (dimmingStrategyProperty.Value == "0")
             {
                 ch2CurveProperty.Value = GetConfigureValue(configureReadWrite, ch2CurveProperty.Name);
                 ch2MinLevelProperty.Value = GetConfigureValue(configureReadWrite, ch2MinLevelProperty.Name);
+                ch2PowerOnLevelProperty.Value = GetConfigureValue(configureReadWrite, ch2PowerOnLevelProperty.Name);
+                ch2FailureLevelProperty.Value = GetConfigureValue(configureReadWrite, ch2FailureLevelProperty.Name);
+                ch2FailureActionProperty.Value = GetConfigureValue(configureReadWrite, ch2FailureActionProperty.Name);
+            }
+            else if (dimmingStrategyProperty.Value == "2")
+            {
                 ch2PowerOnLevelProperty.Value = GetConfigureValue(configureReadWrite, ch2PowerOnLevelProperty.Name);
                 ch2FailureLevelProperty.Value = GetConfigureValue(configureReadWrite, ch2FailureLevelProperty.Name);
                 ch2FailureActionProperty.Value = GetConfigureValue(configureReadWrite, ch2FailureActionProperty.Name);
@@ -335,6 +342,11 @@ namespace Ellatro.TouchSetting.Setting
                 GeneralSettingCollection.Clear();
 
                 InitDMX();
+                if (DisplayMode == 1)
+                {
+                    InitRdmUid();
+                    InitDirverDesc();
+                }
                 InitFadeTime();
 
                 this.UpdateSettingIconEvent();
@@ -1068,8 +1080,11 @@ namespace Ellatro.TouchSetting.Setting
             int selectIndex = output.SELECT_INDEX;
             // The chosen list entry is divided by 5 to get the stored value, the inverse of
             // InitFadeTime. Example: "90000" stores 18000, and "0" stores 0.
-            UInt32 outTime = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[selectIndex]) / 5;
-            outputResponseTime.Value = outTime.ToString();
+            if (selectIndex >= 0)
+            {
+                UInt32 outTime = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[selectIndex]) / 5;
+                outputResponseTime.Value = outTime.ToString();
+            }
             AddWriteArray(writeReadArray, outputResponseTime, false);
 
 
