@@ -467,6 +467,7 @@ namespace Ellatro.TouchSetting.Setting
             // A length of zero gives an empty label. Otherwise the text is cut to the stored
             // length and trailing NUL padding is removed.
             deviceLabelProperty.Value = deviceLableLen == 0 ? string.Empty : deviceLabel.Substring(0, deviceLableLen).Trim('\0');
+            deviceLableLenProperty.Value = deviceLabelProperty.Value.Trim().Length.ToString();
             // create DMX controls
             InitDMX();
             byte[] rdmUid = rwBankInfo.ReadByteArrayValue(rdmUidProperty.BankNo, rdmUidProperty.Address, rdmUidProperty.Length);
@@ -513,6 +514,11 @@ namespace Ellatro.TouchSetting.Setting
                 GeneralSettingCollection.Clear();
 
                 InitDMX(SelectIndex);
+                if (DisplayMode == 1)
+                {
+                    InitRdmUid();
+                    InitDirverDesc();
+                }
                 InitFadeTime();
                 
 
@@ -1513,7 +1519,7 @@ namespace Ellatro.TouchSetting.Setting
             // string from the values of fadeTimeCollection, and that number is divided by 5. For
             // example, position 5 is "250" ms, which is stored as 50. Position 0 is "0" ms, which
             // is stored as 0.
-            uint fadeTime = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeValue]) / 5;
+            uint fadeTime = fadeTimeValue < 0 ? Convert.ToUInt32(outputResponseTimeProperty.Value) : Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeValue]) / 5;
             outputResponseTimeProperty.Value = fadeTime.ToString();
             AddWriteArray(writeReadArray, outputResponseTimeProperty);
 
