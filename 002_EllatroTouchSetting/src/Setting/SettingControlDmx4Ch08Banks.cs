@@ -321,10 +321,14 @@ namespace Ellatro.TouchSetting.Setting
             {
                 if (!string.IsNullOrEmpty(textbox.Text.Trim()))
                 {
-                    // Convert.ToUInt16 throws on text that is not a number or is outside 0 to
-                    // 65535; only blank text is screened out first.
-                    _addressCount = Convert.ToUInt16(textbox.Text);
-                    ValidDmxAddMaximum(_addressCount, _bitControlIndex);
+                    // Text that is not a number from 0 to 65535 is ignored; blank text is
+                    // screened out first.
+                    ushort parsedCount;
+                    if (ushort.TryParse(textbox.Text, out parsedCount))
+                    {
+                        _addressCount = parsedCount;
+                        ValidDmxAddMaximum(_addressCount, _bitControlIndex);
+                    }
                 }
             }
 
@@ -920,8 +924,11 @@ namespace Ellatro.TouchSetting.Setting
             // This is the reverse of InitFadeTime: the chosen milliseconds are divided by 5 before
             // writing, so "1500" is stored as 300. Uint division drops any remainder, but every
             // table entry is a multiple of 5.
-            uint hexValue = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeIndex]) / 5;
-            outputResponseTimeProperty.Value = hexValue.ToString();
+            if (fadeTimeIndex >= 0)
+            {
+                uint hexValue = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeIndex]) / 5;
+                outputResponseTimeProperty.Value = hexValue.ToString();
+            }
             AddWriteArray(writeReadArray, outputResponseTimeProperty);
 
 
