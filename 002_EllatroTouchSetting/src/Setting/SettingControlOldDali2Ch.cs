@@ -84,8 +84,8 @@ namespace Ellatro.TouchSetting.Setting
 
         #region 构造函数
         /// <summary>
-        /// The dimming strategy is loaded here but dimmingStrategyDesc stays null, so the driver
-        /// type combo gets no descriptions.
+        /// The dimming strategy is loaded here and dimmingStrategyDesc is filled as in the tag
+        /// constructor.
         /// </summary>
         public SettingControlOldDali2Ch(ConfigureReadWrite configureReadWrite, bool powerEnable)
             : base(configureReadWrite, false)
@@ -95,6 +95,16 @@ namespace Ellatro.TouchSetting.Setting
 
             //driver
             dimmingStrategyProperty.Value = GetConfigureValue(configureReadWrite, dimmingStrategyProperty.Name);
+            if (!powerEnable)
+                dimmingStrategyDesc = new Dictionary<string, string>()
+                {
+                    { "1", "Dali Tunable White Driver" }
+                };
+            else
+                dimmingStrategyDesc = new Dictionary<string, string>()
+                {
+                    { "1", "Dali Tunable White With Power Supply" }
+                };
 
             //colour
 
@@ -185,8 +195,7 @@ namespace Ellatro.TouchSetting.Setting
         /// <returns></returns>
         public override Ellatro.TouchSetting.Help.Configure.DriverTypeByDimmingStrategy GetDriverTypeByDimmingStrategy()
         {
-            // Only the tag constructor fills dimmingStrategyDesc, so a control built from a saved
-            // configuration always reports Uncertain.
+            // Both constructors fill dimmingStrategyDesc; a null map reports Uncertain.
             if (dimmingStrategyDesc == null) return Ellatro.TouchSetting.Help.Configure.DriverTypeByDimmingStrategy.Uncertain;
             if (dimmingStrategyDesc.Count == 1)
             {
@@ -220,9 +229,14 @@ namespace Ellatro.TouchSetting.Setting
             // down to 254 before it is shown.
             if (minLevel < 0) minLevel = 1;
             else if (minLevel == 255) minLevel = 254;
-            // The raw minimum level byte is passed as the value with 100 and 1 as the other
-            // bounds, so a stored value such as 200 is handed over unchanged, not as a percentage.
-            SetMinLevelPropertyIcon(Convert.ToDecimal(minLevel), Convert.ToDecimal(100), 1);
+            // The stored minimum level is converted to a percent with the matching curve, with 100
+            // and 1 as the other bounds.
+            double minLevelPercent;
+            if (curveValueIndex == 0)
+                minLevelPercent = DimmingAction.DimmingValue.GetDaliLogDimValue(minLevel);
+            else
+                minLevelPercent = DimmingAction.DimmingValue.GetDaliLinerDimValue(minLevel);
+            SetMinLevelPropertyIcon(Convert.ToDecimal(minLevelPercent), Convert.ToDecimal(100), 1);
 
             //power
             if (powerEnable)
