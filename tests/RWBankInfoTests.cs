@@ -116,6 +116,7 @@ namespace Ellatro.TouchSetting.Tests
                 new HandleRWContent { Name = "bit", BankNo = 1, Address = 3, BitIndex = 1, Type = "bit", Value = "1" },
                 new HandleRWContent { Name = "bytes", BankNo = 4, Address = 0, Type = "byte array", Value = "0A0B 0C0D" },
                 new HandleRWContent { Name = "string", BankNo = 4, Address = 4, Length = 8, Type = "string", Value = "XYZ" },
+                new HandleRWContent { Name = "uint", BankNo = 4, Address = 24, Type = "uint", Value = "305419896" },
                 new HandleRWContent { Name = "sap", BankNo = 0, Address = 22, Length = 13, Type = "string", Value = "1111111111111", ReadOnly = true });
             byte seen = 0;
             RWBankInfo.UpdateDataPreHanldeFunc preHandle = (rwBankInfo, cwHandle) =>
@@ -135,6 +136,8 @@ namespace Ellatro.TouchSetting.Tests
             Assert.Equal((1000, 0x56, 7), (read.ReadUInt16Value(1, 0), read.ReadByteValue(1, 2), read.ReadByteValue(1, 3)));
             Assert.Equal(new byte[] { 0x0A, 0x0B, 0x0C, 0x0D }, read.ReadByteArrayValue(4, 0, 4));
             Assert.Equal("XYZ", read.ReadStringValue(4, 4, 8));
+            // The last four bytes of a bank's content are written and read like any others.
+            Assert.Equal(new byte[] { 0x12, 0x34, 0x56, 0x78 }, read.ReadByteArrayValue(4, 24, 4));
             Assert.Equal("4529222000477", read.ReadStringValue(0, 22, 13));
             // Only the changed banks are written, with a higher index and a valid CRC.
             Assert.Equal(new[] { 3, 4, 3, 3, 4 }, new[] { this.TagBank(0, 0, 48), this.TagBank(1, 48, 80), this.TagBank(2, 128, 48), this.TagBank(3, 176, 160), this.TagBank(4, 336, 32) }.Select(p => p.Index));

@@ -115,7 +115,7 @@ namespace NfcReadWrite.NfcHandle
         }
         public void WriteInt16Value(string value, int address)
         {
-            if (address + 2 >= Content.Length)
+            if (address + 2 > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("WriteInt16Value bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -126,7 +126,7 @@ namespace NfcReadWrite.NfcHandle
         }
         public void WriteUIntValue(string value, int address)
         {
-            if (address + 4 >= Content.Length)
+            if (address + 4 > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("WriteUIntValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -138,7 +138,7 @@ namespace NfcReadWrite.NfcHandle
         }
         public void WriteIntValue(string value, int address)
         {
-            if (address + 4 >= Content.Length)
+            if (address + 4 > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("WriteIntValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -190,7 +190,7 @@ namespace NfcReadWrite.NfcHandle
 
         public void WriteStringValue(string value, int address, int length)
         {
-            if (address + length >= Content.Length)
+            if (address + length > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("WriteStringValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -253,7 +253,7 @@ namespace NfcReadWrite.NfcHandle
         public void WriteByteArrayValue(string value, int address)
         {
             byte[] strByteArray = GetContentFromString(value);
-            if (address + strByteArray.Length >= Content.Length)
+            if (address + strByteArray.Length > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("WriteByteValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -289,7 +289,7 @@ namespace NfcReadWrite.NfcHandle
 
         public Int16 ReadInt16Value(int address)
         {
-            if (address + 2 >= Content.Length)
+            if (address + 2 > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("WriteInt16Value bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -299,7 +299,7 @@ namespace NfcReadWrite.NfcHandle
         }
         public UInt32 ReadUIntValue(int address)
         {
-            if (address + 4 >= Content.Length)
+            if (address + 4 > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("ReadUIntValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -309,7 +309,7 @@ namespace NfcReadWrite.NfcHandle
         }
         public int ReadIntValue(int address)
         {
-            if (address + 4 >= Content.Length)
+            if (address + 4 > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("ReadIntValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
@@ -342,7 +342,7 @@ namespace NfcReadWrite.NfcHandle
         }
         public byte[] ReadByteArrayValue(int address, int length)
         {
-            if (address + length >= Content.Length)
+            if (address + length > Content.Length)
             {
                 throw new ArgumentOutOfRangeException("ReadStringValue bank" + BankNo + " Address " + address.ToString() + "Content Out of Range ");
             }
