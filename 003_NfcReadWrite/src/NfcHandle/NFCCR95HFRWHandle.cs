@@ -379,6 +379,8 @@ namespace NfcReadWrite.NfcHandle
                     }
                 }
 
+                int remainBlockNum = (startAddress + size - i + rwByteNum - 1) / rwByteNum; //剩余块数量
+                curBlockNum = Math.Min(curBlockNum, remainBlockNum);
                 string currentAddres = Convert.ToString(curBlockAddress, 16);
                 // The block count is sent as count minus one. 0 reads 1 block and 7 reads 8
                 // blocks.
