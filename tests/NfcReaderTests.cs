@@ -59,6 +59,7 @@ namespace Ellatro.TouchSetting.Tests
             Assert.True(NFCRWHandle.WriteNFCData(ref message, content, address));
 
             Assert.Equal("00112233445566778899AABBCCDDEE0F", NFCRWHandle.ReadNFCData(ref message, address, content.Length));
+            Assert.Equal("00112233", NFCRWHandle.ReadNFCData(ref message, address, 4));
             Assert.Equal(string.Empty, message);
         }
 

@@ -223,11 +223,11 @@ namespace NfcReadWrite.NfcHandle
         /// </summary>
         public static void Release()
         {
-            // The handle is not reset to zero here. CheckDriverConnect would release it again
-            // unless it is reassigned first.
+            // The handle is reset to zero here so CheckDriverConnect does not release it again.
             if (Handle != 0)
             {
                 ReleaseST25R3911(Handle);
+                Handle = 0;
             }
         }
 
@@ -289,11 +289,13 @@ namespace NfcReadWrite.NfcHandle
                         readNumber = blockAlignBit - readaddress % blockAlignBit;
                     }
                 }
+                // The count never goes past the last block asked for.
+                readNumber = Math.Min(readNumber, (startAddress + size - i + rwByteNum - 1) / rwByteNum);
                 // The read command carries the block count minus one, so 8 blocks are sent as 7.
                 int readEndAddress = readNumber - 1;
 
                 // Moves ahead by the bytes requested, not the bytes returned. A short reply
-                // therefore leaves a gap in the output without raising an error.
+                // is therefore treated as a failed try for this chunk.
                 i = i + 4 * readNumber;
 
                 // Each chunk gets a fresh retry budget, and the message is cleared so a failure
@@ -327,7 +329,8 @@ namespace NfcReadWrite.NfcHandle
                     ST25R3911ComError errorCode = iso15693TxRxNBytes(Handle, readTx, (uint)readTx.Length, readRx, ref sizeof_Info, _responseWaitTime);
                     // The reply layout is one flags byte, then data, then two CRC bytes. At least
                     // 3 bytes are required before copying so the data length cannot go negative.
-                    if (errorCode == ST25R3911ComError.NoError && sizeof_Info >= 3 && sizeof_Info <= readRx.Length)
+                    if (errorCode == ST25R3911ComError.NoError && sizeof_Info >= 3 && sizeof_Info <= readRx.Length
+                        && (readRx[0] & 0x01) == 0 && sizeof_Info - 3 == 4 * readNumber)
                     {
                         //00  XX  XX  XX  XX  XX  XX  XX  XX  CRC         数据:XX XX XX XX XX XX XX XX,CRC:2 byte
                         byte[] data = new byte[sizeof_Info - 3];
