@@ -481,14 +481,14 @@ namespace Ellatro.TouchSetting.Setting
 
             #region Config Setting
 
-            UInt16 o_ = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
-            maximumPower.Value = o_.ToString();
-            UInt16 q_ = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
-            maximumCurrent.Value = q_.ToString();
-            UInt16 r_ = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
-            minimumCurrent.Value = r_.ToString();
-            Byte s_=rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address); 
-            outputChannelNumber.Value = s_.ToString();
+            UInt16 maximumPower_ = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = maximumPower_.ToString();
+            UInt16 maximumCurrent_ = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
+            maximumCurrent.Value = maximumCurrent_.ToString();
+            UInt16 minimumCurrent_ = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
+            minimumCurrent.Value = minimumCurrent_.ToString();
+            Byte outputChannelNumber_=rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address); 
+            outputChannelNumber.Value = outputChannelNumber_.ToString();
 
             // Sized to the full array, not to the channel count, so unused slots stay 0.
             ushort[] tempCurrentValueArray = new ushort[channelCurrentPropertyArray.Length];
@@ -502,7 +502,7 @@ namespace Ellatro.TouchSetting.Setting
 
             // The loop bound is the byte just read from the driver, so a driver reporting more
             // than four channels throws here.
-            for (int i = 0; i < s_; i++)
+            for (int i = 0; i < outputChannelNumber_; i++)
             {
                 tempCurrentValueArray[i] = rwBankInfo.ReadUInt16Value(channelCurrentPropertyArray[i].BankNo, channelCurrentPropertyArray[i].Address);
                 channelCurrentPropertyArray[i].Value = tempCurrentValueArray[i].ToString();

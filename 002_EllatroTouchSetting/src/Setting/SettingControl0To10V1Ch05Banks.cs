@@ -197,23 +197,23 @@ namespace Ellatro.TouchSetting.Setting
             SetCurvePropertyIcon(curveType, curveCollection);
 
             double ratio;
-            int ntcValue;
+            int minLevelStoreValue;
             if (curveType == 0)
             {
                 // For curve 0 the minimum level is converted with the logarithmic-curve function.
                 // Every other curve value uses the linear one.
-                ntcValue = DimmingAction.DimmingValue.GetStoreValuelLogCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value)); //ReCheceV1.97
+                minLevelStoreValue = DimmingAction.DimmingValue.GetStoreValuelLogCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value)); //ReCheceV1.97
             }
             else
             {
-                ntcValue = DimmingAction.DimmingValue.GetStoreValuelLinCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value));//ReCheceV1.97
+                minLevelStoreValue = DimmingAction.DimmingValue.GetStoreValuelLinCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value));//ReCheceV1.97
             }
             // The converted store value is divided by 100 to get the figure the minimum-level
             // control shows. For example, 250 gives 2.5.
-            ratio = ntcValue / 100.0;//ReCheceV1.97
+            ratio = minLevelStoreValue / 100.0;//ReCheceV1.97
             // The property keeps the store-form integer, not the displayed ratio. That way a later
             // write-back without edits sends the stored representation.
-            ch1MinLevelProperty.Value = ntcValue.ToString();    //保留存储时候的数据
+            ch1MinLevelProperty.Value = minLevelStoreValue.ToString();    //保留存储时候的数据
             // The control is limited to 100 at the top with a 0.1 step.
             SetMinLevelPropertyIcon10V(Convert.ToDecimal(ratio), Convert.ToDecimal(100), Convert.ToDecimal(0.1));
 

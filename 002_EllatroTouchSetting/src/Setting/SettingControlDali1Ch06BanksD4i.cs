@@ -20,7 +20,7 @@ namespace Ellatro.TouchSetting.Setting
     public class SettingControlDali1Ch06BanksD4i : SettingControlDali1Ch05Banks
     {
         /// <summary>
-        /// The extra bank occupies 400 to 432, directly after aa (352 + 48 = 400). Its backup copy
+        /// The extra bank occupies 400 to 432, directly after bank4 (352 + 48 = 400). Its backup copy
         /// starts at 432, right where the bank ends.
         /// </summary>
         protected BankConfigure bank5Configure = new BankConfigure
