@@ -1,5 +1,5 @@
 /*
- * Stand-in for the two NFC reader driver DLLs that 003_NfcReadWrite/src/NfcHandle calls, CR95HF.dll
+ * Stand-in for the two NFC reader driver DLLs that NfcReadWrite/src/NfcHandle calls, CR95HF.dll
  * and ST25R3911DISCOComm.dll (Windows only), with one ISO 15693 tag lying on the reader. It exports
  * only the functions NfcHandle calls. tests/Tests.csproj builds it as libnfcreader.so and
  * stubs/NfcReadWrite.dll.config maps both DLLs to it under Mono.

@@ -23,7 +23,7 @@ namespace Ellatro.TouchSetting.Tests
 
         public static string SourceFolder([CallerFilePath] string testFile = null)
         {
-            return Path.Combine(Path.GetDirectoryName(testFile), "..", "002_EllatroTouchSetting", "src");
+            return Path.Combine(Path.GetDirectoryName(testFile), "..", "EllatroTouchSetting", "src");
         }
     }
 
