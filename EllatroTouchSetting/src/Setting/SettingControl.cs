@@ -615,9 +615,9 @@ namespace Ellatro.TouchSetting.Setting
 
             // The fixed 1500 and 6500 are passed in place of values read from the driver; the
             // isTuableWhite argument is not used here.
-            int logicalCool = 1500;
-            int logicalWarm = 6500;
-            this.SetCCTPropertyIcon(logicalCool, logicalWarm, physicalWarmest, physicalCoolest, logicalWarmest, logicalCoolest, selectIndex);
+            int warmest = 1500;
+            int coolest = 6500;
+            this.SetCCTPropertyIcon(warmest, coolest, physicalWarmest, physicalCoolest, logicalWarmest, logicalCoolest, selectIndex);
         }
 
         /// <summary>

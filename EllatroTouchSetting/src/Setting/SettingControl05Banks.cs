@@ -227,8 +227,8 @@ namespace Ellatro.TouchSetting.Setting
         /// <param name="rwBankInfo">instance of class RWBankInfo</param>
         public SettingControl05Banks(RWBankInfo rwBankInfo)
         {
-            // Both design versions are stored in BCD and are turned into decimal text here. Line
-            // 263 later parses platformDesignVersion as a number.
+            // Both design versions are stored in BCD and are turned into decimal text here.
+            // platformVersion below parses platformDesignVersion as a number.
             this.platformDesignVersion.Value = rwBankInfo.ReadBCDValue(platformDesignVersion.BankNo, platformDesignVersion.Address).ToString();
             this.userDesignVersion.Value = rwBankInfo.ReadBCDValue(userDesignVersion.BankNo, userDesignVersion.Address).ToString();
             this.driverSerialNumber.Value = rwBankInfo.ReadStringValue(driverSerialNumber.BankNo, driverSerialNumber.Address, Convert.ToInt32(driverSerialNumber.Length));
@@ -236,8 +236,8 @@ namespace Ellatro.TouchSetting.Setting
             ushort tempFirmwareValue = rwBankInfo.ReadUInt16Value(SettingControlBase.firmwareVersion.BankNo, SettingControlBase.firmwareVersion.Address);
             SettingControlBase.firmwareVersion.Value = tempFirmwareValue.ToString();
 
-            ushort ntcValue = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
-            maximumPower.Value = ntcValue.ToString();
+            ushort maxPowerValue = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = maxPowerValue.ToString();
 
             ushort currentMaxValue = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
             maximumCurrent.Value = currentMaxValue.ToString();
@@ -294,12 +294,12 @@ namespace Ellatro.TouchSetting.Setting
             }
             this.gtin.Value = tmpData.ToString();
 
-            ushort tmpWLFirmware = Convert.ToUInt16(platformDesignVersion.Value);
+            ushort platformVersion = Convert.ToUInt16(platformDesignVersion.Value);
             // Solo-channel switches are read only when the platform design version is 21 to 29 or
             // above 30 and the driver has more than one channel. Version 30 itself and versions up
             // to 20 never get them. This flag is copied into every generated write set, so it also
             // decides whether the solo fields are written.
-            this.soloChanDisableConfigurable = ((((tmpWLFirmware > 20) && (tmpWLFirmware < 30)) || (tmpWLFirmware > 30)) && (channelNumValue > 1));
+            this.soloChanDisableConfigurable = ((((platformVersion > 20) && (platformVersion < 30)) || (platformVersion > 30)) && (channelNumValue > 1));
             if (this.soloChanDisableConfigurable)
             {
                 soloCh1DisableProperty.Value = rwBankInfo.ReadBitValue(soloCh1DisableProperty.BankNo, soloCh1DisableProperty.Address, soloCh1DisableProperty.BitIndex).ToString();
@@ -381,7 +381,7 @@ namespace Ellatro.TouchSetting.Setting
                 type = typeof(string),
                 Unit = "Hours"
             };
-            // 65535 is the value two 0xFF bytes produce at line 251.
+            // 65535 is the value two 0xFF bytes produce in lightsOnTime when the banks are read.
             if (lightsOnTimeParamter.Value == "65535")
             {
                 lightsOnTimeParamter.Value = "No record (0xFFFF)";

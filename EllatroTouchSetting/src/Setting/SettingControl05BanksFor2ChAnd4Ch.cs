@@ -284,8 +284,8 @@ namespace Ellatro.TouchSetting.Setting
             SettingControlBase.firmwareSapNumber.Value = rwBankInfo.ReadStringValue(SettingControlBase.firmwareSapNumber.BankNo, SettingControlBase.firmwareSapNumber.Address, Convert.ToInt32(SettingControlBase.firmwareSapNumber.Length));
             ushort firmwareVersionShort = rwBankInfo.ReadUInt16Value(SettingControlBase.firmwareVersion.BankNo, SettingControlBase.firmwareVersion.Address);
             SettingControlBase.firmwareVersion.Value = firmwareVersionShort.ToString();
-            ushort moistureProroctionEnableShort = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
-            maximumPower.Value = moistureProroctionEnableShort.ToString();
+            ushort maxPowerShort = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = maxPowerShort.ToString();
             ushort maxcurrentShort = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
             maximumCurrent.Value = maxcurrentShort.ToString();
             ushort mincurrentShort = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
@@ -649,8 +649,8 @@ namespace Ellatro.TouchSetting.Setting
                 KeyName = auxOutputProperty.Name,
                 DisplayLabel = "AUX Power"
             };
-            Ellatro.TouchSetting.Control.ComboControl temperatureComboBox = null;
-            ControlCollection SettingCC = CreatComboControlCollection(auxCBCParamter, out temperatureComboBox);
+            Ellatro.TouchSetting.Control.ComboControl auxComboBox = null;
+            ControlCollection SettingCC = CreatComboControlCollection(auxCBCParamter, out auxComboBox);
             this.GeneralSettingCollection.Add(auxOutputProperty.Name, SettingCC);
         }
 

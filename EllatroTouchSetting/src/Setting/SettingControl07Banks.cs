@@ -700,10 +700,10 @@ namespace Ellatro.TouchSetting.Setting
                 ushort curvevalue = Convert.ToUInt16(channelDimmingCurvePropertyArray[i].Value);
                 byte lightvalue = Convert.ToByte(channelMinLevelPropertyArray[i].Value);
                 // Raw levels are clamped to 254, so a stored 255 shows the same percentage as 254.
-                byte biggestDimension = 254;
-                if (lightvalue > biggestDimension)
+                byte maxRawLevel = 254;
+                if (lightvalue > maxRawLevel)
                 {
-                    lightvalue = biggestDimension;
+                    lightvalue = maxRawLevel;
                 }
                 double temlightvalue = 0;
                 // Curve 0 uses the logarithmic conversion; every other curve value uses the linear

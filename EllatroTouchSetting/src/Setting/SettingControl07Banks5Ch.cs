@@ -271,8 +271,8 @@ namespace Ellatro.TouchSetting.Setting
             SettingControlBase.firmwareSapNumber.Value = rwBankInfo.ReadStringValue(SettingControlBase.firmwareSapNumber.BankNo, SettingControlBase.firmwareSapNumber.Address, Convert.ToInt32(SettingControlBase.firmwareSapNumber.Length));
             UInt16 driverVersion = rwBankInfo.ReadUInt16Value(SettingControlBase.firmwareVersion.BankNo, SettingControlBase.firmwareVersion.Address); ;
             SettingControlBase.firmwareVersion.Value = driverVersion.ToString();
-            UInt16 current = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
-            maximumPower.Value = current.ToString();
+            UInt16 maxPower = rwBankInfo.ReadUInt16Value(maximumPower.BankNo, maximumPower.Address);
+            maximumPower.Value = maxPower.ToString();
             UInt16 maxCC = rwBankInfo.ReadUInt16Value(maximumCurrent.BankNo, maximumCurrent.Address);
             maximumCurrent.Value = maxCC.ToString();
             UInt16 minCC = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
@@ -623,10 +623,10 @@ namespace Ellatro.TouchSetting.Setting
             NumberUpDownControl containerControl = null;
             // The single-control variant shows only channel 1's level, and the same value stands
             // for all channels.
-            Decimal driverCategory = Convert.ToInt32(this.powerOnLevelPropertyArray[0].Value);
+            Decimal powerOnLevel = Convert.ToInt32(this.powerOnLevelPropertyArray[0].Value);
             NumberControlParameter powerOnLevelControlParameter = new NumberControlParameter
             {
-                Value = driverCategory,
+                Value = powerOnLevel,
                 MaxValue = 255,
                 MinValue = Decimal.Zero,
                 KeyName = "Power On Level",
@@ -825,8 +825,8 @@ namespace Ellatro.TouchSetting.Setting
 
         protected override void SetDmxStartAddressIcon(string value)
         {
-            TextControl groupIDTextControl = null;
-            TextControlParamter chAddressCountParameter = new TextControlParamter
+            TextControl dmxStartAddressControl = null;
+            TextControlParamter dmxStartAddressParameter = new TextControlParamter
             {
                 Value = value,
                 MaxValue = 512.ToString(),
@@ -837,10 +837,10 @@ namespace Ellatro.TouchSetting.Setting
                 type = typeof(double)
             };
 
-            ControlCollection chAddressControlCollection = CreatTextControlCollection(chAddressCountParameter, out groupIDTextControl);
+            ControlCollection dmxStartAddressControlCollection = CreatTextControlCollection(dmxStartAddressParameter, out dmxStartAddressControl);
             // Unlike the history fields, the DMX start address stays editable, within 1 to 512.
-            groupIDTextControl.valueTextBox.IsEnabled = true;
-            GeneralSettingCollection.Add("DMX Start Address", chAddressControlCollection);
+            dmxStartAddressControl.valueTextBox.IsEnabled = true;
+            GeneralSettingCollection.Add("DMX Start Address", dmxStartAddressControlCollection);
         }
 
         /// <summary>

@@ -201,9 +201,9 @@ namespace Ellatro.TouchSetting.Setting
                 // Decodes the stored byte as an 8-bit two's complement temperature: values
                 // 128..255 are negative. Subtracting one and then flipping all bits gives the
                 // magnitude, e.g. 0xF6 (246): 245 ^ 255 = 10, shown as "-10".
-                byte percent0 = (byte)(maxTemperature - 1);
-                byte percent1 = 255;
-                byte value = (byte)(percent0 ^ percent1);
+                byte temperatureMinusOne = (byte)(maxTemperature - 1);
+                byte allBits = 255;
+                byte value = (byte)(temperatureMinusOne ^ allBits);
                 maxTemperatureValue = "-" + value.ToString();
             }
             else

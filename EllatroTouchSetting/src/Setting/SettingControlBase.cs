@@ -849,8 +849,8 @@ namespace Ellatro.TouchSetting.Setting
             // number, so 0.05 is added first when the remainder above a tenth is over 0.05, which
             // pushes the value clearly upward. Example: 12.37 gives remainder 0.07, becomes 12.42,
             // and 124.2 rounds to 124, which is 12.4.
-            double ab = Convert.ToDouble(precent) % 0.1;
-            if (ab > 0.05)
+            double remainder = precent % 0.1;
+            if (remainder > 0.05)
             {
                 precent += 0.05;
             }
