@@ -141,8 +141,8 @@ namespace Ellatro.TouchSetting.Setting
             }
             // The minimum level is read as a 16-bit value, while the curve, voltages and fade time
             // are read as single bytes.
-            UInt16 ntc = rwBankInfo.ReadUInt16Value(ch1MinLevelProperty.BankNo, ch1MinLevelProperty.Address);//最小亮度
-            ch1MinLevelProperty.Value = ntc.ToString();
+            UInt16 minLevelValue = rwBankInfo.ReadUInt16Value(ch1MinLevelProperty.BankNo, ch1MinLevelProperty.Address);//最小亮度
+            ch1MinLevelProperty.Value = minLevelValue.ToString();
 
 
             var max = rwBankInfo.ReadByteValue(chMaxVoltageProperty.BankNo, chMaxVoltageProperty.Address);//最大电压点

@@ -772,22 +772,22 @@ namespace Ellatro.TouchSetting.Setting
 
         private void InitDTWLevel(int selectIndex)
         {
-            var control11 = new TwoNumberControlVM();
+            var dtwLevelVM = new TwoNumberControlVM();
             var dtwWarmLevel = Convert.ToDouble(dtwWarmLevelProperty.Value) / 10D;
             var dtwCoolLevel = Convert.ToDouble(dtwCoolLevelProperty.Value) / 10D;
             double ch1MinLevel = Convert.ToDouble(ch1MinLevelProperty.Value) / 10D;
             // The warmest level is shown no lower than the channel 1 minimum level, so the warm
             // end cannot start below what the channel can dim to.
-            control11.LOW_VALUE = dtwWarmLevel > ch1MinLevel
+            dtwLevelVM.LOW_VALUE = dtwWarmLevel > ch1MinLevel
                 ? Convert.ToDecimal(dtwWarmLevel)
                 : Convert.ToDecimal(ch1MinLevel);
-            control11.HIGH_VALUE = Convert.ToDecimal(dtwCoolLevel);
-            control11.PrefixHighMessage = "Coolest Level ";
-            control11.PrefixLowMessage = "Warmest Level ";
-            control11.Maximum = Convert.ToDecimal(100);
+            dtwLevelVM.HIGH_VALUE = Convert.ToDecimal(dtwCoolLevel);
+            dtwLevelVM.PrefixHighMessage = "Coolest Level ";
+            dtwLevelVM.PrefixLowMessage = "Warmest Level ";
+            dtwLevelVM.Maximum = Convert.ToDecimal(100);
             // Both the view model and the Warmest control take the channel 1 minimum (tenths to
             // percent) as their floor; numericUpDown_ValueChanged moves the two floors together.
-            control11.Minimum = Convert.ToDecimal(Convert.ToDouble(ch1MinLevelProperty.Value) / 10D);
+            dtwLevelVM.Minimum = Convert.ToDecimal(Convert.ToDouble(ch1MinLevelProperty.Value) / 10D);
 
             ControlCollection control = new ControlCollection(Visibility.Visible);
             NumberUpDownControl dtwWarmNumber = new NumberUpDownControl();
@@ -795,16 +795,16 @@ namespace Ellatro.TouchSetting.Setting
             dtwWarmNumber.Minimum = Convert.ToDecimal(Convert.ToDouble(ch1MinLevelProperty.Value) / 10D);
             dtwWarmNumber.Unit = "%";
             dtwWarmNumber.DisplayContent = "Warmest";
-            // TwoWay with PropertyChanged pushes every edit straight into control11.LOW_VALUE,
+            // TwoWay with PropertyChanged pushes every edit straight into dtwLevelVM.LOW_VALUE,
             // which AddSelectDimmingStrategy reads back when writing.
             Binding dtwWarmNumberBinding = new Binding("LOW_VALUE");
-            dtwWarmNumberBinding.Source = control11;
+            dtwWarmNumberBinding.Source = dtwLevelVM;
             dtwWarmNumberBinding.Mode = BindingMode.TwoWay;
             dtwWarmNumberBinding.ValidatesOnDataErrors = true;
             dtwWarmNumberBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            dtwWarmNumber.DataContext = control11;
+            dtwWarmNumber.DataContext = dtwLevelVM;
             dtwWarmNumber.SetBinding(NumberUpDownControl.NumberProperty, dtwWarmNumberBinding);
-            control.ControlVMArray.Add("DTW Level", control11);
+            control.ControlVMArray.Add("DTW Level", dtwLevelVM);
             control.SettingCollection = new Dictionary<string, UserControl>
                {
                    {
@@ -818,11 +818,11 @@ namespace Ellatro.TouchSetting.Setting
             dtwCoolNumber.Unit = "%";
             dtwCoolNumber.DisplayContent = "Coolest";
             Binding dtwCoolNumberBinding = new Binding("HIGH_VALUE");
-            dtwCoolNumberBinding.Source = control11;
+            dtwCoolNumberBinding.Source = dtwLevelVM;
             dtwCoolNumberBinding.Mode = BindingMode.TwoWay;
             dtwCoolNumberBinding.ValidatesOnDataErrors = true;
             dtwCoolNumberBinding.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            dtwCoolNumber.DataContext = control11;
+            dtwCoolNumber.DataContext = dtwLevelVM;
             dtwCoolNumber.SetBinding(NumberUpDownControl.NumberProperty, dtwCoolNumberBinding);
             control.SettingCollection.Add("Coolest Level", dtwCoolNumber);
             control.displayLabel = "Dim To Warm Level";
@@ -1036,7 +1036,7 @@ namespace Ellatro.TouchSetting.Setting
                     AddWriteArray(writeReadArray, dtwCoolLevelProperty, false);
 
                     NumberControlVM inControl =
-                        (NumberControlVM)((NumberControlVM)GetUserControlVM("Intensity Ratio", -1));
+                        (NumberControlVM)GetUserControlVM("Intensity Ratio", -1);
                     // This is the inverse of the display scaling. For example, 50% gives
                     // 50*255/100 = 127.5, and Convert.ToInt32 rounds that to 128. The value is not
                     // floored as on the read side.
@@ -1189,11 +1189,11 @@ namespace Ellatro.TouchSetting.Setting
             }
             // The same lookup is cast to the Tunable White CCT view model, which matches the build
             // order used when the strategy is not Dim to Warm.
-            var cctControlVmCtvModeControlVm = (CCTControlVM)GetUserControlVM("Physical CCT", -1);
-            physicalWarmestProperty.Value = cctControlVmCtvModeControlVm.PHY_WARM_VALUE.ToString();
-            physicalCoolestProperty.Value = cctControlVmCtvModeControlVm.PHY_COOL_VALUE.ToString();
-            logicalCoolestProperty.Value = cctControlVmCtvModeControlVm.LOGIC_COOL_VALUE.ToString();
-            logicalWarmestProperty.Value = cctControlVmCtvModeControlVm.LOGIC_WARM_VALUE.ToString();
+            var cctControlVm = (CCTControlVM)GetUserControlVM("Physical CCT", -1);
+            physicalWarmestProperty.Value = cctControlVm.PHY_WARM_VALUE.ToString();
+            physicalCoolestProperty.Value = cctControlVm.PHY_COOL_VALUE.ToString();
+            logicalCoolestProperty.Value = cctControlVm.LOGIC_COOL_VALUE.ToString();
+            logicalWarmestProperty.Value = cctControlVm.LOGIC_WARM_VALUE.ToString();
 
             AddWriteArray(writeReadArray, physicalWarmestProperty, false);
             AddWriteArray(writeReadArray, physicalCoolestProperty, false);
@@ -1325,9 +1325,9 @@ namespace Ellatro.TouchSetting.Setting
             //  AuxValue
             if (SupportEnableAuxFunction())
             {
-                var comboxControlVMContrlColourOff =
+                var auxOutputVM =
                    (ComboControlVM)GetUserControlVM(auxOutputProperty.Name, -1);
-                auxOutputProperty.Value = Convert.ToUInt32(comboxControlVMContrlColourOff.SELECT_INDEX).ToString();
+                auxOutputProperty.Value = Convert.ToUInt32(auxOutputVM.SELECT_INDEX).ToString();
                 AddWriteArray(writeReadArray, auxOutputProperty, false);
             }
             AddSelectDimmingStrategy(writeReadArray);

@@ -269,8 +269,8 @@ namespace Ellatro.TouchSetting.Setting
             ch2FadeProperty.Value = GetConfigureValue(configureReadWrite, ch2FadeProperty.Name);
             // The aux output value from the configuration is stored as text, like the other
             // properties.
-            string color = GetConfigureValue(configureReadWrite, auxOutputProperty.Name);            
-            auxOutputProperty.Value = color.ToString();
+            string auxOutputValue = GetConfigureValue(configureReadWrite, auxOutputProperty.Name);            
+            auxOutputProperty.Value = auxOutputValue.ToString();
 
             standardCurveProperty.Value = GetConfigureValue(configureReadWrite, standardCurveProperty.Name);
             dimmingToMinProperty.Value = GetConfigureValue(configureReadWrite, dimmingToMinProperty.Name);
@@ -804,7 +804,7 @@ namespace Ellatro.TouchSetting.Setting
             // The driver stores the intensity ratio as 0..255, and the control shows it as a whole
             // percent. Integer division truncates: 128 * 100 / 255 = 50, 255 gives 100, and 0
             // gives 0, which is below the control's MinValue of 1.
-            int intensityRatio = Convert.ToInt32(intensityRatioProperty.Value) * 100 / (int)0xff;
+            int intensityRatio = Convert.ToInt32(intensityRatioProperty.Value) * 100 / 0xff;
             NumberControlParameter intensityRatioParamter = new NumberControlParameter()
             {
                 Value = intensityRatio,
@@ -1470,8 +1470,8 @@ namespace Ellatro.TouchSetting.Setting
 
             if (SupportEnableAuxFunction())
             {
-                ComboControlVM wakeupStatusVM = (ComboControlVM)GetUserControlVM(auxOutputProperty.Name);
-                auxOutputProperty.Value = Convert.ToUInt32(wakeupStatusVM.SELECT_INDEX).ToString();
+                ComboControlVM auxOutputVM = (ComboControlVM)GetUserControlVM(auxOutputProperty.Name);
+                auxOutputProperty.Value = Convert.ToUInt32(auxOutputVM.SELECT_INDEX).ToString();
                 AddWriteArray(writeReadArray, auxOutputProperty, false);
             }
 

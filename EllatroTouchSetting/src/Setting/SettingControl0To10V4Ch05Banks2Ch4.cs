@@ -91,7 +91,7 @@ namespace Ellatro.TouchSetting.Setting
         };
 
 
-        #region CIE1931 common variables
+        #region 0-10V Parameter
 
         /// <summary>
         /// Each property takes its name, bank, address, length and type from the 2/4-channel
@@ -271,14 +271,14 @@ namespace Ellatro.TouchSetting.Setting
             dimmingStrategyProperty.Value = valueDimming.ToString();
 
 
-            byte valueHte = rwBankInfo.ReadByteValue(ch1CurveProperty.BankNo, ch1CurveProperty.Address);
+            byte valueCurve = rwBankInfo.ReadByteValue(ch1CurveProperty.BankNo, ch1CurveProperty.Address);
             // Anything other than 0 (logarithmic) or 1 (linear) is shown as logarithmic.
-            if (valueHte > 1)
+            if (valueCurve > 1)
             {
-                valueHte = 0;
+                valueCurve = 0;
             }
 
-            ch1CurveProperty.Value = valueHte.ToString();
+            ch1CurveProperty.Value = valueCurve.ToString();
 
             ushort valueMinimumLevel = rwBankInfo.ReadUInt16Value(ch1MinLevelProperty.BankNo, ch1MinLevelProperty.Address);
             // Minimum level is stored in tenths of a percent, 1..1000 meaning 0.1%..100%. Zero and

@@ -510,24 +510,24 @@ namespace Ellatro.TouchSetting.Setting
 
             ControlCollection dtwLevelCollection = new ControlCollection(Visibility.Visible);
 
-            NumberUpDownControl warmReturnControl = new NumberUpDownControl();
+            NumberUpDownControl warmestControl = new NumberUpDownControl();
 
-            warmReturnControl.Maximum = 100;
-            warmReturnControl.Minimum = Convert.ToDecimal(Convert.ToDouble(this.ch1MinLevelProperty.Value) / 10);
-            warmReturnControl.Unit = "%";
-            warmReturnControl.DisplayContent = "Warmest";
+            warmestControl.Maximum = 100;
+            warmestControl.Minimum = Convert.ToDecimal(Convert.ToDouble(this.ch1MinLevelProperty.Value) / 10);
+            warmestControl.Unit = "%";
+            warmestControl.DisplayContent = "Warmest";
             Binding bind = new Binding("LOW_VALUE");
             bind.Source = dtwLevel;
             bind.Mode = BindingMode.TwoWay;
             bind.ValidatesOnDataErrors = true;
             bind.UpdateSourceTrigger = UpdateSourceTrigger.PropertyChanged;
-            warmReturnControl.DataContext = dtwLevel;
-            warmReturnControl.SetBinding(NumberUpDownControl.NumberProperty, bind);
+            warmestControl.DataContext = dtwLevel;
+            warmestControl.SetBinding(NumberUpDownControl.NumberProperty, bind);
             dtwLevelCollection.ControlVMArray.Add("DTW Level", dtwLevel);
 
             // SettingCollection is replaced here, so the warmest control must be added first and
             // the coolest appended after it.
-            dtwLevelCollection.SettingCollection = new Dictionary<string, UserControl> { { "Warmest Level", warmReturnControl } };
+            dtwLevelCollection.SettingCollection = new Dictionary<string, UserControl> { { "Warmest Level", warmestControl } };
 
             NumberUpDownControl coolestControl = new NumberUpDownControl();
             coolestControl.Maximum = 100;

@@ -345,8 +345,8 @@ namespace Ellatro.TouchSetting.Setting
 
             // Only the channels the driver has are loaded; entries past the count keep their
             // defaults.
-            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
-            for (int index = 0; index < currentValue; index++)
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
+            for (int index = 0; index < channelCount; index++)
             {
                 channelCurrentPropertyArray[index].Value = GetConfigureValue(configureReadWrite, channelCurrentPropertyArray[index].Name);
             }
@@ -518,8 +518,8 @@ namespace Ellatro.TouchSetting.Setting
 
             maxTemperatureProperty.Value = rwBankInfo.ReadByteValue(maxTemperatureProperty.BankNo, maxTemperatureProperty.Address).ToString();
 
-            UInt32 lightsOnIer = rwBankInfo.ReadUInt32Value(lightsOnTimeProperty.BankNo, lightsOnTimeProperty.Address);
-            lightsOnTimeProperty.Value = lightsOnIer.ToString();
+            UInt32 lightsOnTimeValue = rwBankInfo.ReadUInt32Value(lightsOnTimeProperty.BankNo, lightsOnTimeProperty.Address);
+            lightsOnTimeProperty.Value = lightsOnTimeValue.ToString();
 
 
 
@@ -534,10 +534,10 @@ namespace Ellatro.TouchSetting.Setting
 
             // The channel count byte is used as a loop bound over the four-entry current array, so
             // it must not exceed 4.
-            byte currentValue = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
-            for (int index = 0; index < currentValue; index++)
+            byte channelCount = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+            for (int index = 0; index < channelCount; index++)
             {
-                UInt16 currValue = (UInt16)rwBankInfo.ReadUInt16Value(channelCurrentPropertyArray[index].BankNo,
+                UInt16 currValue = rwBankInfo.ReadUInt16Value(channelCurrentPropertyArray[index].BankNo,
                     channelCurrentPropertyArray[index].Address);
                 channelCurrentPropertyArray[index].Value = currValue.ToString();
                 // Per-channel disable bits are read only when the base class marks them
@@ -614,16 +614,16 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void InitCurrent()
         {
-            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             UInt16 maxValue = Convert.ToUInt16(maximumCurrent.Value);
             UInt16 minValue = Convert.ToUInt16(minimumCurrent.Value);
             UInt16[] currentValueArray = new UInt16[channelCurrentPropertyArray.Length];
-            for (int index = 0; index < currentValue; index++)
+            for (int index = 0; index < channelCount; index++)
             {
                 currentValueArray[index] = Convert.ToUInt16(channelCurrentPropertyArray[index].Value);
             }
-            SetCurrentPropertyIcon(currentValue, maxValue, minValue, currentValueArray);
+            SetCurrentPropertyIcon(channelCount, maxValue, minValue, currentValueArray);
         }
 
         /// <summary>
@@ -1189,14 +1189,14 @@ namespace Ellatro.TouchSetting.Setting
                     // Convert.ToInt32.
                     intensityRatioProperty.Value = Convert.ToInt32(intensityControl.VALUE * 2.55M).ToString();
                     AddWriteArray(writeReadArray, intensityRatioProperty, false);
-                    var driverCurve11 = (ComboControlVM)GetUserControlVM(colourDimmingToOffProperty.Name);
-                    colourDimmingToOffProperty.Value = Convert.ToUInt32(driverCurve11.SELECT_INDEX).ToString();
+                    var dtwColourToOffVM = (ComboControlVM)GetUserControlVM(colourDimmingToOffProperty.Name);
+                    colourDimmingToOffProperty.Value = Convert.ToUInt32(dtwColourToOffVM.SELECT_INDEX).ToString();
                     AddWriteArray(writeReadArray, colourDimmingToOffProperty, false);
                     break;
                 case 0:
                     GetTWWriteContent(writeReadArray);
-                    var driverCurve = (ComboControlVM)GetUserControlVM(colourDimmingToOffProperty.Name);
-                    colourDimmingToOffProperty.Value = Convert.ToUInt32(driverCurve.SELECT_INDEX).ToString();
+                    var twColourToOffVM = (ComboControlVM)GetUserControlVM(colourDimmingToOffProperty.Name);
+                    colourDimmingToOffProperty.Value = Convert.ToUInt32(twColourToOffVM.SELECT_INDEX).ToString();
                     AddWriteArray(writeReadArray, colourDimmingToOffProperty, false);
                     AddWriteArray(writeReadArray, ch2FadeProperty);
                     AddWriteArray(writeReadArray, intensityRatioProperty);
@@ -1477,8 +1477,8 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected void UpdateCurrentProperty(List<HandleRWContent> handleRWContentArray)
         {
-            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
-            for (int index = 0; index < currentValue; index++)
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
+            for (int index = 0; index < channelCount; index++)
             {
                 if (currentVMArray[index].CURRENT < Convert.ToUInt16(minimumCurrent.Value) ||
                  currentVMArray[index].CURRENT > Convert.ToUInt16(maximumCurrent.Value))
@@ -1496,8 +1496,8 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         protected override void UpdateCurrentProperty()
         {
-            int currentValue = Convert.ToInt32(outputChannelNumber.Value);
-            for (int index = 0; index < currentValue; index++)
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
+            for (int index = 0; index < channelCount; index++)
             {
                 if (Convert.ToInt16(channelCurrentPropertyArray[index].Value) < Convert.ToInt16(minimumCurrent.Value) ||
                 Convert.ToInt16(channelCurrentPropertyArray[index].Value) > Convert.ToInt16(maximumCurrent.Value))
