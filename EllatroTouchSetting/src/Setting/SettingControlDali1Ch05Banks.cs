@@ -257,9 +257,9 @@ namespace Ellatro.TouchSetting.Setting
                 KeyName = dt8PowerEnableProperty.Name,
                 DisplayLabel = "Dali Power"
             };
-            ComboControl comboNtc = null;
-            var comolNtcCollection = CreatComboControlCollection(cmPower, out comboNtc);
-            GeneralSettingCollection.Add(dt8PowerEnableProperty.Name, comolNtcCollection);
+            ComboControl powerCombo = null;
+            var powerControlCollection = CreatComboControlCollection(cmPower, out powerCombo);
+            GeneralSettingCollection.Add(dt8PowerEnableProperty.Name, powerControlCollection);
         }
 
         protected void GetPowerOnAndFailLevelProperty(RWBankInfo rwBankInfo)

@@ -200,8 +200,8 @@ namespace Ellatro.TouchSetting.Setting
 
             if (pwmEnableValid)
             {
-                int powerOnLevelEnableSelIndex = GetPwmEnableIndex();
-                var key = disable0Enable1.Keys.ToList()[powerOnLevelEnableSelIndex];
+                int pwmEnableSelIndex = GetPwmEnableIndex();
+                var key = disable0Enable1.Keys.ToList()[pwmEnableSelIndex];
                 pwmEnableProperty.Value = key;
                 AddWriteArray(writeReadArray, pwmEnableProperty, false);
             }

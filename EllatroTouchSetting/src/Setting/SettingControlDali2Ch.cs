@@ -1163,8 +1163,8 @@ namespace Ellatro.TouchSetting.Setting
                 AddWriteArray(writeReadArray, ch2CurveProperty);
 
                 // Level Property
-                NumberControlVM n2cctVm = (NumberControlVM)GetUserControlVM("CH2 Minimum Level");
-                decimal minLevel2 = n2cctVm.VALUE;
+                NumberControlVM ch2MinLevelVm = (NumberControlVM)GetUserControlVM("CH2 Minimum Level");
+                decimal minLevel2 = ch2MinLevelVm.VALUE;
                 double logDimmingValue2;
                 int logDimmingIndex2;
                 // The percentage the user entered is snapped to the nearest arc index on the
@@ -1180,14 +1180,14 @@ namespace Ellatro.TouchSetting.Setting
                     logDimmingIndex2 = DimmingValue.GetDaliLinerIndexByPercent(Convert.ToDouble(minLevel2));
                     logDimmingValue2 = DimmingValue.GetDaliLinerDimValue(logDimmingIndex2);
                 }
-                n2cctVm.VALUE = Convert.ToDecimal(logDimmingValue2);
+                ch2MinLevelVm.VALUE = Convert.ToDecimal(logDimmingValue2);
                 ch2MinLevelProperty.Value = logDimmingIndex2.ToString();
                 AddWriteArray(writeReadArray, ch2MinLevelProperty);
             }
 
             // Level Property
-            NumberControlVM ncctVm = (NumberControlVM)GetUserControlVM("CH1 Minimum Level");
-            decimal minLevel1 = ncctVm.VALUE;
+            NumberControlVM ch1MinLevelVm = (NumberControlVM)GetUserControlVM("CH1 Minimum Level");
+            decimal minLevel1 = ch1MinLevelVm.VALUE;
             double logDimmingValue;
             int logDimmingIndex;
             if (dimmingCurveIndex == 0)
@@ -1200,7 +1200,7 @@ namespace Ellatro.TouchSetting.Setting
                 logDimmingIndex = DimmingValue.GetDaliLinerIndexByPercent(Convert.ToDouble(minLevel1));
                 logDimmingValue = DimmingValue.GetDaliLinerDimValue(logDimmingIndex);
             }
-            ncctVm.VALUE = Convert.ToDecimal(logDimmingValue);
+            ch1MinLevelVm.VALUE = Convert.ToDecimal(logDimmingValue);
             ch1MinLevelProperty.Value = logDimmingIndex.ToString();
             AddWriteArray(writeReadArray, ch1MinLevelProperty);
 

@@ -575,8 +575,8 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         private void GetPowerOnAndFailLevelCtProperty(RWBankInfo rwBankInfo)
         {
-            UInt16 firmwareVersion = Convert.ToUInt16(platformDesignVersion.Value);
-            this.powerOnFailureLevelCtEnable = firmwareVersion >= 22;
+            UInt16 platformVersion = Convert.ToUInt16(platformDesignVersion.Value);
+            this.powerOnFailureLevelCtEnable = platformVersion >= 22;
             if (powerOnFailureLevelCtEnable)
             {
                 powerOnLevelProperty.Value = rwBankInfo.ReadByteValue(powerOnLevelProperty.BankNo, powerOnLevelProperty.Address).ToString();
@@ -591,8 +591,8 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         private void PowerOnAndFailLevelCt(ConfigureReadWrite configureReadWrite)
         {
-            UInt16 firmwareVersion = Convert.ToUInt16(platformDesignVersion.Value);
-            this.powerOnFailureLevelCtEnable = firmwareVersion >= 22;
+            UInt16 platformVersion = Convert.ToUInt16(platformDesignVersion.Value);
+            this.powerOnFailureLevelCtEnable = platformVersion >= 22;
             if (powerOnFailureLevelCtEnable)
             {
                 powerOnLevelProperty.Value = GetConfigureValue(configureReadWrite, powerOnLevelProperty.Name);

@@ -251,7 +251,7 @@ namespace Ellatro.TouchSetting.Setting
                 InitCurrent();
             }
 
-            SetDriverTypePropertyIcon((int)selectDimmingStrategyIndex, dimmingStrategyDesc);
+            SetDriverTypePropertyIcon(selectDimmingStrategyIndex, dimmingStrategyDesc);
 
 
             int selectedDimmingCurve = Convert.ToInt32(this.channelDimmingCurvePropertyArray[0].Value);
@@ -327,7 +327,7 @@ namespace Ellatro.TouchSetting.Setting
             int selectDimmingStrategyIndex = dimmingStrategyDesc.Keys.ToList().IndexOf(selectedDimmingStrategyKey);
 
             #region ui显示
-            SetDriverTypePropertyIcon((int)selectDimmingStrategyIndex, dimmingStrategyDesc);
+            SetDriverTypePropertyIcon(selectDimmingStrategyIndex, dimmingStrategyDesc);
 
             int selectedDimmingCurve = Convert.ToInt32(this.channelDimmingCurvePropertyArray[0].Value);
             if (selectedDimmingStrategyKey != ((int)DimmingStrategyTCEnum.DT6_2).ToString())
@@ -630,7 +630,7 @@ namespace Ellatro.TouchSetting.Setting
         {
             // The colour triangle arrays are always written for two entries, whatever the channel
             // count.
-            int fourChChannelCount = 2;
+            int colorCoordIndexCount = 2;
             int selectedChannelCount = Convert.ToInt32(this.outputChannelNumber.Value);
             switch (SelectIndex)
             {
@@ -697,7 +697,7 @@ namespace Ellatro.TouchSetting.Setting
                         AddWriteArray(writeReadArray, fourChModeAddCountProperty, true);
 
 
-                        for (int i = 0; i < fourChChannelCount; i++)
+                        for (int i = 0; i < colorCoordIndexCount; i++)
                         {
                             AddWriteArray(writeReadArray, EETriangleRedPropertyArray[i], true);
                             AddWriteArray(writeReadArray, EETriangleGreenPropertyArray[i], true);
@@ -744,7 +744,7 @@ namespace Ellatro.TouchSetting.Setting
                             }
                         }
 
-                        for (int i = 0; i < fourChChannelCount; i++)
+                        for (int i = 0; i < colorCoordIndexCount; i++)
                         {
                             AddWriteArray(writeReadArray, EETriangleRedPropertyArray[i], true);
                             AddWriteArray(writeReadArray, EETriangleGreenPropertyArray[i], true);
@@ -788,7 +788,7 @@ namespace Ellatro.TouchSetting.Setting
                         TextControlVM tControl = GetUserControlVM("Address Count", SelectIndex) as TextControlVM;
                         fourChModeAddCountProperty.Value = tControl.Value;
                         AddWriteArray(writeReadArray, fourChModeAddCountProperty, false);
-                        for (int i = 0; i < fourChChannelCount; i++)
+                        for (int i = 0; i < colorCoordIndexCount; i++)
                         {
                             AddWriteArray(writeReadArray, EETriangleRedPropertyArray[i], true);
                             AddWriteArray(writeReadArray, EETriangleGreenPropertyArray[i], true);
@@ -822,7 +822,7 @@ namespace Ellatro.TouchSetting.Setting
         /// </summary>
         private void AddSelectDimmingStrategy()
         {
-            int fourChChannelCount = 2;
+            int colorCoordIndexCount = 2;
             int selectedChannelCount = Convert.ToInt32(this.outputChannelNumber.Value);
             switch (SelectIndex)
             {
@@ -862,7 +862,7 @@ namespace Ellatro.TouchSetting.Setting
                         AddWriteArray(ReadWriteArray, fourChModeAddCountProperty, true);
 
 
-                        for (int i = 0; i < fourChChannelCount; i++)
+                        for (int i = 0; i < colorCoordIndexCount; i++)
                         {
                             AddWriteArray(ReadWriteArray, EETriangleRedPropertyArray[i], true);
                             AddWriteArray(ReadWriteArray, EETriangleGreenPropertyArray[i], true);
@@ -900,7 +900,7 @@ namespace Ellatro.TouchSetting.Setting
                             }
                         }
 
-                        for (int i = 0; i < fourChChannelCount; i++)
+                        for (int i = 0; i < colorCoordIndexCount; i++)
                         {
                             AddWriteArray(ReadWriteArray, EETriangleRedPropertyArray[i], true);
                             AddWriteArray(ReadWriteArray, EETriangleGreenPropertyArray[i], true);
@@ -929,7 +929,7 @@ namespace Ellatro.TouchSetting.Setting
                             AddWriteArray(ReadWriteArray, systemFailureLevelPropertyArray[i], false);
                         }
                         AddWriteArray(ReadWriteArray, fourChModeAddCountProperty, false);
-                        for (int i = 0; i < fourChChannelCount; i++)
+                        for (int i = 0; i < colorCoordIndexCount; i++)
                         {
                             AddWriteArray(ReadWriteArray, EETriangleRedPropertyArray[i], true);
                             AddWriteArray(ReadWriteArray, EETriangleGreenPropertyArray[i], true);

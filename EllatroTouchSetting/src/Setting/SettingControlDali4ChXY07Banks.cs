@@ -586,14 +586,14 @@ namespace Ellatro.TouchSetting.Setting
 
         protected override void ChannelSetting_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            int startIndex = Convert.ToInt32(outputChannelNumber.Value);
+            int channelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             // Enum all channel setting combobox to get its index.
             if (CurrentControlCollection != null)
             {
                 // Each channel's current control is enabled unless that channel's setting is at
                 // position 0. This assumes CurrentControlCollection's values are in channel order.
-                for (int i = 0; i < startIndex; i++)
+                for (int i = 0; i < channelCount; i++)
                 {
                     var comboVM = (ComboControlVM)GetUserControlVM("Channel Setting" + i.ToString());
                     CurrentControl currentControl = CurrentControlCollection.Values.ToList()[i];
@@ -978,8 +978,8 @@ namespace Ellatro.TouchSetting.Setting
             #region Pwm-Enable Enable
             if (pwmEnableValid)
             {
-                int newDimmingStrategyIndex1 = GetPwmEnableIndex();
-                string enableKey = disable0Enable1.Keys.ToList()[newDimmingStrategyIndex1];
+                int pwmEnableIndex = GetPwmEnableIndex();
+                string enableKey = disable0Enable1.Keys.ToList()[pwmEnableIndex];
                 pwmEnableProperty.Value = enableKey;
                 AddWriteArray(ReadWriteArray, pwmEnableProperty, false);
             }

@@ -655,7 +655,7 @@ namespace Ellatro.TouchSetting.Setting
         }
 
         /// <summary>
-        /// The address count is an integer entry checked against the range 1 up to the value in s.
+        /// The address count is an integer entry checked against the range 1 up to outputChannelNumber.Value.
         /// </summary>
         private void Set4ChAddressCountIcon(int selectIndex)
         {
@@ -849,14 +849,14 @@ namespace Ellatro.TouchSetting.Setting
         /// <param name="e">The <see cref="SelectionChangedEventArgs" /> instance containing the event data.</param>
         protected override void ChannelSetting_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // The first entries in s.Value of CurrentControlCollection pair, in order, with the
+            // The first outputChannelNumber.Value entries of CurrentControlCollection pair, in order, with the
             // controls named "Channel Setting0", "Channel Setting1" and so on. The collection must
             // hold at least that many.
-            var addCount = Convert.ToInt32(outputChannelNumber.Value);
+            var channelCount = Convert.ToInt32(outputChannelNumber.Value);
 
             if (CurrentControlCollection != null)
             {
-                for (var i = 0; i < addCount; i++)
+                for (var i = 0; i < channelCount; i++)
                 {
                     var currentControlVM = (ComboControlVM)GetUserControlVM("Channel Setting" + i.ToString());
                     var currentControl = CurrentControlCollection.Values.ToList()[i];

@@ -314,8 +314,8 @@ namespace Ellatro.TouchSetting.Setting
 
         protected override void AddDriverWriteContent(List<HandleRWContent> writeReadArray)
         {
-            var dali = GetDimmingCurveIndex();
-            dt8CurveProperty.Value = dali.ToString();
+            var curveIndex = GetDimmingCurveIndex();
+            dt8CurveProperty.Value = curveIndex.ToString();
             AddWriteArray(writeReadArray, dt8CurveProperty, false);
 
             NumberControlVM minLevelControlVM = (NumberControlVM)GetUserControlVM("CH1 Minimum Level");
@@ -323,7 +323,7 @@ namespace Ellatro.TouchSetting.Setting
             int long_min;
             // Curve index 0 is Logarithmic and 1 is Linear, matching curveCollection; the percent
             // from the control is converted to a stored level with the matching curve.
-            if (dali == 0)
+            if (curveIndex == 0)
                 long_min = DimmingAction.DimmingValue.GetDaliLogIndexByPercent((double)globelMinLevel);
             else
                 long_min = DimmingAction.DimmingValue.GetDaliLinerIndexByPercent((double)globelMinLevel);
@@ -333,7 +333,7 @@ namespace Ellatro.TouchSetting.Setting
             // The level is converted back to a percent with the same curve and written into the
             // control, so the user sees the rounded value that is actually stored, not what was
             // typed.
-            if (dali == 0)
+            if (curveIndex == 0)
                 dimValue = DimmingAction.DimmingValue.GetDaliLogDimValue(long_min);
             else
                 dimValue = DimmingAction.DimmingValue.GetDaliLinerDimValue(long_min);
