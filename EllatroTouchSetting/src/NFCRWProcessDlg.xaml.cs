@@ -1228,8 +1228,8 @@ namespace Ellatro.TouchSetting
             {
                 try
                 {
-                    string ColorInformation = string.Empty;
-                    bool result = this.ReadBankInfo.ReadBackAddressInfo(NfcProcess, 0, 48, ref ColorInformation);
+                    string bank0Hex = string.Empty;
+                    bool result = this.ReadBankInfo.ReadBackAddressInfo(NfcProcess, 0, 48, ref bank0Hex);
                     if (!result)
                     {
                         break;
@@ -1238,11 +1238,11 @@ namespace Ellatro.TouchSetting
                     
                     // The first byte of bank 0 is the bank type and chooses the layout in
                     // FakeConfigureWrite.
-                    byte bankType = Convert.ToByte(ColorInformation.Substring(0, 2), 16);
+                    byte bankType = Convert.ToByte(bank0Hex.Substring(0, 2), 16);
                     // The read returns hex text with two characters per byte, so byte 0x2B (43)
                     // starts at character 86. It lies inside the 48 bytes read from address 0, so
                     // the read length must stay above 43.
-                    byte idCode = Convert.ToByte(ColorInformation.Substring(0x2B * 2, 2), 16 );
+                    byte idCode = Convert.ToByte(bank0Hex.Substring(0x2B * 2, 2), 16 );
                     // A bank type of 0xFF makes the id code at byte 0x2B decide the layout. When
                     // both are 0xFF the loop reads again instead of giving up.
                     if(bankType != 0xFF)
@@ -1365,9 +1365,9 @@ namespace Ellatro.TouchSetting
         /// </summary>
         private void ProcessWriteThread()
         {
-            // This holds the driver serial number written in the previous pass, not a SAP value.
-            // It starts empty so the first driver is never skipped.
-            string GetSapNumber = string.Empty;
+            // This holds the driver serial number written in the previous pass. It starts empty so
+            // the first driver is never skipped.
+            string lastWrittenSerialNumber = string.Empty;
 
             Thread.Sleep(20);
             this.processDlgVM.PopupMessage = "Please place driver's antenna on the TouchingSetting...";
@@ -1426,7 +1426,7 @@ namespace Ellatro.TouchSetting
                     {
                         HandleRWContent driverSN = this.WriteBankInfo.GetHandleRWContent("Driver Serial Number");
                         writedNumber = this.WriteBankInfo.ReadStringValue(driverSN.BankNo, driverSN.Address, Convert.ToInt32(driverSN.Length));
-                        if (string.IsNullOrEmpty(GetSapNumber))
+                        if (string.IsNullOrEmpty(lastWrittenSerialNumber))
                         {
                         }
                         else
@@ -1437,7 +1437,7 @@ namespace Ellatro.TouchSetting
                             if (AlwaysWrite == 1)
                             { 
                             }
-                            else if (GetSapNumber.Equals(writedNumber))
+                            else if (lastWrittenSerialNumber.Equals(writedNumber))
                             {
                                 continue;
                             }
@@ -1458,7 +1458,7 @@ namespace Ellatro.TouchSetting
                         {
                             // Remember this serial number so the next pass can skip the same
                             // driver.
-                            GetSapNumber = writedNumber;
+                            lastWrittenSerialNumber = writedNumber;
                             // The lock is static, so every dialog instance shares it and database
                             // updates from different dialogs never overlap.
                             lock(_alwaysLock)

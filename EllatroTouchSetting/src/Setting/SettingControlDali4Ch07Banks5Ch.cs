@@ -34,25 +34,25 @@ namespace Ellatro.TouchSetting.Setting
         private HandleRWContent dimmingStrategyProperty = new HandleRWContent()
         {
             Name = SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "Name"),
-            BankNo = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "BankNo")),
-            Address = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "Length")),
+            BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "BankNo")),
+            Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "Address")),
+            Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "Length")),
             Type = SettingConfig.GetDali5CHSettingValue("DIMMING_STRATEGY", "Type"),
         };
         private HandleRWContent dimmingModeDt8Property = new HandleRWContent()
         {
             Name = SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "Name"),
-            BankNo = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "BankNo")),
-            Address = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "Length")),
+            BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "BankNo")),
+            Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "Address")),
+            Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "Length")),
             Type = SettingConfig.GetDali5CHSettingValue("DIMMING_MODE_DT8", "Type"),
         };
         private HandleRWContent dt8PowerEnableProperty = new HandleRWContent()
         {
             Name = SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "Name"),
-            BankNo = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "BankNo")),
-            Address = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "Length")),
+            BankNo = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "BankNo")),
+            Address = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "Address")),
+            Length = Convert.ToInt16(SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "Length")),
             Type = SettingConfig.GetDali5CHSettingValue("DALI_POWER_OUTPUT", "Type"),
         };
 

@@ -40,7 +40,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("CH1_DIMMING_CURVE", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DIMMING_CURVE", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DIMMING_CURVE", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DIMMING_CURVE", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DIMMING_CURVE", "Length")),
             Type = SettingConfig.GetDmxSettingValue("CH1_DIMMING_CURVE", "Type")
         };
         private HandleRWContent ch1MinLevelProperty = new HandleRWContent
@@ -48,7 +48,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("CH1_MIN_LEVEL", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_MIN_LEVEL", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_MIN_LEVEL", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_MIN_LEVEL", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_MIN_LEVEL", "Length")),
             Type = SettingConfig.GetDmxSettingValue("CH1_MIN_LEVEL", "Type")
         };
         private HandleRWContent dmxAddressProperty = new HandleRWContent
@@ -56,7 +56,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("DMX_START_ADDRESS", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_START_ADDRESS", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_START_ADDRESS", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_START_ADDRESS", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_START_ADDRESS", "Length")),
             Type = SettingConfig.GetDmxSettingValue("DMX_START_ADDRESS", "Type")
         };
         private HandleRWContent ch1PowerOnLevelProperty = new HandleRWContent
@@ -64,7 +64,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("CH1_DMX_POWERON_LEVEL", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_POWERON_LEVEL", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_POWERON_LEVEL", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_POWERON_LEVEL", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_POWERON_LEVEL", "Length")),
             Type = SettingConfig.GetDmxSettingValue("CH1_DMX_POWERON_LEVEL", "Type")
         };
 
@@ -73,7 +73,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("DMX_POWERON_CT", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_POWERON_CT", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_POWERON_CT", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_POWERON_CT", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_POWERON_CT", "Length")),
             Type = SettingConfig.GetDmxSettingValue("DMX_POWERON_CT", "Type")
         };
 
@@ -82,7 +82,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_LEVEL", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_LEVEL", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_LEVEL", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_LEVEL", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_LEVEL", "Length")),
             Type = SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_LEVEL", "Type")
         };
         private HandleRWContent ch1FailureActionProperty = new HandleRWContent
@@ -90,7 +90,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_ACTION", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_ACTION", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_ACTION", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_ACTION", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_ACTION", "Length")),
             Type = SettingConfig.GetDmxSettingValue("CH1_DMX_FAILURE_ACTION", "Type")
         };
 
@@ -99,7 +99,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("DMX_FAILURE_CT", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_FAILURE_CT", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_FAILURE_CT", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_FAILURE_CT", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DMX_FAILURE_CT", "Length")),
             Type = SettingConfig.GetDmxSettingValue("DMX_FAILURE_CT", "Type")
         };
         private HandleRWContent rdmUidProperty = new HandleRWContent
@@ -107,7 +107,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("RDM_UID", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("RDM_UID", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("RDM_UID", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("RDM_UID", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("RDM_UID", "Length")),
             Type = SettingConfig.GetDmxSettingValue("RDM_UID", "Type"),
             ReadOnly = bool.Parse(SettingConfig.GetDmxSettingValue("RDM_UID", "ReadOnly"))
         };
@@ -116,7 +116,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "Length")),
             Type = SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "Type"),
             ReadOnly = bool.Parse(SettingConfig.GetDmxSettingValue("MANUFACTURE_DESC", "ReadOnly"))
         };
@@ -125,7 +125,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("DEVICE_DESC", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_DESC", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_DESC", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_DESC", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_DESC", "Length")),
             Type = SettingConfig.GetDmxSettingValue("DEVICE_DESC", "Type"),
             ReadOnly = bool.Parse(SettingConfig.GetDmxSettingValue("DEVICE_DESC", "ReadOnly"))
         };
@@ -134,7 +134,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "Length")),
             Type = SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "Type"),
             ReadOnly = bool.Parse(SettingConfig.GetDmxSettingValue("DEVICE_LABEL", "ReadOnly"))
         };
@@ -143,7 +143,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "Length")),
             Type = SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "Type"),
             ReadOnly = bool.Parse(SettingConfig.GetDmxSettingValue("DEVICE_LABEL_LENGTH", "ReadOnly"))
         };
@@ -152,7 +152,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("BIT_CONTROL", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("BIT_CONTROL", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("BIT_CONTROL", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("BIT_CONTROL", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("BIT_CONTROL", "Length")),
             Type = SettingConfig.GetDmxSettingValue("BIT_CONTROL", "Type")
         };
         private HandleRWContent failureDelayTimeProperty = new HandleRWContent
@@ -160,7 +160,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("FAILURE_DELAY_TIME", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("FAILURE_DELAY_TIME", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("FAILURE_DELAY_TIME", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("FAILURE_DELAY_TIME", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("FAILURE_DELAY_TIME", "Length")),
             Type = SettingConfig.GetDmxSettingValue("FAILURE_DELAY_TIME", "Type")
         };
         private HandleRWContent outputResponseTimeProperty = new HandleRWContent
@@ -168,7 +168,7 @@ namespace Ellatro.TouchSetting.Setting
             Name = SettingConfig.GetDmxSettingValue("OUTPUT_RESPONSE_TIME", "Name"),
             BankNo = Convert.ToInt16(SettingConfig.GetDmxSettingValue("OUTPUT_RESPONSE_TIME", "BankNo")),
             Address = Convert.ToInt16(SettingConfig.GetDmxSettingValue("OUTPUT_RESPONSE_TIME", "Address")),
-            Length = (int)Convert.ToInt16(SettingConfig.GetDmxSettingValue("OUTPUT_RESPONSE_TIME", "Length")),
+            Length = Convert.ToInt16(SettingConfig.GetDmxSettingValue("OUTPUT_RESPONSE_TIME", "Length")),
             Type = SettingConfig.GetDmxSettingValue("OUTPUT_RESPONSE_TIME", "Type")
         };
         public SettingControlDmx1Ch05Banks(ConfigureReadWrite configureReadWrite) : base(configureReadWrite)
@@ -195,10 +195,10 @@ namespace Ellatro.TouchSetting.Setting
             // The three per-strategy dictionaries must exist before InitSelectDriverParameter adds
             // controls to index 1.
             this.SelectSettingCollection = new Dictionary<string, ControlCollection>[] { new Dictionary<string, ControlCollection>(), new Dictionary<string, ControlCollection>(), new Dictionary<string, ControlCollection>() };
-            string str = this.GetConfigureValue(configureReadWrite, this.deviceLabelProperty.Name);
-            this.deviceLabelProperty.Value = str;
-            string str2 = this.GetConfigureValue(configureReadWrite, this.deviceLableLenProperty.Name);
-            this.deviceLableLenProperty.Value = str2;
+            string deviceLabel = this.GetConfigureValue(configureReadWrite, this.deviceLabelProperty.Name);
+            this.deviceLabelProperty.Value = deviceLabel;
+            string deviceLabelLength = this.GetConfigureValue(configureReadWrite, this.deviceLableLenProperty.Name);
+            this.deviceLableLenProperty.Value = deviceLabelLength;
             this.InitDMX();
             if (this.DisplayMode == 1)
             {
@@ -213,25 +213,25 @@ namespace Ellatro.TouchSetting.Setting
 
         public SettingControlDmx1Ch05Banks(RWBankInfo rwBankInfo) : base(rwBankInfo)
         {
-            byte num = rwBankInfo.ReadByteValue(this.ch1CurveProperty.BankNo, this.ch1CurveProperty.Address);
+            byte curveIndex = rwBankInfo.ReadByteValue(this.ch1CurveProperty.BankNo, this.ch1CurveProperty.Address);
             // A stored curve index above the number of known curves falls back to 0 (Linear).
-            if (num > this.curveCollection.Count)
+            if (curveIndex > this.curveCollection.Count)
             {
-                num = 0;
+                curveIndex = 0;
             }
-            this.ch1CurveProperty.Value = num.ToString();
-            byte num2 = rwBankInfo.ReadByteValue(this.ch1MinLevelProperty.BankNo, this.ch1MinLevelProperty.Address);
-            this.ch1MinLevelProperty.Value = num2.ToString();
-            byte num3 = rwBankInfo.ReadByteValue(ch1PowerOnLevelProperty.BankNo, this.ch1PowerOnLevelProperty.Address);
-            this.ch1PowerOnLevelProperty.Value = num3.ToString();
-            ushort num1 = rwBankInfo.ReadUInt16Value(this.powerOnCtProperty.BankNo, this.powerOnCtProperty.Address);
-            this.powerOnCtProperty.Value = num1.ToString();
-            num3 = rwBankInfo.ReadByteValue(this.ch1FailureLevelProperty.BankNo, this.ch1FailureLevelProperty.Address);
-            this.ch1FailureLevelProperty.Value = num3.ToString();
-            num3 = rwBankInfo.ReadByteValue(this.ch1FailureActionProperty.BankNo, this.ch1FailureActionProperty.Address);
-            this.ch1FailureActionProperty.Value = num3.ToString();
-            ushort num4 = rwBankInfo.ReadUInt16Value(this.failureCtProperty.BankNo, this.failureCtProperty.Address);
-            this.failureCtProperty.Value = num4.ToString();
+            this.ch1CurveProperty.Value = curveIndex.ToString();
+            byte minLevel = rwBankInfo.ReadByteValue(this.ch1MinLevelProperty.BankNo, this.ch1MinLevelProperty.Address);
+            this.ch1MinLevelProperty.Value = minLevel.ToString();
+            byte levelValue = rwBankInfo.ReadByteValue(ch1PowerOnLevelProperty.BankNo, this.ch1PowerOnLevelProperty.Address);
+            this.ch1PowerOnLevelProperty.Value = levelValue.ToString();
+            ushort powerOnCt = rwBankInfo.ReadUInt16Value(this.powerOnCtProperty.BankNo, this.powerOnCtProperty.Address);
+            this.powerOnCtProperty.Value = powerOnCt.ToString();
+            levelValue = rwBankInfo.ReadByteValue(this.ch1FailureLevelProperty.BankNo, this.ch1FailureLevelProperty.Address);
+            this.ch1FailureLevelProperty.Value = levelValue.ToString();
+            levelValue = rwBankInfo.ReadByteValue(this.ch1FailureActionProperty.BankNo, this.ch1FailureActionProperty.Address);
+            this.ch1FailureActionProperty.Value = levelValue.ToString();
+            ushort failureCt = rwBankInfo.ReadUInt16Value(this.failureCtProperty.BankNo, this.failureCtProperty.Address);
+            this.failureCtProperty.Value = failureCt.ToString();
             this.ntcProperty.Value = rwBankInfo.ReadByteValue(this.ntcProperty.BankNo, this.ntcProperty.Address).ToString();
             this.bitControlProperty.Value = rwBankInfo.ReadByteValue(this.bitControlProperty.BankNo, this.bitControlProperty.Address).ToString();
             // The raw bit-control byte doubles as the combo index: 0 is 16 bit and 1 is 8 bit.
@@ -239,36 +239,36 @@ namespace Ellatro.TouchSetting.Setting
             this.failureDelayTimeProperty.Value = rwBankInfo.ReadUInt16Value(this.failureDelayTimeProperty.BankNo, this.failureDelayTimeProperty.Address).ToString();
             this.dmxAddressProperty.Value = rwBankInfo.ReadUInt16Value(this.dmxAddressProperty.BankNo, this.dmxAddressProperty.Address).ToString();
             this.outputResponseTimeProperty.Value = rwBankInfo.ReadUInt16Value(this.outputResponseTimeProperty.BankNo, this.outputResponseTimeProperty.Address).ToString();
-            byte num6 = rwBankInfo.ReadByteValue(this.auxOutputProperty.BankNo, this.auxOutputProperty.Address);
-            this.auxOutputProperty.Value = num6.ToString();
+            byte auxOutputValue = rwBankInfo.ReadByteValue(this.auxOutputProperty.BankNo, this.auxOutputProperty.Address);
+            this.auxOutputProperty.Value = auxOutputValue.ToString();
             // The three per-strategy dictionaries must exist before InitSelectDriverParameter adds
             // controls to index 1.
             this.SelectSettingCollection = new Dictionary<string, ControlCollection>[] { new Dictionary<string, ControlCollection>(), new Dictionary<string, ControlCollection>(), new Dictionary<string, ControlCollection>() };
-            byte num7 = rwBankInfo.ReadByteValue(this.deviceLableLenProperty.BankNo, this.deviceLableLenProperty.Address);
+            byte deviceLabelLength = rwBankInfo.ReadByteValue(this.deviceLableLenProperty.BankNo, this.deviceLableLenProperty.Address);
             // 0xFF is treated as an unset label length and replaced by the 32-character default.
-            if (num7 >= 0xff)
+            if (deviceLabelLength >= 0xff)
             {
-                num7 = 0x20;
+                deviceLabelLength = 0x20;
             }
-            this.deviceLableLenProperty.Value = num7.ToString();
-            string str = rwBankInfo.ReadStringValue(this.deviceLabelProperty.BankNo, this.deviceLabelProperty.Address, this.deviceLabelProperty.Length).Trim();
+            this.deviceLableLenProperty.Value = deviceLabelLength.ToString();
+            string deviceLabel = rwBankInfo.ReadStringValue(this.deviceLabelProperty.BankNo, this.deviceLabelProperty.Address, this.deviceLabelProperty.Length).Trim();
             // The stored length can never run past the text actually read. If the length is 0 the
             // label becomes empty and Substring is not called.
-            if (str.Length < num7)
+            if (deviceLabel.Length < deviceLabelLength)
             {
-                num7 = Convert.ToByte(str.Length);
+                deviceLabelLength = Convert.ToByte(deviceLabel.Length);
             }
             // Trailing NUL padding from the label field is stripped after cutting the label to the
             // stored length.
-            this.deviceLabelProperty.Value = (num7 == 0) ? string.Empty : str.Substring(0, num7).Trim(new char[] { '\0' });
+            this.deviceLabelProperty.Value = (deviceLabelLength == 0) ? string.Empty : deviceLabel.Substring(0, deviceLabelLength).Trim(new char[] { '\0' });
             this.InitDMX();
-            byte[] numArray = rwBankInfo.ReadByteArrayValue(this.rdmUidProperty.BankNo, this.rdmUidProperty.Address, this.rdmUidProperty.Length);
+            byte[] rdmUid = rwBankInfo.ReadByteArrayValue(this.rdmUidProperty.BankNo, this.rdmUidProperty.Address, this.rdmUidProperty.Length);
             StringBuilder builder = new StringBuilder();
-            foreach (byte num8 in numArray)
+            foreach (byte item in rdmUid)
             {
                 // Each UID byte becomes two hex digits and a space, so six bytes give "00 11 22 33
                 // 44 55 " with a trailing space.
-                builder.Append(string.Format("{0:X2} ", num8));
+                builder.Append(string.Format("{0:X2} ", item));
             }
             this.rdmUidProperty.Value = builder.ToString();
             this.manufacureNameProperty.Value = rwBankInfo.ReadStringValue(this.manufacureNameProperty.BankNo, this.manufacureNameProperty.Address, this.manufacureNameProperty.Length);
@@ -369,8 +369,7 @@ namespace Ellatro.TouchSetting.Setting
                 type = typeof(byte[]),
                 Unit = ""
             };
-            TextControlParamter parameter = paramter;
-            ControlCollection collection = this.CreatTextControlCollection(parameter, out control, null);
+            ControlCollection collection = this.CreatTextControlCollection(paramter, out control, null);
             this.GeneralSettingCollection.Add("RDM UID", collection);
         }
 
@@ -389,8 +388,7 @@ namespace Ellatro.TouchSetting.Setting
                 type = typeof(string),
                 Unit = ""
             };
-            TextControlParamter parameter = paramter;
-            ControlCollection collection = this.CreatTextControlCollection(parameter, out control, null);
+            ControlCollection collection = this.CreatTextControlCollection(paramter, out control, null);
             TextControl control2 = null;
             paramter = new TextControlParamter
             {
@@ -403,8 +401,7 @@ namespace Ellatro.TouchSetting.Setting
                 type = typeof(string),
                 Unit = ""
             };
-            TextControlParamter parameter2 = paramter;
-            collection = this.CreatTextControlCollection(parameter2, out control2, collection);
+            collection = this.CreatTextControlCollection(paramter, out control2, collection);
             this.GeneralSettingCollection.Add("Manufacture Name", collection);
         }
 
@@ -454,14 +451,13 @@ namespace Ellatro.TouchSetting.Setting
             paramter.Check = true;
             paramter.type = typeof(double);
             paramter.Unit = "%";
-            TextControlParamter parameter = paramter;
             // The stored power-on value is a raw level; the chosen curve turns it into the
             // percentage shown.
             int curveIndex = Convert.ToInt32(this.ch1CurveProperty.Value);
             byte levelValue = Convert.ToByte(this.ch1PowerOnLevelProperty.Value);
             double dimmingValue = this.GetDimmingValueFromLevel(levelValue, curveIndex);
-            parameter.Value = dimmingValue.ToString("0.0");
-            ControlCollection collection = this.CreatTextControlCollection(parameter, out control, null);
+            paramter.Value = dimmingValue.ToString("0.0");
+            ControlCollection collection = this.CreatTextControlCollection(paramter, out control, null);
             // Only the tunable-white strategy (index 2) adds a CT field beside the power-on level.
             if (selectIndex == 2)
             {
@@ -489,8 +485,7 @@ namespace Ellatro.TouchSetting.Setting
                 paramter.DisplayContent = "CT";
                 paramter.type = typeof(int);
                 paramter.Check = true;
-                TextControlParamter paramter2 = paramter;
-                collection = this.CreatTextControlCollection(paramter2, out control2, collection);
+                collection = this.CreatTextControlCollection(paramter, out control2, collection);
             }
             this.SelectSettingCollection[selectIndex].Add("Dmx Power On CT", collection);
         }
@@ -509,7 +504,6 @@ namespace Ellatro.TouchSetting.Setting
             paramter.Unit = "%";
             paramter.type = typeof(double);
             paramter.DriverCollection = new Dictionary<string, string> { { "0", "Hold" } };
-            ComboControlParamter parameter = paramter;
             int curveIndex = Convert.ToInt32(this.ch1CurveProperty.Value);
             byte levelValue = Convert.ToByte(this.ch1FailureLevelProperty.Value);
             double value = this.GetDimmingValueFromLevel(levelValue, curveIndex);
@@ -518,13 +512,13 @@ namespace Ellatro.TouchSetting.Setting
             int indexbyHold = Convert.ToInt32(this.ch1FailureActionProperty.Value);
             if (indexbyHold == 0)
             {
-                parameter.Value = "Hold";
+                paramter.Value = "Hold";
             }
             else
             {
-                parameter.Value = value.ToString("0.0");
+                paramter.Value = value.ToString("0.0");
             }
-            ControlCollection collection = this.CreatComboControlCollection(parameter, out control, null);
+            ControlCollection collection = this.CreatComboControlCollection(paramter, out control, null);
             this.SelectSettingCollection[selectIndex].Add("Dmx Failure Level", collection);
         }
         /// <summary>
@@ -996,8 +990,8 @@ namespace Ellatro.TouchSetting.Setting
             // The selected fade time in ms is stored in 5 ms units; 90000 ms becomes 18000.
             if (index >= 0)
             {
-                uint fadeTimeIndex = Convert.ToUInt32(fadeTimeCollection.Values.ToList<string>()[index]);
-                uint v = fadeTimeIndex / 5;
+                uint fadeTimeValue = Convert.ToUInt32(fadeTimeCollection.Values.ToList<string>()[index]);
+                uint v = fadeTimeValue / 5;
                 this.outputResponseTimeProperty.Value = v.ToString();
             }
             this.AddWriteArray(writeReadArray, this.outputResponseTimeProperty);
@@ -1023,8 +1017,8 @@ namespace Ellatro.TouchSetting.Setting
             // In display mode 1 the RDM fields are made writable and sent with the rest.
             if (this.DisplayMode == 1)
             {
-                TextControlVM rdmFactory = (TextControlVM)this.GetUserControlVM(this.rdmUidProperty.Name);
-                this.rdmUidProperty.Value = rdmFactory.Value;
+                TextControlVM rdmUid = (TextControlVM)this.GetUserControlVM(this.rdmUidProperty.Name);
+                this.rdmUidProperty.Value = rdmUid.Value;
                 this.rdmUidProperty.ReadOnly = false;
                 TextControlVM manufacureName = (TextControlVM)this.GetUserControlVM(this.manufacureNameProperty.Name);
                 this.manufacureNameProperty.Value = manufacureName.Value;

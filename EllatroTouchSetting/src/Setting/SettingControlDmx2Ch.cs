@@ -660,15 +660,15 @@ namespace Ellatro.TouchSetting.Setting
         {
             // The stored fade value is in 5 ms steps, so it is multiplied by 5 to match the
             // millisecond strings in fadeTimeCollection. Example: a stored 40 gives "200".
-            var fadeTimeIndex = (Convert.ToUInt16(outputResponseTime.Value) * 5).ToString();
+            var fadeTimeValue = (Convert.ToUInt16(outputResponseTime.Value) * 5).ToString();
 
             // A stored value whose millisecond form is not in the list gives IndexOf -1, so no
             // entry is preselected.
-            var selectedIndex = fadeTimeCollection.Values.ToList().IndexOf(fadeTimeIndex);
+            var selectedIndex = fadeTimeCollection.Values.ToList().IndexOf(fadeTimeValue);
 
             ComboControlParamter fadeTime = new ComboControlParamter()
             {
-                Value = fadeTimeIndex,
+                Value = fadeTimeValue,
                 Select = selectedIndex,
                 DriverCollection = fadeTimeCollection,
                 KeyName = "Fade Time",

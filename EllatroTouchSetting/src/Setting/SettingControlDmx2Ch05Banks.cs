@@ -1115,8 +1115,8 @@ namespace Ellatro.TouchSetting.Setting
             ComboControlVM ComboControlVM1Ch1 = GetUserControlVM(ch1FailureLevelProperty.Name) as ComboControlVM;
             double actualPercent = 0;
             //这里将PowerOn的值格式化后存储，回去时，可以直接取格式化后的值
-            int CurveIndex = CalLevelFromPercent(Convert.ToDouble(controlVM.Value), out actualPercent, true);
-            ch1PowerOnLevelProperty.Value = CurveIndex.ToString();
+            int level = CalLevelFromPercent(Convert.ToDouble(controlVM.Value), out actualPercent, true);
+            ch1PowerOnLevelProperty.Value = level.ToString();
             //这里将Level Change为格式化后的值以便显示出来
             controlVM.Value = actualPercent.ToString("0.0");
             //这里将Failure的值格式化后存储，回去时，可以直接取格式化后的值
@@ -1129,8 +1129,8 @@ namespace Ellatro.TouchSetting.Setting
             else
             {
                 ch1FailureActionProperty.Value = Convert.ToInt32(FailureAction.SETLEVEL).ToString();
-                CurveIndex = CalLevelFromPercent(Convert.ToDouble(ComboControlVM1Ch1.Value), out actualPercent, true);
-                ch1FailureLevelProperty.Value = CurveIndex.ToString();
+                level = CalLevelFromPercent(Convert.ToDouble(ComboControlVM1Ch1.Value), out actualPercent, true);
+                ch1FailureLevelProperty.Value = level.ToString();
                 //这里将Level Change为格式化后的值以便显示出来
                 ComboControlVM1Ch1.Value = actualPercent.ToString("0.0");
             }
@@ -1158,8 +1158,8 @@ namespace Ellatro.TouchSetting.Setting
 
                     double actualPercentCh2 = 0;
                     //这里将PowerOn的值格式化后存储，回去时，可以直接取格式化后的值
-                    int CurveIndexCh2 = CalLevelFromPercent(Convert.ToDouble(controlVM1Ch2.Value), curveIndexCh2, out actualPercentCh2, true);
-                    ch2PowerOnLevelProperty.Value = CurveIndexCh2.ToString();
+                    int levelCh2 = CalLevelFromPercent(Convert.ToDouble(controlVM1Ch2.Value), curveIndexCh2, out actualPercentCh2, true);
+                    ch2PowerOnLevelProperty.Value = levelCh2.ToString();
                     //这里将Level Change为格式化后的值以便显示出来
                     controlVM1Ch2.Value = actualPercentCh2.ToString("0.0");
                     //这里将Failure的值格式化后存储，回去时，可以直接取格式化后的值
@@ -1170,8 +1170,8 @@ namespace Ellatro.TouchSetting.Setting
                     else
                     {
                         ch2FailureActionProperty.Value = Convert.ToInt32(FailureAction.SETLEVEL).ToString();
-                        CurveIndexCh2 = CalLevelFromPercent(Convert.ToDouble(ComboControlVM1Ch2.Value), curveIndexCh2, out actualPercentCh2, true);
-                        ch2FailureLevelProperty.Value = CurveIndexCh2.ToString();
+                        levelCh2 = CalLevelFromPercent(Convert.ToDouble(ComboControlVM1Ch2.Value), curveIndexCh2, out actualPercentCh2, true);
+                        ch2FailureLevelProperty.Value = levelCh2.ToString();
                         //这里将Level Change为格式化后的值以便显示出来
                         ComboControlVM1Ch2.Value = actualPercentCh2.ToString("0.0");
                     }

@@ -690,13 +690,13 @@ namespace Ellatro.TouchSetting.Setting
             // millisecond text in fadeTimeCollection; for example a stored 10 becomes "50". A
             // product that is not in the table gives an index of -1.
             int timeValue = (Convert.ToUInt16(outputResponseTimeProperty.Value) * 5);
-            string hexValue = timeValue.ToString();
+            string fadeTimeValue = timeValue.ToString();
             // The lookup uses the display values rather than the keys, so the key strings starting
             // at "1" are never compared with the stored number.
-            int selectIndex = this.fadeTimeCollection.Values.ToList().IndexOf(hexValue);
+            int selectIndex = this.fadeTimeCollection.Values.ToList().IndexOf(fadeTimeValue);
             ComboControlParamter comboParamter = new ComboControlParamter()
             {
-                Value = hexValue,
+                Value = fadeTimeValue,
                 Select = selectIndex,
                 DriverCollection = fadeTimeCollection,
                 KeyName = "Fade Time",
@@ -926,8 +926,8 @@ namespace Ellatro.TouchSetting.Setting
             // table entry is a multiple of 5.
             if (fadeTimeIndex >= 0)
             {
-                uint hexValue = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeIndex]) / 5;
-                outputResponseTimeProperty.Value = hexValue.ToString();
+                uint storedFadeTime = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeIndex]) / 5;
+                outputResponseTimeProperty.Value = storedFadeTime.ToString();
             }
             AddWriteArray(writeReadArray, outputResponseTimeProperty);
 
