@@ -136,7 +136,7 @@ namespace Ellatro.TouchSetting.Help
         /// REPLACE keeps one row per SN, because SN is the primary key: a repeat serial number
         /// overwrites its earlier result. Always returns true, and errors appear only in message.
         /// </summary>
-        public bool InsertResult(string sn,string result,string configFile,string content,ref string message)
+        public bool InsertResult(string sn,string result,string configFile,string contentId,ref string message)
         {
             System.Data.SQLite.SQLiteConnection cnn = new System.Data.SQLite.SQLiteConnection("Data Source=" + this.FilePath);
             if (cnn == null)
@@ -152,9 +152,9 @@ namespace Ellatro.TouchSetting.Help
                 cmd.CommandText = sql;
                 cmd.Parameters.AddWithValue("@SN", sn ?? string.Empty);
                 cmd.Parameters.AddWithValue("@ConfigFile", configFile ?? string.Empty);
-                // The content parameter is stored as ConfigID, so callers pass the BurnContent ID,
-                // not the content itself.
-                cmd.Parameters.AddWithValue("@ConfigID", content ?? string.Empty);
+                // contentId is stored as ConfigID: callers pass the BurnContent ID, not the
+                // content itself.
+                cmd.Parameters.AddWithValue("@ConfigID", contentId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@Result", result ?? string.Empty);
                 cmd.Parameters.AddWithValue("@HanleTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 cmd.ExecuteNonQuery();
@@ -179,7 +179,7 @@ namespace Ellatro.TouchSetting.Help
         /// Appends a row for every attempt, with no key, so duplicates are kept. Always returns
         /// true.
         /// </summary>
-        public bool InsertEveryResult(string sn, string result, string configFile, string content, ref string message)
+        public bool InsertEveryResult(string sn, string result, string configFile, string contentId, ref string message)
         {
             System.Data.SQLite.SQLiteConnection cnn = new System.Data.SQLite.SQLiteConnection("Data Source=" + this.FilePath);
             System.Data.SQLite.SQLiteCommand cmd = null;
@@ -192,7 +192,7 @@ namespace Ellatro.TouchSetting.Help
                 cmd.CommandText = sql;
                 cmd.Parameters.AddWithValue("@SN", sn ?? string.Empty);
                 cmd.Parameters.AddWithValue("@ConfigFile", configFile ?? string.Empty);
-                cmd.Parameters.AddWithValue("@ConfigID", content ?? string.Empty);
+                cmd.Parameters.AddWithValue("@ConfigID", contentId ?? string.Empty);
                 cmd.Parameters.AddWithValue("@Result", result ?? string.Empty);
                 cmd.Parameters.AddWithValue("@HanleTime", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"));
                 cmd.ExecuteNonQuery();

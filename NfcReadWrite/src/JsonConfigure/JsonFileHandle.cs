@@ -59,11 +59,11 @@ namespace NfcReadWrite.JsonConfigure
                     // 不保存json中的null值
                     serializer.NullValueHandling = NullValueHandling.Ignore;
                     // 序列化
-                    var streamWriter = new JsonTextWriter(writer);
+                    var jsonWriter = new JsonTextWriter(writer);
                     // Null properties are left out of the output. When the file is loaded again
                     // they come back as their defaults.
-                    serializer.Serialize(streamWriter, cw);
-                    streamWriter.Close();
+                    serializer.Serialize(jsonWriter, cw);
+                    jsonWriter.Close();
 
                 }
                 catch (Exception)
@@ -93,11 +93,11 @@ namespace NfcReadWrite.JsonConfigure
                     // 不保存json中的null值
                     serializer.NullValueHandling = NullValueHandling.Ignore;
                     // 序列化
-                    var streamWriter = new JsonTextWriter(writer);
-                    serializer.Serialize(streamWriter, cw);
+                    var jsonWriter = new JsonTextWriter(writer);
+                    serializer.Serialize(jsonWriter, cw);
                     // Closing the JsonTextWriter flushes its buffer into the StringBuilder.
                     // Without this, ToString could miss the end of the text.
-                    streamWriter.Close();
+                    jsonWriter.Close();
                     writer.Close();
                 }
                 catch (Exception)

@@ -369,7 +369,7 @@ namespace NfcReadWrite.NfcHandle
             {
                 StringBuilder strTagResponse = new StringBuilder(4096);
                 int curBlockAddress = i / rwByteNum; //当前块地址
-                int curBlockNum = 8;                 //当前块数量
+                int curBlockNum = readMaxBlockNumber; //当前块数量
                 if (curBlockAddress % 8 != 0)        //不是8的整数倍
                 {
                     curBlockNum = curBlockAddress % 8;

@@ -133,13 +133,13 @@ namespace NfcReadWrite.NfcHandle
         /// </summary>
         public static bool Inventory(ref EEpromChipType epromChipType, ref string message)
         {
-            int tagType = 0;
+            int use1Of256 = 0;
             Boolean fastStmode = false;
             uint num_Cards = 0;
             byte[] cards = new byte[200];
             System.Text.StringBuilder cardsb = new System.Text.StringBuilder(4096);
 
-            ErrorCode = iso15693Initialise(Handle, tagType, fastStmode);
+            ErrorCode = iso15693Initialise(Handle, use1Of256, fastStmode);
             if (ErrorCode == ST25R3911ComError.NoError)
             {
                 // The chip variant decides the command and address format used by every later read
@@ -183,14 +183,14 @@ namespace NfcReadWrite.NfcHandle
 
                 // Takes the byte just before the two trailing CRC bytes. For an 18-byte reply this
                 // is sysInfo[15]. Its value selects the chip variant.
-                byte byte_BlockNumber = sysInfo[sizeof_Info - 2 - 1];
+                byte icReference = sysInfo[sizeof_Info - 2 - 1];
 
-                if (byte_BlockNumber == 0x4E)
+                if (icReference == 0x4E)
                 {
                     epromChipType = EEpromChipType.ICreference4E_0A;
                     return true;
                 }
-                else if (byte_BlockNumber == 0x5A)
+                else if (icReference == 0x5A)
                 {
                     epromChipType = EEpromChipType.ICreference5A_02;
                     return true;
@@ -199,7 +199,7 @@ namespace NfcReadWrite.NfcHandle
                 {
                     epromChipType = EEpromChipType.Uncertain;
                     // For an unknown variant the message holds the byte in hex, for example "3F".
-                    message = byte_BlockNumber.ToString("X2");
+                    message = icReference.ToString("X2");
                     return false;
                 }
             }
@@ -251,7 +251,7 @@ namespace NfcReadWrite.NfcHandle
             int remander;
             int blockAddress;
             int RetryNum = retryNum;
-            int blockAlignBit = 8 * rwByteNum;
+            int blockAlignBit = readMaxBlockNumber * rwByteNum;
             List<byte> allData = new List<byte>();
             int blockNumber;
             int startblockAddressBigEndian = startAddress;
@@ -276,7 +276,7 @@ namespace NfcReadWrite.NfcHandle
             {
                 System.Text.StringBuilder dataResulta = new System.Text.StringBuilder(4096);
                 // Converts the byte address to a 4-byte block index; byte 40 gives block 10.
-                int readaddress = i / 4;
+                int readaddress = i / rwByteNum;
                 int readNumber = readMaxBlockNumber;
                 // Reads start as 8 blocks. For an unaligned block index the count becomes index
                 // mod 8 instead, limited so it does not cross a multiple of 32 blocks. Block 10
