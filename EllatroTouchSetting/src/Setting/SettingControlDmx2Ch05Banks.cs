@@ -456,7 +456,6 @@ namespace Ellatro.TouchSetting.Setting
             {
                 deviceLableLen = 32;
             }
-            deviceLableLenProperty.Value = deviceLableLen.ToString();
             string deviceLabel = rwBankInfo.ReadStringValue(deviceLabelProperty.BankNo, deviceLabelProperty.Address, deviceLabelProperty.Length).Trim();
             // The length byte is never allowed to exceed the trimmed text actually read, so the
             // Substring below stays inside the string.
@@ -1519,8 +1518,11 @@ namespace Ellatro.TouchSetting.Setting
             // string from the values of fadeTimeCollection, and that number is divided by 5. For
             // example, position 5 is "250" ms, which is stored as 50. Position 0 is "0" ms, which
             // is stored as 0.
-            uint fadeTime = fadeTimeValue < 0 ? Convert.ToUInt32(outputResponseTimeProperty.Value) : Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeValue]) / 5;
-            outputResponseTimeProperty.Value = fadeTime.ToString();
+            if (fadeTimeValue >= 0)
+            {
+                uint fadeTime = Convert.ToUInt32(fadeTimeCollection.Values.ToList()[fadeTimeValue]) / 5;
+                outputResponseTimeProperty.Value = fadeTime.ToString();
+            }
             AddWriteArray(writeReadArray, outputResponseTimeProperty);
 
             TextControlVM deviceLabelControl = GetUserControlVM("Device Label") as TextControlVM;
