@@ -40,6 +40,14 @@ namespace Ellatro.TouchSetting.Tests
         }
 
         [Fact]
+        public void SaveToAFullDiskTellsTheCaller()
+        {
+            var cw = new ConfigureReadWrite { Name = "Driver", WriteReadArray = new List<HandleRWContent>() };
+
+            Assert.Throws<IOException>(() => JsonFileHandle.SaveWriteContent("/dev/full", cw));
+        }
+
+        [Fact]
         public void EntryWithoutNameLoadsAsNull()
         {
             string file = Path.GetTempFileName();

@@ -45,12 +45,13 @@ namespace NfcReadWrite.JsonConfigure
             return cw;
         }
         /// <summary>
-        /// Opening the StreamWriter creates or empties the file first. If serialization then fails,
-        /// the file is left empty or partly written and no error reaches the caller.
+        /// The text is serialized in memory and written to the file only when that succeeds, so a
+        /// serialization failure leaves the file as it was; any failure reaches the caller.
         /// </summary>
         public static void SaveWriteContent(string configFile,ConfigureReadWrite cw)
         {
-            using (var writer = new StreamWriter(configFile))
+            StringBuilder text = new StringBuilder();
+            using (var writer = new StringWriter(text))
             {
                 try
                 {
@@ -64,11 +65,11 @@ namespace NfcReadWrite.JsonConfigure
                     // they come back as their defaults.
                     serializer.Serialize(jsonWriter, cw);
                     jsonWriter.Close();
-
+                    File.WriteAllText(configFile, text.ToString());
                 }
                 catch (Exception)
                 {
-
+                    throw;
                 }
                 finally
                 {
