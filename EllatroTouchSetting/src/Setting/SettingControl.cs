@@ -316,11 +316,16 @@ namespace Ellatro.TouchSetting.Setting
 
             gtinProperty.Value = GetConfigureValue(configureReadWrite, gtinProperty.Name);
             // The solo channel values are only loaded when the saved configuration marks them as
-            // configurable, which GenerateWriteArray derives from soloDisable.
+            // configurable; otherwise soloDisable is set to 0xFF, from which InitSoloDisable and
+            // GenerateWriteArray derive the flag.
             if (configureReadWrite.SoloChanConfigurable)
             {
                 soloCh1DisableProperty.Value = GetConfigureValue(configureReadWrite, soloCh1DisableProperty.Name);
                 soloCh2DisableProperty.Value = GetConfigureValue(configureReadWrite, soloCh2DisableProperty.Name);
+            }
+            else
+            {
+                soloDisable = 0xFF;
             }
 
             Init();
@@ -365,9 +370,9 @@ namespace Ellatro.TouchSetting.Setting
             minCurrentProperty.Value = temp.ToString();
 
             // In the isDalnorix case the channel number written back into channelNumberProperty is
-            // the array length, not the byte read from the bank, so Init and later loops use that
-            // length.
-            int channelNumber = isDalnorix ? channelCurrentPropertyArray.Length : rwBankInfo.ReadByteValue(channelNumberProperty.BankNo, channelNumberProperty.Address);
+            // the array length, not the byte read from the bank; otherwise the byte is bounded by
+            // that length, so Init and later loops stay inside the array.
+            int channelNumber = isDalnorix ? channelCurrentPropertyArray.Length : Math.Min(rwBankInfo.ReadByteValue(channelNumberProperty.BankNo, channelNumberProperty.Address), channelCurrentPropertyArray.Length);
             channelNumberProperty.Value = channelNumber.ToString();
 
             UInt16[] curentArray = new UInt16[channelCurrentPropertyArray.Length];
@@ -648,10 +653,10 @@ namespace Ellatro.TouchSetting.Setting
             int channelNumber = Convert.ToInt32(channelNumberProperty.Value);
             for (int channelIndex = 0; channelIndex < channelNumber; channelIndex++)
             {
-                // This overload checks the stored property value but then writes the value from
-                // currentVMArray into the property.
-                if (Convert.ToInt16(channelCurrentPropertyArray[channelIndex].Value) < Convert.ToInt16(minCurrentProperty.Value) ||
-                    Convert.ToInt16(channelCurrentPropertyArray[channelIndex].Value) > Convert.ToInt16(maxCurrentProperty.Value))
+                // The edited current from currentVMArray is checked, as in the other overload, before
+                // it is written into the property.
+                if (currentVMArray[channelIndex].CURRENT < Convert.ToInt16(minCurrentProperty.Value) ||
+                    currentVMArray[channelIndex].CURRENT > Convert.ToInt16(maxCurrentProperty.Value))
                 {
                     throw new ArgumentException("\r\nChannel " + (channelIndex + 1) + " current should between " +
                         minCurrentProperty.Value + " and " + maxCurrentProperty.Value);
