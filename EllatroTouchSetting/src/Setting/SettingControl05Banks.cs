@@ -192,9 +192,10 @@ namespace Ellatro.TouchSetting.Setting
             this.maximumCurrent.Value = GetConfigureValue(configureReadWrite, maximumCurrent.Name);
             this.minimumCurrent.Value = GetConfigureValue(configureReadWrite, minimumCurrent.Name);
             this.outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);
-            // The channel count comes from the configuration. It must not exceed the two entries
-            // in channelCurrentPropertyArray, or the loop below runs past the array.
-            int channelNum = Convert.ToInt32(outputChannelNumber.Value);
+            // The channel count comes from the configuration, bounded by the entries in
+            // channelCurrentPropertyArray so that this loop and the later ones stay inside it.
+            int channelNum = Math.Min(Convert.ToInt32(outputChannelNumber.Value), this.channelCurrentPropertyArray.Length);
+            this.outputChannelNumber.Value = channelNum.ToString();
             for (int i = 0; i < channelNum; i++)
             {
                 this.channelCurrentPropertyArray[i].Value = GetConfigureValue(configureReadWrite, this.channelCurrentPropertyArray[i].Name);
@@ -245,10 +246,10 @@ namespace Ellatro.TouchSetting.Setting
             ushort currentMinValue = rwBankInfo.ReadUInt16Value(minimumCurrent.BankNo, minimumCurrent.Address);
             minimumCurrent.Value = currentMinValue.ToString();
 
-            byte channelNumValue = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);
+            byte channelNumValue = (byte)Math.Min(rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address), this.channelCurrentPropertyArray.Length);
             outputChannelNumber.Value = channelNumValue.ToString();
             // The array is sized for every possible channel, and entries beyond channelNumValue
-            // stay 0. The byte read from the driver must not exceed the array length.
+            // stay 0. The byte read from the driver is bounded by the array length above.
             ushort[] channelCurrentArray = new ushort[this.channelCurrentPropertyArray.Length];
             for (int i = 0; i < channelNumValue; i++)
             {

@@ -94,7 +94,9 @@ namespace Ellatro.TouchSetting.Setting
             outputChannelNumber.Value = GetConfigureValue(configureReadWrite, outputChannelNumber.Name);//设备数目
 
 
-            var d = Convert.ToInt32(outputChannelNumber.Value);//获取电流配置级数信息
+            // The count is bounded by the one-entry current array, and the bounded count is kept.
+            var d = Math.Min(Convert.ToInt32(outputChannelNumber.Value), channelCurrentPropertyArray.Length);//获取电流配置级数信息
+            outputChannelNumber.Value = d.ToString();
             for (int i = 0; i < d; i++)
             {
                 channelCurrentPropertyArray[i].Value = GetConfigureValue(configureReadWrite, channelCurrentPropertyArray[i].Name);//驱动配置电流度选择点
@@ -130,9 +132,10 @@ namespace Ellatro.TouchSetting.Setting
             }
             ch1CurveProperty.Value = curve.ToString();
 
-            // The loop count comes from a byte read from the driver, not from the length of
-            // channelCurrentPropertyArray.
-            var length = rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address);//驱动配置电流度选择点
+            // The loop count comes from a byte read from the driver, bounded by the length of
+            // channelCurrentPropertyArray; the bounded count is kept for InitCurrent.
+            var length = Math.Min(rwBankInfo.ReadByteValue(outputChannelNumber.BankNo, outputChannelNumber.Address), channelCurrentPropertyArray.Length);//驱动配置电流度选择点
+            outputChannelNumber.Value = length.ToString();
             var current = new UInt16[channelCurrentPropertyArray.Length];
             for (int i = 0; i < length; i++)
             {
@@ -198,19 +201,21 @@ namespace Ellatro.TouchSetting.Setting
 
             double ratio;
             int minLevelStoreValue;
+            // The property holds the store value in tenths of a percent, so it is divided by 10 to
+            // get the percent the curve functions take.
             if (curveType == 0)
             {
                 // For curve 0 the minimum level is converted with the logarithmic-curve function.
                 // Every other curve value uses the linear one.
-                minLevelStoreValue = DimmingAction.DimmingValue.GetStoreValuelLogCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value)); //ReCheceV1.97
+                minLevelStoreValue = DimmingAction.DimmingValue.GetStoreValuelLogCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value) / 10.0); //ReCheceV1.97
             }
             else
             {
-                minLevelStoreValue = DimmingAction.DimmingValue.GetStoreValuelLinCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value));//ReCheceV1.97
+                minLevelStoreValue = DimmingAction.DimmingValue.GetStoreValuelLinCurveFromCurrnetPercent(Convert.ToDouble(ch1MinLevelProperty.Value) / 10.0);//ReCheceV1.97
             }
-            // The converted store value is divided by 100 to get the figure the minimum-level
-            // control shows. For example, 250 gives 2.5.
-            ratio = minLevelStoreValue / 100.0;//ReCheceV1.97
+            // The converted store value is divided by 10 to get the percent the minimum-level
+            // control shows, as AddDriverWriteContent does. For example, 25 gives 2.5.
+            ratio = minLevelStoreValue / 10.0;//ReCheceV1.97
             // The property keeps the store-form integer, not the displayed ratio. That way a later
             // write-back without edits sends the stored representation.
             ch1MinLevelProperty.Value = minLevelStoreValue.ToString();    //保留存储时候的数据
